@@ -1,0 +1,14 @@
+using GUILibrary;
+using Evvaro;
+using GUILibrary.Controls;
+using DownloadManagerModule;
+using UpdateManager;
+
+namespace GUILibrary.Controls
+{
+    /// <summary>
+    /// Overall device states that the status indicator can report.
+    /// </summary>
+    public enum GeneralStatus{EveryThingIsFine, NoDiskSpace, NoConnection, Outbox};
+    public enum StatusMonitorObservedData { DeviceStatus, DownloadQueue, ChannelQueue, DownloadSpeed }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace TorteTo.DietNetCF {
+    public class ProcessInfo {
+            public IntPtr hProcess = IntPtr.Zero;
+            public IntPtr hThread = IntPtr.Zero;
+            public int dwProcessID = 0;
+            public int dwThreadID = 0;
+        }
+}

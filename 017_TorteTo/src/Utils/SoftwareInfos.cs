@@ -1,0 +1,14 @@
+using System.IO;
+using System.Reflection;
+using Microsoft.Win32;
+
+namespace Utils {
+    public class SoftwareInfos {
+
+        public static string getApplicationRunningPath()
+        {
+            string path = Assembly.GetExecutingAssembly().GetName().CodeBase.ToString();
+            return Path.GetDirectoryName(path) + "\\";
+        }
+    }
+}
