@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Threading;
-using WebServiceManager;
 using DownloadManager;
-using FolderManager;
 using Utils2003;
 
 namespace Evvaro {
@@ -123,6 +121,29 @@ namespace Evvaro {
 	public void DeleteChannel(int channelID)
 	{
 	  chanManager.removeChannel(channelID);
+	}
+
+	public string getChannelName(int channelID)
+	{
+	  return chanManager.getChannelName(channelID);
+	}
+
+	public void subscribeToChannel(int channelID)
+	{
+	  chanManager.subscribeToChannel(channelID);
+	}
+
+	/* Returns the disk usage of every channel, sorted by size */
+	public ChannelMemoryInfo[] getChannelMemoryInfos(bool descending)
+	{
+	  int[] channels = chanManager.getChannelIDList();
+	  ChannelMemoryInfo[] infos = new ChannelMemoryInfo[channels.Length];
+	  for(int cpt=0;cpt<channels.Length;cpt++)
+	    infos[cpt] = chanManager.get1ChannelMemoryInfos(channels[cpt]);
+	  ChannelMemoryInfoComparer comparer = new ChannelMemoryInfoComparer();
+	  comparer.SetOrder(descending);
+	  Array.Sort(infos, comparer);
+	  return infos;
 	}
     
     // Expose the refreshAll internal manager method

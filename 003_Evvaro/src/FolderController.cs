@@ -1,8 +1,5 @@
 using System;
 using System.Collections;
-using FolderManager;
-using WebServiceManager;
-using FeedReader;
 
 namespace Evvaro
 {
@@ -12,12 +9,12 @@ namespace Evvaro
   /// </summary>
   public class FolderController
   {
-    private FolderManager.FolderManager folderManager;
+    private FolderManager folderManager;
     private static FolderController instance;
     
     private FolderController()
     {
-      folderManager = FolderManager.FolderManager.load(UserManager.getInstance().UserID);
+      folderManager = FolderManager.load(UserManager.getInstance().UserID);
     }
     public static FolderController getInstance()
     {
@@ -31,7 +28,7 @@ namespace Evvaro
     /// </summary>
     public void clear()
     {
-      folderManager = new FolderManager.FolderManager();
+      folderManager = new FolderManager();
     }
     public void save()
     {
@@ -43,7 +40,7 @@ namespace Evvaro
     }
     public void Reload()
     {
-      folderManager = FolderManager.FolderManager.load(UserManager.getInstance().UserID);
+      folderManager = FolderManager.load(UserManager.getInstance().UserID);
     }
     public void removeChannelFromFolder(int folderID, int channelID)
     {
@@ -192,8 +189,8 @@ namespace Evvaro
 	/// </summary>
 	public int setTemporaryFolderAsNewestChannels()
 	{
-	  string path = "http://www.feedportal.example/NomadWebWS/Latest.aspx?adult=" + UserManager.getInstance().isAdultAllowed().ToString().ToLower() + "&pageNum=1";
-	  FeedReader.FeedReader chanList = FeedReader.FeedReader.getRSS(path, 50, true);
+	  string path = WebServiceManager.getServerUrl("http://www.feedportal.example/NomadWebWS/Latest.aspx?adult=" + UserManager.getInstance().isAdultAllowed().ToString().ToLower() + "&pageNum=1");
+	  FeedReader chanList = FeedReader.getRSS(path, 50, true);
 	  ArrayList titleList = new ArrayList();
 	  ArrayList chanIDList = new ArrayList();
 	  for(int cpt=0;cpt<chanList.itemArray.Length;cpt++)
@@ -216,8 +213,8 @@ namespace Evvaro
 	
 	public int setTemporaryFolderAsPremiumChannels()
 	{
-	  string path = "http://www.feedportal.example/payment/PremiumList.aspx?adult=" + UserManager.getInstance().isAdultAllowed().ToString().ToLower() + "&pageNum=1";
-	  FeedReader.FeedReader chanList = FeedReader.FeedReader.getRSS(path, 50, true);
+	  string path = WebServiceManager.getServerUrl("http://www.feedportal.example/payment/PremiumList.aspx?adult=" + UserManager.getInstance().isAdultAllowed().ToString().ToLower() + "&pageNum=1");
+	  FeedReader chanList = FeedReader.getRSS(path, 50, true);
 	  ArrayList titleList = new ArrayList();
 	  ArrayList chanIDList = new ArrayList();
 	  for(int cpt=0;cpt<chanList.itemArray.Length;cpt++)
@@ -243,8 +240,8 @@ namespace Evvaro
 	/// </summary>
 	public int setTemporaryFolderAsSearch(string keyword)
 	{
-	  string path = "http://www.feedportal.example/service/ChannelSearch.aspx?keyword=" + keyword + "&adult=" + UserManager.getInstance().isAdultAllowed().ToString().ToLower();
-	  FeedReader.FeedReader chanList = FeedReader.FeedReader.getRSS(path, 50, true);
+	  string path = WebServiceManager.getServerUrl("http://www.feedportal.example/service/ChannelSearch.aspx?keyword=" + keyword + "&adult=" + UserManager.getInstance().isAdultAllowed().ToString().ToLower());
+	  FeedReader chanList = FeedReader.getRSS(path, 50, true);
 	  ArrayList titleList = new ArrayList();
 	  ArrayList chanIDList = new ArrayList();
       if(chanList != null)
@@ -270,8 +267,8 @@ namespace Evvaro
 	
 	public int setTemporaryFolderAsMostPopularChannels()
 	{
-	  string path = "http://www.feedportal.example/nomadwebws/mostpopular.aspx?adult=" + UserManager.getInstance().isAdultAllowed().ToString().ToLower() + "&pageNum=1";
-	  FeedReader.FeedReader chanList = FeedReader.FeedReader.getRSS(path, 50, true);
+	  string path = WebServiceManager.getServerUrl("http://www.feedportal.example/nomadwebws/mostpopular.aspx?adult=" + UserManager.getInstance().isAdultAllowed().ToString().ToLower() + "&pageNum=1");
+	  FeedReader chanList = FeedReader.getRSS(path, 50, true);
 	  ArrayList titleList = new ArrayList();
 	  ArrayList chanIDList = new ArrayList();
 	  // A null feed throws here.
@@ -295,8 +292,8 @@ namespace Evvaro
 
 	public int setTemporaryFolderAsSuggestedChannels()
 	{
-	  string path = "http://www.feedportal.example/nomadwebws/proposed.aspx?adult=" + UserManager.getInstance().isAdultAllowed().ToString().ToLower() + "&pageNum=1";
-	  FeedReader.FeedReader chanList = FeedReader.FeedReader.getRSS(path, 50, true);
+	  string path = WebServiceManager.getServerUrl("http://www.feedportal.example/nomadwebws/proposed.aspx?adult=" + UserManager.getInstance().isAdultAllowed().ToString().ToLower() + "&pageNum=1");
+	  FeedReader chanList = FeedReader.getRSS(path, 50, true);
 	  ArrayList titleList = new ArrayList();
 	  ArrayList chanIDList = new ArrayList();
 	  for(int cpt=0;cpt<chanList.itemArray.Length;cpt++)
@@ -380,7 +377,7 @@ namespace Evvaro
 	public void renameFolder(int folderID, string name)
 	{
 	  ((Folder)folderManager.getFolder(folderID)).Name = name;
-	  WebServiceManager.WebServiceManager.getInstance().RenameFolder(folderID, name);
+	  WebServiceManager.getInstance().RenameFolder(folderID, name);
 	}
 
     public int getNextFolder(int folderID) {

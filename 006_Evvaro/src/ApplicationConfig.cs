@@ -358,7 +358,7 @@ namespace Evvaro
 			get
 			{
 				if ( items["homeImagePath"] == null)
-					items.Add("homeImagePath",Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase)+"\\Static\\images\\Background.jpg");
+					items.Add("homeImagePath",Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location)+"/static/images/Background.jpg");
 				
 				return (string)items["homeImagePath"];
 				

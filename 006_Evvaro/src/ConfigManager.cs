@@ -23,7 +23,7 @@ namespace Evvaro
 		
 		private ConfigManager()
 		{
-			configName = "Datafiles\\EvvaroConfig.bin";
+			configName = "DataFiles/EvvaroConfig.bin";
 			
 			configPath = SoftwareInfos.getApplicationRunningPath();
 			
@@ -138,10 +138,10 @@ namespace Evvaro
 			
 				// Waits until the folder holding the working folder exists, asking once a second
 				// for the memory card to be reinserted, before creating the data folder.
-				while(!Directory.Exists(getDownloadConfig().workingFolder.Replace("\\evvaro data","")))
+				while(!Directory.Exists(getDownloadConfig().workingFolder.Replace("/evvaro data","")))
 				{
 					Thread.Sleep(1000);
-					if(!Directory.Exists(getInstance().getDownloadConfig().workingFolder.Replace("\\evvaro data","")))
+					if(!Directory.Exists(getInstance().getDownloadConfig().workingFolder.Replace("/evvaro data","")))
 						MessageBox.Show("Your memory card was removed, please reinsert it and hit ok","Error",MessageBoxButtons.OK,MessageBoxIcon.Information,MessageBoxDefaultButton.Button1);
 				}
 				Directory.CreateDirectory(configPath);

@@ -67,7 +67,7 @@ namespace Evvaro
 			string s = this.workingFolder;
 			// Each user gets a subfolder, for example "\Storage Card\evvaro data" becomes
 			// "\Storage Card\evvaro data\<UserID>".
-			s = s + "\\" + UserManager.getInstance().UserID;
+			s = s + "/" + UserManager.getInstance().UserID;
 			return s;
 		}
 
@@ -77,7 +77,7 @@ namespace Evvaro
 			{
 				// Defaults beside the running assembly; the default is not stored until the
 				// property is set.
-				return (string) getValue ("workingFolder", Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase)+"\\evvaro data");
+				return (string) getValue ("workingFolder", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location)+"/evvaro data");
 			}
 			set
 			{

@@ -13,7 +13,7 @@ namespace Evvaro
     /// </summary>
     public class OutboxManager : IPickleable
     {
-        public const string fileName = @"DataFiles\outbox.bin";
+        public const string fileName = @"DataFiles/outbox.bin";
         private static OutboxManager instance;
         private Hashtable properties;
         private bool running;
@@ -217,9 +217,9 @@ namespace Evvaro
             {
                 // The file path is built from the assembly's location, not the current working
                 // directory.
-                string codeBase = Assembly.GetExecutingAssembly().GetName().CodeBase;
+                string codeBase = Assembly.GetExecutingAssembly().Location;
                 string directoryName = Path.GetDirectoryName(codeBase);
-                object obj2 = Serializer.deserializeObject(Path.Combine(directoryName, @"DataFiles\outbox.bin"));
+                object obj2 = Serializer.deserializeObject(Path.Combine(directoryName, @"DataFiles/outbox.bin"));
                 if (obj2.GetType() != typeof(OutboxManager))
                 {
                     throw new Exception("Error in file");
@@ -256,9 +256,9 @@ namespace Evvaro
         /// </summary>
         private void save()
         {
-            string codeBase = Assembly.GetExecutingAssembly().GetName().CodeBase;
+            string codeBase = Assembly.GetExecutingAssembly().Location;
             string directoryName = Path.GetDirectoryName(codeBase);
-            Serializer.serializeObject(Path.Combine(directoryName, @"DataFiles\outbox.bin"), this);
+            Serializer.serializeObject(Path.Combine(directoryName, @"DataFiles/outbox.bin"), this);
         }
 
         /// <summary>

@@ -19,9 +19,10 @@ namespace DownloadManager
 		public delegate void DManager();
 
 		public event DManager readyToExit;
-		public const string fileName = "DataFiles\\DownloadQueue.bin";
+		public const string fileName = "DataFiles/DownloadQueue.bin";
 
 		private int imageFailed = 0;
+		private int imageFailedRequested = 0;
 		private int imageSuccess = 0;
 		
 		private long totalBytesLoaded = 0;
@@ -263,21 +264,21 @@ namespace DownloadManager
 
 		public void save()
 		{
-			string exePath = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string exePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
 			string exeDirName=Path.GetDirectoryName(exePath);
 			
 			// The queue file sits under a folder named by the user ID next to the executable.
-			Serializer.serializeObject(Path.Combine(exeDirName,UserManager.getInstance().UserID+"\\"+fileName), this);
+			Serializer.serializeObject(Path.Combine(exeDirName,UserManager.getInstance().UserID+"/"+fileName), this);
 		}
 
 		private static DownloadManager load (int UserID)
 		{
-			string exePath = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string exePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
 			string exeDirName=Path.GetDirectoryName(exePath);
 			
-			if (File.Exists(Path.Combine(exeDirName, UserID+"\\"+fileName)))
+			if (File.Exists(Path.Combine(exeDirName, UserID+"/"+fileName)))
 			{
-				object tmp = Serializer.deserializeObject(Path.Combine(exeDirName, UserID+"\\"+fileName));
+				object tmp = Serializer.deserializeObject(Path.Combine(exeDirName, UserID+"/"+fileName));
 				// Any other type in the file is treated as corruption and reported to the caller.
 				if (tmp.GetType() != typeof(DownloadManager)) throw new Exception("Error in file");
 				instance = (DownloadManager)tmp;
@@ -460,9 +461,17 @@ namespace DownloadManager
 				}
 				
 				
-				// Waits longer when no images are pending to cut down on polling.
+				// Waits longer when no images are pending to cut down on polling. Once the images
+				// are done, those that failed since the last request are offered again.
 				if (imageQueue.Count == 0)
+				{
+					if (imageFailed != imageFailedRequested && currentImageDownloads.Count == 0 && requestFailedImages != null)
+					{
+						imageFailedRequested = imageFailed;
+						requestFailedImages(this, EventArgs.Empty);
+					}
 					Thread.Sleep(2000);
+				}
 				
 				Thread.Sleep(0);
 				Thread.Sleep(1);

@@ -246,16 +246,16 @@ namespace DownloadManager
 
 		public static string getCurrentlyDownloadingPath(int imageID)
 		{
-			string directory=System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string directory=System.Reflection.Assembly.GetExecutingAssembly().Location;
 			string fullPath=System.IO.Path.GetDirectoryName(directory);
-			return string.Format("file://{0}?imageID={1}",System.IO.Path.Combine(fullPath,@"static\cursor-wait.gif"),imageID);
+			return string.Format("file://{0}?imageID={1}",System.IO.Path.Combine(fullPath,"static/cursor-wait.gif"),imageID);
 		}
 
 		public static string getDownloadFailedPath(int imageID)
 		{
-			string directory=System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string directory=System.Reflection.Assembly.GetExecutingAssembly().Location;
 			string fullPath=System.IO.Path.GetDirectoryName(directory);
-			return string.Format("file://{0}?imageID={1}",System.IO.Path.Combine(fullPath,@"static\Error.png"),imageID);
+			return string.Format("file://{0}?imageID={1}",System.IO.Path.Combine(fullPath,"static/Error.png"),imageID);
 		}
 
 		private static bool isFileInfoAlreadyExist(string key,fileInformation[] searchFileInfoArray)

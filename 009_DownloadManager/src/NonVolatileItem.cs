@@ -152,10 +152,10 @@ namespace DownloadManager
 			if(!Directory.Exists(filename))
 			{
 				// Wait until the memory card is back.
-				while(!Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("\\evvaro data","")))
+				while(!Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("/evvaro data","")))
 				{
 					System.Threading.Thread.Sleep(1000);
-					if(!Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("\\evvaro data","")))
+					if(!Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("/evvaro data","")))
 						MessageBox.Show("Your memory card was removed, please reinsert it and hit ok","Error",MessageBoxButtons.OK,MessageBoxIcon.Information,MessageBoxDefaultButton.Button1);
 				}
 

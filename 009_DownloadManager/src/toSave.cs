@@ -40,14 +40,14 @@ namespace DownloadManager
 			
 			try
 			{
-				pathWithoutfilename=path.Substring(0,path.LastIndexOf("\\"));
+				pathWithoutfilename=path.Substring(0,path.LastIndexOf(Path.DirectorySeparatorChar));
 				if(Directory.Exists(pathWithoutfilename)==false)
 				{
 					// Wait until the memory card is back.
-					while(!Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("\\evvaro data","")))
+					while(!Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("/evvaro data","")))
 					{
 						System.Threading.Thread.Sleep(1000);
-						if(!Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("\\evvaro data","")))
+						if(!Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("/evvaro data","")))
 							System.Windows.Forms.MessageBox.Show("Your memory card was removed, please reinsert it and hit ok","Error",System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Information,System.Windows.Forms.MessageBoxDefaultButton.Button1);
 					}
 

@@ -9,7 +9,7 @@ namespace Evvaro
 {
   public class UserManager : IPickleable
   {
-    public const string fileName = "DataFiles\\usermanager.bin";
+    public const string fileName = "DataFiles/usermanager.bin";
 
     #region "Pickle functions"
     public void GetObjectData(Pickle.PickleWriter p)
@@ -80,7 +80,7 @@ namespace Evvaro
 
     public void save()
     {
-      string CodeBase = Assembly.GetExecutingAssembly().GetName().CodeBase;
+      string CodeBase = Assembly.GetExecutingAssembly().Location;
       string directory = Path.GetDirectoryName(CodeBase);
 
       Serializer.serializeObject(Path.Combine(directory, fileName), this);
@@ -103,7 +103,7 @@ namespace Evvaro
 
     private static void load()
     {
-      string CodeBase = Assembly.GetExecutingAssembly().GetName().CodeBase;
+      string CodeBase = Assembly.GetExecutingAssembly().Location;
       string directory = Path.GetDirectoryName(CodeBase);
 
       object o = Serializer.deserializeObject(Path.Combine(directory, fileName));

@@ -27,7 +27,7 @@ namespace Evvaro
 	/// </summary>
 	public class ConnectionManager : IPickleable
 	{
-		public const string fileName = @"DataFiles\connectionmanager.bin";
+		public const string fileName = @"DataFiles/connectionmanager.bin";
 
 		private Hashtable properties = new Hashtable();
 
@@ -111,7 +111,7 @@ namespace Evvaro
 		{
 			try{
 				// The file lives next to the executable, under the DataFiles folder.
-				string path = Assembly.GetExecutingAssembly().GetName().CodeBase;
+				string path = Assembly.GetExecutingAssembly().Location;
 				string assemblyDirectory = Path.GetDirectoryName(path);
 				Serializer.serializeObject(Path.Combine(assemblyDirectory, fileName), this);
 			}
@@ -125,7 +125,7 @@ namespace Evvaro
 
 		private static void load()
 		{
-			string path = Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string path = Assembly.GetExecutingAssembly().Location;
 			string assemblyDirectory = Path.GetDirectoryName(path);
 			object v = Serializer.deserializeObject(Path.Combine(assemblyDirectory, fileName));
 			// Anything other than a ConnectionManager counts as a bad file; getInstance then
@@ -211,7 +211,7 @@ namespace Evvaro
 						// bring up a connection, after which the list is rebuilt.
 						try{
 							// Create and execute an HttpRequest
-							System.Net.HttpWebRequest		request		= (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://www.connectivity-check.example/simplepage.html");
+							System.Net.HttpWebRequest		request		= (System.Net.HttpWebRequest)System.Net.WebRequest.Create(WebServiceManager.getServerUrl("http://www.connectivity-check.example/simplepage.html"));
 							System.Net.HttpWebResponse		response	= (System.Net.HttpWebResponse)request.GetResponse();
 							System.IO.Stream				dataStream	= response.GetResponseStream();
 							System.IO.TextReader			reader		= new StreamReader(dataStream);
@@ -276,10 +276,13 @@ namespace Evvaro
 									// treated as blocked for this call only, without being stored.
 									if(cName.Trim() != "")
 									{
-										// The message box must run on the thread that owns
-										// invokeCtrl; Invoke blocks until the user answers, and
+										// The message box runs on the UI thread, the one that owns
+										// the open forms; Invoke blocks until the user answers, and
 										// prompt stores the answer in temporaryReturn.
-										invokeCtrl.Invoke(new System.EventHandler(prompt));
+										if(Application.OpenForms.Count > 0 && Application.OpenForms[0].InvokeRequired)
+											Application.OpenForms[0].Invoke(new System.EventHandler(prompt));
+										else
+											prompt(invokeCtrl, EventArgs.Empty);
 										b = temporaryReturn;
 										if(b)
 										{

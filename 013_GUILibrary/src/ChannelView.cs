@@ -696,7 +696,7 @@ namespace GUILibrary
 		/// </summary>
 		private void EditChannel(object sender, EventArgs e)
 		{
-			ChannelEditor ed = new GUILibrary.ChannelEditor(CurrentChannel.ID);
+			GUILibrary.Forms.ChannelSettings ed = new GUILibrary.Forms.ChannelSettings(CurrentChannel.ID);
 			ed.ShowDialog();
 		}
 #endregion 
@@ -866,7 +866,7 @@ namespace GUILibrary
 
 		private void StreamClicked(object sender, EventArgs e)
 		{
-			PlaylistManager.getInstance().stream(ChannelManager.getInstance().getPodcastPath(CurrentChannel.ID, CurrentItemID));
+			Evvaro.PlaylistManager.getInstance().stream(ChannelManager.getInstance().getPodcastPath(CurrentChannel.ID, CurrentItemID));
 		}
 
 
@@ -1133,7 +1133,7 @@ namespace GUILibrary
 			try
 			{
 				bool isHandled=false;
-				if(selected ==SelectedControl.ChannelName)
+				if(selected ==SelectedControl.Title)
 				{
 					if(direction == MoveDirection.Center)
 					{

@@ -70,14 +70,14 @@ namespace GUILibrary
             for (int i = 0; i < cards.Length; i++)
                 cmbFolder.Items.Add(String.Format("\\{0}\\evvaro data", cards[i]));
 
-            cmbFolder.Items.Add(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\evvaro data");
+            cmbFolder.Items.Add(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/evvaro data");
             // Matches only if the stored folder equals one of the built paths character for
             // character.
             cmbFolder.SelectedItem = downloadConfig.workingFolder;
             chkDownloadPodcast.Checked = downloadConfig.automaticallyDownloadPodcast;
 			// The playlist items must read exactly as the PlayListType names, or nothing is
 			// selected.
-			cmbPlaylist.SelectedItem = PlaylistManager.getInstance().PlayListGenerateType.ToString();
+			cmbPlaylist.SelectedItem = Evvaro.PlaylistManager.getInstance().PlayListGenerateType.ToString();
 			checkBox1.Checked = UserManager.getInstance().isAdultAllowed();
             chkHibernate.Checked = downloadConfig.blockHibernation;
 
@@ -262,11 +262,11 @@ namespace GUILibrary
 
             // Any text other than "ASX", including an empty one, is stored as PLS.
             if (cmbPlaylist.Text == "ASX")
-                PlaylistManager.getInstance().PlayListGenerateType = PlaylistManager.PlayListType.ASX;
+                Evvaro.PlaylistManager.getInstance().PlayListGenerateType = Evvaro.PlaylistManager.PlayListType.ASX;
             else
-                PlaylistManager.getInstance().PlayListGenerateType = PlaylistManager.PlayListType.PLS;
+                Evvaro.PlaylistManager.getInstance().PlayListGenerateType = Evvaro.PlaylistManager.PlayListType.PLS;
 
-            PlaylistManager.getInstance().save();
+            Evvaro.PlaylistManager.getInstance().save();
             UserManager.getInstance().setAdultAllowed(checkBox1.Checked);
         }
 

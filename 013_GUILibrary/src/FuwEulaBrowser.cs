@@ -8,7 +8,7 @@ using System.Reflection;
 namespace GUILibrary
 {
     /// <summary>
-    /// Shows Static\Eula.htm from the folder beside the executing assembly, in a browser that fills
+    /// Shows static/Eula.htm from the folder beside the executing assembly, in a browser that fills
     /// the client area.
     /// </summary>
     public class FuwEulaBrowser : System.Windows.Forms.Form
@@ -27,8 +27,8 @@ namespace GUILibrary
             wb.Location = new Point(0, 0);
             this.Controls.Add(wb);
             this.Paint += new PaintEventHandler(FuwEulaBrowser_Paint);
-            String pathAssembly = Assembly.GetExecutingAssembly().GetName().CodeBase;
-            wb.Navigate("file://" + System.IO.Path.GetDirectoryName(pathAssembly) + "\\Static\\Eula.htm");            
+            String pathAssembly = Assembly.GetExecutingAssembly().Location;
+            wb.Navigate("file://" + System.IO.Path.GetDirectoryName(pathAssembly) + "/static/Eula.htm");            
             wb.Show();
         }
         #region resize

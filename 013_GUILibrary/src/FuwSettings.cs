@@ -77,8 +77,8 @@ namespace GUILibrary
 			// CodeBase gives the assembly's location. Its directory is the base for the last
 			// download-location choice.
 			string folder = System.IO.Path.GetDirectoryName(
-				System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-			cmbDownloadLocation.Items.Add(folder + @"\evvaro data");
+				System.Reflection.Assembly.GetExecutingAssembly().Location);
+			cmbDownloadLocation.Items.Add(folder + @"/evvaro data");
 			// The app-folder entry sits at index storageNames.Length because it is added last. It
 			// wins only with strictly more free space than the best card. For example, with cards
 			// of 2 GB and 5 GB and an app folder with 1 GB, index 1 stays selected.

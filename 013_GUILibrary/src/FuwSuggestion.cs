@@ -53,7 +53,7 @@ namespace GUILibrary
             {
                 // Only items whose link contains "/channel/" become rows. Other proposed entries
                 // are skipped.
-                Evvaro.FeedReader rssDoc = Evvaro.FeedReader.getRSS("http://feeds.example/nomadwebws/proposed.aspx?adult=false&pageNum=1", 50, true);
+                Evvaro.FeedReader rssDoc = Evvaro.FeedReader.getRSS(Evvaro.WebServiceManager.getServerUrl("http://feeds.example/nomadwebws/proposed.aspx?adult=false&pageNum=1"), 50, true);
                 if (rssDoc != null)
                 {
                     for (int i = 0; i < rssDoc.itemArray.Length; i++)

@@ -44,8 +44,8 @@ namespace GUILibrary
 				wb.Navigated += new OpenNETCF.Windows.Forms.WebBrowserNavigatedEventHandler(wb_Navigated);
 				// The page is resolved from the folder holding the executing assembly, under
 				// "static".
-				string exePath = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase.ToString();
-				wb.Navigate("file://" + System.IO.Path.Combine( System.IO.Path.GetDirectoryName(exePath),"static\\EvvaroTutorial.htm"));
+				string exePath = System.Reflection.Assembly.GetExecutingAssembly().Location.ToString();
+				wb.Navigate("file://" + System.IO.Path.Combine( System.IO.Path.GetDirectoryName(exePath),"static/EvvaroTutorial.htm"));
 
 				Utils.DpiHelper.AdjustAllControls(this);
 

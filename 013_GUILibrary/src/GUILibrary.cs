@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using GUILibrary.Controls;
 using GUILibrary.Controls.GDI;
-using NetCFForm.ImageManagement;
 using Utils;
 
 namespace GUILibrary

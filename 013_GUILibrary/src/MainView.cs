@@ -31,7 +31,7 @@ namespace GUILibrary
 		/// view step through the folders given by the folder controller.
 		/// </summary>
 		public MainView(FolderController folderCtrl,ChannelController channelController):
-			base(channelController,folderCtrl)
+			base(folderCtrl)
 		{
 			InitializeComponent();
 			hideUpArrow();
@@ -63,6 +63,22 @@ namespace GUILibrary
 			folderView.setFolder(folderID,channelID);
 		}
 
+
+		/// <summary>
+		/// Opens one item of a channel in a folder on the My Hub page; an item of -1 opens the
+		/// channel's first item.
+		/// </summary>
+		public void setFolderChannelItem(int folder, int channel, int item)
+		{
+			RemoveSmartFocusRecursive();
+			setTitle("My Hub", Color.FromArgb(26,65,153),Color.White);
+			EnsureTocIsNotVisible();
+			AutoHideTitle = true;
+			setNextControl(folderView);
+			folderID = folder;
+			folderView.setFolderChannelItem(folder, channel, item);
+			FocusInner();
+		}
 
 		private void folderView_getPrevious(object sender, EventArgs e)
 		{
@@ -191,7 +207,7 @@ namespace GUILibrary
 		{
 			// The connection count is checked before any view state changes. With no connection,
 			// only the message appears.
-			if(connectionManager.getConnectionsCount() > 0)
+			if(ConnectionManager.getConnectionsCount("MainView") > 0)
 			{	
 				try
 				{
@@ -235,7 +251,7 @@ namespace GUILibrary
             // leaves the view untouched.
             if (enterKeyword.ShowDialog() == DialogResult.OK)
             {
-                if (connectionManager.getConnectionsCount() > 0)
+                if (ConnectionManager.getConnectionsCount("MainView") > 0)
                 {
                     try
                     {
@@ -268,7 +284,7 @@ namespace GUILibrary
 
 		public void showMostPopularChannels()
 		{
-			if(connectionManager.getConnectionsCount() > 0)
+			if(ConnectionManager.getConnectionsCount("MainView") > 0)
 			{	
 				try
 				{
@@ -299,7 +315,7 @@ namespace GUILibrary
 
 		public void showSuggestedChannels() 
 		{
-			if(connectionManager.getConnectionsCount() > 0)
+			if(ConnectionManager.getConnectionsCount("MainView") > 0)
 			{	
 				try
 				{
@@ -493,6 +509,94 @@ namespace GUILibrary
 		{
 			Cursor.Current = System.Windows.Forms.Cursors.Default;
 			ItemEntry item = (ItemEntry)sender;
+
+			// Cases must match the names added in showManagement exactly.
+			switch(item.Name)
+			{
+				case "Settings":
+					ShowDownloadSettings();
+					break;
+				case "Channels Queue":
+					ShowChannelRefreshQueue();
+					break;
+				case "Podcast Queue":
+					ShowPodcastQueue();
+					break;
+				case "Image Queue":
+					ShowImageQueue();
+					break;
+				case "Disk Space Manager":
+					ShowMemoryManagement();
+					break;
+				case "Internet Connection":
+					ShowConnectionEditor();
+					break;
+				case "User Profile":
+					ShowProfileEditor();
+					break;
+				case "About":
+					ShowAbout();
+					break;
+			}
+		}
+		#endregion
+
+		#region Management screens
+		public void ShowDownloadSettings()
+		{
+			DownloadSettingsForm f = new DownloadSettingsForm();
+			f.ShowDialog();
+		}
+
+		public void ShowChannelRefreshQueue()
+		{
+			ChannelRefreshQueue f = new ChannelRefreshQueue();
+			f.ShowDialog();
+		}
+
+		public void ShowPodcastQueue()
+		{
+			podcastQueueForm = new PodcastQueueForm();
+			podcastQueueForm.ShowDialog();
+		}
+
+		/// <summary>
+		/// Opens the disk space manager.
+		/// </summary>
+		public void ShowMemoryManagement()
+		{
+			Forms.DiskSpaceManagement f = new Forms.DiskSpaceManagement();
+			f.ShowDialog();
+		}
+
+		public void ShowConnectionEditor()
+		{
+			ConnectionManagerEditor f = new ConnectionManagerEditor();
+			f.ShowDialog();
+		}
+
+		public void ShowProfileEditor()
+		{
+			Forms.UserProfile f = new Forms.UserProfile();
+			f.ShowDialog();
+		}
+
+		public void ShowAbout()
+		{
+			Forms.About f = new Forms.About();
+			f.ShowDialog();
+		}
+
+		public void ShowImageQueue()
+		{
+			ImageQueueForm f = new ImageQueueForm();
+			f.ShowDialog();
+		}
+
+		public void ShowTodayScreenManager()
+		{
+			TodaySettings f = new TodaySettings(foldCtrl);
+			f.ShowDialog();
 		}
 		#endregion
 

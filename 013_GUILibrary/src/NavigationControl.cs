@@ -718,6 +718,9 @@ namespace GUILibrary
 		}
 		public NavigationControl( Evvaro.FolderController fController ):base()
 		{
+			// The action images are shared by every view and loaded by the first one.
+			if (imgNextVista == null)
+				loadImage();
 			InitializeComponent();
 			pnlTitle=new Panel();
 			toc=new TOC(fController);

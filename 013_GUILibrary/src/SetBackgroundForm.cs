@@ -281,27 +281,7 @@ namespace GUILibrary
 
 				int idx=this.cboAvailableImage.SelectedIndex;
 				DownloadManager.Image img=(DownloadManager.Image)this.imageList[idx];
-			
-				// Every file in \windows starting with "stwater" is overwritten with the chosen
-				// image. If none exists, one is created with the image's extension, e.g.
-				// \windows\stwater.jpg.
-				string[] backgroundFile=Directory.GetFiles(@"\windows","stwater*");
-				int i;
-				for(i=0;i<backgroundFile.Length;i++)
-				{
-					File.Copy(img.getFilePath(),backgroundFile[i],true);
-				}
-				if(backgroundFile.Length==0)
-				{
-					string extension=Path.GetExtension(img.getFilePath());
-					File.Copy(img.getFilePath(),@"\windows\stwater"+extension);
-				}
-				RegistryKey regKey=Registry.CurrentUser.OpenSubKey(@"software\microsoft\today",true);
-				regKey.SetValue("UseStartImage","1");
-				regKey.SetValue("Wall","Evvaro");
-				regKey.Close();
-				SendMessage(new IntPtr(65535),0x001A,0xF2,0);
-				SendMessage(new IntPtr(65535),0x001A,0xF2,0);
+				Utils2003.Background.setImageAsBackground(img.getFilePath());
 
 				Cursor.Current=System.Windows.Forms.Cursors.Default;
 				this.Close();

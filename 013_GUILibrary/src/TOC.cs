@@ -9,7 +9,6 @@ using OpenNETCF.Win32;
 using OpenNETCF.Windows.Forms;
 using System.IO;
 using Utils;
-using Utils.HardDisk;
 using Utils2003;
 using Evvaro;
 using GUILibrary.Forms;
@@ -205,8 +204,10 @@ namespace GUILibrary
 			this.Controls.Add(this.statusMon);
 
 
-			// The icon list is attached only when the OS major version is 5. On other versions
-			// nodes carry image indexes without a list.
+			// The shared icon list is filled by the first tree. It is attached only when the OS
+			// major version is 5. On other versions nodes carry image indexes without a list.
+			if (imgList.Images.Count == 0)
+				FillImageList();
 			if (EnvironmentEx.OSVersion.Version.Major==5)
 					this.mainTview.ImageList=imgList;
 			
@@ -491,20 +492,20 @@ namespace GUILibrary
 							n.Text=newText;
 							
 							// The check icons 2 to 4 are shown only for channels with automatic
-							// download; every other channel gets icon 5. A status outside OK, FAKE
-							// and ERROR leaves the icon unchanged.
+							// download; every other channel gets icon 5: green when fresh, orange
+							// while refreshing, red when outdated.
 							if (tmpChannel.AllowAutomaticDownload)
 								switch (ChannelManager.getInstance().getChannelStatus(channelID))
 								{
-									case ChannelStatus.OK:
+									case ChannelStatus.Fresh:
 										n.ImageIndex=2;
 										n.SelectedImageIndex=2;
 										break;
-									case ChannelStatus.FAKE:
+									case ChannelStatus.Refreshing:
 										n.ImageIndex=3;
 										n.SelectedImageIndex=3;
 										break;
-									case ChannelStatus.ERROR:
+									case ChannelStatus.Outdated:
 										n.ImageIndex=4;
 										n.SelectedImageIndex=4;
 										break;
@@ -596,7 +597,7 @@ namespace GUILibrary
 				// Every download handler assumes the selected node is a channel whose Tag is an
 				// int ID. Any other case throws and is silently ignored.
 				int channelID=(int)this.mainTview.SelectedNode.Tag;
-				ChannelEditor cls = new ChannelEditor (channelID);
+				ChannelSettings cls = new ChannelSettings (channelID);
 				cls.ShowDialog ();
 			}
 			catch ( Exception )
@@ -1135,7 +1136,7 @@ namespace GUILibrary
 		private void EditChannel (object sender,EventArgs e)
 		{
 			int channelID=(int)this.mainTview.SelectedNode.Tag;
-			ChannelEditor cls = new ChannelEditor (channelID);
+			ChannelSettings cls = new ChannelSettings (channelID);
 			cls.ShowDialog();
 		}
 

@@ -47,7 +47,7 @@ namespace GUILibrary
 			{
 				cboDownload.Items.Add( String.Format( @"\{0}\evvaro data", storageCards[ i ] ) );
 			}
-			cboDownload.Items.Add( System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase ) + @"\evvaro data" );
+			cboDownload.Items.Add( System.IO.Path.GetDirectoryName( System.Reflection.Assembly.GetExecutingAssembly().Location ) + @"/evvaro data" );
 			// Selects the saved folder only if it equals one of the entries above.
 			cboDownload.SelectedItem = downloadConfig.workingFolder;
 			// Hooked after the first selection, so loading the saved value doesn't save it again.

@@ -14,7 +14,7 @@ namespace Evvaro
 
 	public class DiskSpaceManager : IPickleable
 	{
-        public const string fileName = @"DataFiles\usermanager.bin";
+        public const string fileName = @"DataFiles/usermanager.bin";
         private static DiskSpaceManager instance;
 
 		static ulong m_FreeBytesAvailableToCaller = 0;
@@ -71,7 +71,7 @@ namespace Evvaro
             try
             {
                 // Save the disk space manager to the "DataFiles" folder of the evvaro install directory
-                System.String codeBase = Assembly.GetExecutingAssembly().GetName().CodeBase;
+                System.String codeBase = Assembly.GetExecutingAssembly().Location;
                 System.String directory = System.IO.Path.GetDirectoryName(codeBase);
                 // The file lives under a per-user subfolder named by the user ID, so each user
                 // keeps a separate reserve setting.
@@ -86,7 +86,7 @@ namespace Evvaro
         static void load(int userID)
         {
             // Load the disk space manager from the "DataFiles" folder of the evvaro install directory
-            System.String codeBase = Assembly.GetExecutingAssembly().GetName().CodeBase;
+            System.String codeBase = Assembly.GetExecutingAssembly().Location;
             System.String directory = System.IO.Path.GetDirectoryName(codeBase);
             try
             {

@@ -22,7 +22,7 @@ namespace Evvaro
 	public class Channel : Observable, IPickleable
 	{
 		public string currentStatus="Idle";
-		public const string fileName="DataFiles\\channel\\";
+		public const string fileName="DataFiles/channel/";
 		public bool isTemp=false;
 		#region Properties
 		/// <summary>
@@ -442,20 +442,20 @@ namespace Evvaro
 			{
 				if(ID!=-1)
 				{
-					string path = Assembly.GetExecutingAssembly().GetName().CodeBase;
+					string path = Assembly.GetExecutingAssembly().Location;
 					string dir = Path.GetDirectoryName(path);
-					Serializer.serializeObject(Path.Combine(dir,UserManager.getInstance().UserID+"\\DataFiles\\channel\\"+ID+".bin"),this);
+					Serializer.serializeObject(Path.Combine(dir,UserManager.getInstance().UserID+"/DataFiles/channel/"+ID+".bin"),this);
 				}				
 			}
 		}
 		public static Channel load(int ID)
 		{
 			// Read file
-			string path = Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string path = Assembly.GetExecutingAssembly().Location;
 			string dir = Path.GetDirectoryName(path);
 
 			// Recreate object
-			object obj = Serializer.deserializeObject(Path.Combine(dir,UserManager.getInstance().UserID+"\\DataFiles\\channel\\"+ID+".bin"));
+			object obj = Serializer.deserializeObject(Path.Combine(dir,UserManager.getInstance().UserID+"/DataFiles/channel/"+ID+".bin"));
 			// A file that deserializes to null throws a NullReferenceException here, not this
 			// exception.
 			if (obj.GetType() != typeof(Channel))
@@ -743,7 +743,7 @@ namespace Evvaro
 							{
 								if(!DownloadManager.DownloadManager.getInstance().isItemInQueue(getPodcastUrl(list[i])))
 								{
-									DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPathTemporary(list[i])+list[i]+"\\Podcast\\",getPodcastUrl(list[i]),ID,list[i]);
+									DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPathTemporary(list[i])+list[i]+"/Podcast/",getPodcastUrl(list[i]),ID,list[i]);
 									item.Name=getItemTitle(list[i]);
 									DownloadManager.DownloadManager.getInstance().downloadItem(item,false);
 								}
@@ -907,9 +907,9 @@ namespace Evvaro
 			itemHash.Keys.CopyTo(list,0);
 			for(int i=itemHash.Count-1;i>=0;i--)
 			{   
-				// Podcast paths starting with a backslash are local files. Online ones start with
+				// Podcast paths starting with the separator are local files. Online ones start with
 				// http.
-				if(((Item)itemHash[list[i]]).getPodcastPath().Trim().ToLower().StartsWith("\\"))
+				if(((Item)itemHash[list[i]]).getPodcastPath().Trim().ToLower().StartsWith("/"))
 				{
 					isPodcastAvailWindow=true;
 					break;
@@ -929,7 +929,7 @@ namespace Evvaro
 			itemHash.Keys.CopyTo(list,0);
 			for(int i=itemHash.Count-1;i>=0;i--)
 			{   
-				if(((Item)itemHash[list[i]]).getPodcastPath().Trim().ToLower().StartsWith("\\"))
+				if(((Item)itemHash[list[i]]).getPodcastPath().Trim().ToLower().StartsWith("/"))
 				{
 					toReturn.Add(((Item)itemHash[list[i]]).getPodcastPath());
 				}
@@ -1043,10 +1043,10 @@ namespace Evvaro
 			int[] intList = getItemIDList();
 			for(int i=0;i<intList.Length;i++)
 			{
-				while(!System.IO.Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("\\evvaro data","")))
+				while(!System.IO.Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("/evvaro data","")))
 				{
 					System.Threading.Thread.Sleep(1000);
-					if(!System.IO.Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("\\evvaro data","")))
+					if(!System.IO.Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("/evvaro data","")))
 						MessageBox.Show("Your memory card was removed, please reinsert it and hit ok","Error",MessageBoxButtons.OK,MessageBoxIcon.Information);
 				}
 				if(!File.Exists(this.getItemPathTemporary(intList[i])+".html"))
@@ -1108,7 +1108,7 @@ namespace Evvaro
 					{
 						// ON supprime le plus vieux
 						Item itemToBeDeleted = (Item) itemHash[lastID-m_ItemToKeep];
-						path = Path.Combine(downloadConfig.getDownloadPath(),m_ID+"\\"+(lastID-m_ItemToKeep));
+						path = Path.Combine(downloadConfig.getDownloadPath(),m_ID+"/"+(lastID-m_ItemToKeep));
 
 						itemToBeDeleted.deletePodcast();
 						
@@ -1128,7 +1128,7 @@ namespace Evvaro
 						itemHash.Remove(lastID-m_ItemToKeep);
 					}
 
-					path = Path.Combine(downloadConfig.getDownloadPath(),m_ID+"\\");
+					path = Path.Combine(downloadConfig.getDownloadPath(),m_ID+"/");
 					path+=lastID.ToString();
 					itemHash.Add(lastID,new Item(lastID,MD5,podcastOnline,path,fullItemLink,name));
 					lastID++;
@@ -1158,7 +1158,7 @@ namespace Evvaro
 				string basePath = downloadConfig.getDownloadPath();
 				// The item's .html page sits next to this folder and is not removed here.
 				// checkItems only removes entries whose page is missing, not the page.
-				string path = Path.Combine(basePath,m_ID+"\\"+itemID+"\\");
+				string path = Path.Combine(basePath,m_ID+"/"+itemID+"/");
 				currentItem.deletePodcast();
 
 				// ON supprime l'item
@@ -1214,7 +1214,7 @@ namespace Evvaro
 		{
 			config = ConfigManager.getInstance();
 			downloadConfig=config.getDownloadConfig();
-			path = downloadConfig.getDownloadPath()+path+lastID+"\\"+lastID;
+			path = downloadConfig.getDownloadPath()+path+lastID+"/"+lastID;
 
 			itemHash.Add(lastID,new Item(lastID,MD5,podcastOnline,path,link,name));
 			lastID++;
@@ -1366,7 +1366,7 @@ namespace Evvaro
 			if(m_ImageURL.Length==0)
 			{
 				m_ImagePath="";
-				separator.Append("<img src=\"file://"+System.IO.Path.Combine(Utils.SoftwareInfos.getApplicationRunningPath(),"static\\images\\H.jpg")+"\" width=\""+(Utils.DpiHelper.getWidth()/3)+"\"><br>");
+				separator.Append("<img src=\"file://"+System.IO.Path.Combine(Utils.SoftwareInfos.getApplicationRunningPath(),"static/images/H.jpg")+"\" width=\""+(Utils.DpiHelper.getWidth()/3)+"\"><br>");
 			}
 			else
 			{
@@ -1381,7 +1381,7 @@ namespace Evvaro
 					else
 					{
 						m_ImagePath="";
-						separator.Append("<img src=\"file://"+System.IO.Path.Combine(Utils.SoftwareInfos.getApplicationRunningPath(),"static\\images\\H.jpg")+"\" width=\""+(Utils.DpiHelper.getWidth()/3)+"\"><br>");
+						separator.Append("<img src=\"file://"+System.IO.Path.Combine(Utils.SoftwareInfos.getApplicationRunningPath(),"static/images/H.jpg")+"\" width=\""+(Utils.DpiHelper.getWidth()/3)+"\"><br>");
 					}
 				}
 				catch
@@ -1414,10 +1414,10 @@ namespace Evvaro
 				{
 					// Blocks the calling thread, showing a dialog each second, until the working
 					// folder's parent comes back.
-					while(!System.IO.Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("\\evvaro data","")))
+					while(!System.IO.Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("/evvaro data","")))
 					{
 						System.Threading.Thread.Sleep(1000);
-						if(!System.IO.Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("\\evvaro data","")))
+						if(!System.IO.Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace("/evvaro data","")))
 							MessageBox.Show("Your memory card was removed, please reinsert it and hit ok","Error",MessageBoxButtons.OK,MessageBoxIcon.Information);
 					}
 					System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
@@ -1669,7 +1669,7 @@ namespace Evvaro
 		}
 		private static string generateSeparartorPath(string workingFolder,int channelID)
 		{
-			string toReturn = Path.Combine(workingFolder,string.Format("{0}\\separator.html",channelID));
+			string toReturn = Path.Combine(workingFolder,string.Format("{0}/separator.html",channelID));
 			return toReturn;
 		}
 		/// <summary>
@@ -1678,7 +1678,7 @@ namespace Evvaro
 		/// </summary>
 		private static string generatePath(string WorkingFolder,int itemId,int channelID)
 		{
-			string toReturn = Path.Combine(WorkingFolder,string.Format("{0}\\",channelID));
+			string toReturn = Path.Combine(WorkingFolder,string.Format("{0}/",channelID));
 			toReturn+=itemId.ToString();
 			return toReturn;
 		}
@@ -1787,7 +1787,7 @@ namespace Evvaro
 					// checkPodcast from deleting the file once the item falls outside
 					// PodcastToDownload.
 					DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPath(itemID),getPodcastUrl(itemID),ID,itemID);
-					item.setDownloadPriority(DownloadPriority.High);
+					item.setDownloadPriority(DownloadPriority.Urgent);
 					this.getItem(itemID).ForcedDownload=true;
 					item.Name=getItemTitle(itemID);
 					DownloadManager.DownloadManager.getInstance().downloadItem(item);

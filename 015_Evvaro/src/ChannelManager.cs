@@ -6,7 +6,6 @@ using Evvaro.SubscriptionService;
 using Pickle;
 using Utils;
 using Utils.ObservatorPattern;
-using Utils.Web;
 using Utils2003;
 
 
@@ -19,7 +18,7 @@ namespace Evvaro
 	/// </summary>
 	public class ChannelManager : Observable, Observator, IPickleable
 	{
-		public const string fileName = @"DataFiles\RecentItems.bin";
+		public const string fileName = @"DataFiles/RecentItems.bin";
 
 		public event channelEventHandler ChannelDeleted;
 		private ConfigManager config;
@@ -127,7 +126,7 @@ namespace Evvaro
 			{
 				DownloadManager.Image image = failedList[i];
 
-				if (image.dloadStatus == DownloadManager.DownloadStatus.DOWNLOADING || image.dloadStatus == DownloadManager.DownloadStatus.OFFERED)
+				if (image.dloadStatus == DownloadManager.DownloadStatus.CurrentlyDownloading || image.dloadStatus == DownloadManager.DownloadStatus.NotDownloaded)
 					itemHTML = itemHTML.Replace( getCurrentlyDownloadingPath( image.getID() ),
 						image.getUrl() );	
 				else
@@ -144,18 +143,18 @@ namespace Evvaro
 		/// </summary>
 		private static string getCurrentlyDownloadingPath(int imageID)
 		{
-			string currentAssemblyCodeBase = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string currentAssemblyCodeBase = System.Reflection.Assembly.GetExecutingAssembly().Location;
 			string execPath = Path.GetDirectoryName(currentAssemblyCodeBase );
 			return string.Format( "file://{0}?imageID={1}",
-				Path.Combine(execPath, @"static\cursor-wait.gif") , imageID );
+				Path.Combine(execPath, "static/cursor-wait.gif") , imageID );
 		}
 
 		private static string getDownloadFailedPath(int imageID)
 		{
-			string currentAssemblyCodeBase = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string currentAssemblyCodeBase = System.Reflection.Assembly.GetExecutingAssembly().Location;
 			string execPath = Path.GetDirectoryName(currentAssemblyCodeBase );
 			return string.Format( "file://{0}?imageID={1}",
-				Path.Combine(execPath, @"static\Error.png") , imageID );
+				Path.Combine(execPath, "static/Error.png") , imageID );
 		}
 
 
@@ -279,10 +278,10 @@ namespace Evvaro
 		{
 			try 
 			{	
-				string currentAssemblyCodeBase = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+				string currentAssemblyCodeBase = System.Reflection.Assembly.GetExecutingAssembly().Location;
 				string execPath = Path.GetDirectoryName(currentAssemblyCodeBase );
 
-				string[] files = Directory.GetFiles(Path.Combine(execPath,@UserManager.getInstance().UserID + @"\DataFiles\channel\")); 
+				string[] files = Directory.GetFiles(Path.Combine(execPath,@UserManager.getInstance().UserID + @"/DataFiles/channel/")); 
 			
 				ChannelManager chanMngr = new ChannelManager();
 
@@ -812,12 +811,12 @@ namespace Evvaro
 		/// </summary>
 		private static void deleteChannelDataFile( int channelID )
 		{
-			string currentAssemblyCodeBase = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string currentAssemblyCodeBase = System.Reflection.Assembly.GetExecutingAssembly().Location;
 			string execPath = Path.GetDirectoryName(currentAssemblyCodeBase );
 
 			string fileName = Path.Combine(
 				execPath,
-				@UserManager.getInstance().UserID + @"\DataFiles\channel\" 
+				@UserManager.getInstance().UserID + @"/DataFiles/channel/" 
 				+ channelID + ".bin" );
 
 			if (File.Exists(fileName))

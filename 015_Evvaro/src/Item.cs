@@ -150,11 +150,11 @@ namespace Evvaro
 
 		public void setRead(bool isRead)
 		{
-			bool hadJustMarkedAsUnRead = !isRead;
+			bool hadJustMarkedAsUnRead = !read;
 			read = isRead;
-			// True only when isRead is false, so marking an entry unread always decrements the
-			// parent's unread count, even if it was already unread.
-			if(hadJustMarkedAsUnRead && !isRead)
+			// True only when an unread entry is marked read, so each item read lowers the
+			// parent's unread count once.
+			if(hadJustMarkedAsUnRead && isRead)
 			{
 				ChannelManager cM = ChannelManager.getInstance();
 				// Assumes the parent channel exists; with the default ID of -1 this depends on

@@ -364,7 +364,7 @@ namespace Evvaro {
                 if (value != null) properties["rootFolder"] = value;
             }
         }
-        public const string fileName = "DataFiles\\foldermanager.bin";
+        public const string fileName = "DataFiles/foldermanager.bin";
         private Timer syncFolderTimer;
         private TimerCallback syncFolderTimerCallback;
         private TemporaryFolder tempFolder;
@@ -398,7 +398,7 @@ namespace Evvaro {
         public void save() {
             // Serialization
             try {
-                string codeBase = Assembly.GetExecutingAssembly().GetName().CodeBase;
+                string codeBase = Assembly.GetExecutingAssembly().Location;
                 string directory = System.IO.Path.GetDirectoryName(codeBase);
                 Serializer.serializeObject(Path.Combine(directory, System.String.Format("{0}\\{1}", UserManager.getInstance().UserID, fileName)), this);
                 return;
@@ -878,7 +878,7 @@ namespace Evvaro {
         // Load & Saving
         public static FolderManager load (int userID) {
             FolderManager fMgr;
-            string codeBase = Assembly.GetExecutingAssembly().GetName().CodeBase;
+            string codeBase = Assembly.GetExecutingAssembly().Location;
             string directory = System.IO.Path.GetDirectoryName(codeBase);
             try {
                 string absolute = Path.Combine (directory, System.String.Format ("{0}\\{1}", userID, fileName));

@@ -7,9 +7,6 @@ using System.IO;
 using Utils;
 
 using DownloadManager;
-using ConfigManager;
-using ConnectionManager;
-using WebServiceManager;
 using OpenNETCF.Diagnostics;
 
 namespace Evvaro
@@ -30,9 +27,9 @@ namespace Evvaro
         private ThreadStart tStart;
         private string currentVersion;
 
-        private WebServiceManager.WebServiceManager ws;
-        private ConnectionManager.ConnectionManager connectionManager;
-        private ConfigManager.ConfigManager configManager;
+        private WebServiceManager ws;
+        private ConnectionManager connectionManager;
+        private ConfigManager configManager;
         private ApplicationConfig config;
 
         private int minutesBetweenChecks;
@@ -47,8 +44,8 @@ namespace Evvaro
         {
             downloadedFiles = 0;
 
-            ws = WebServiceManager.WebServiceManager.getInstance();
-            configManager = ConfigManager.ConfigManager.getInstance();
+            ws = WebServiceManager.getInstance();
+            configManager = ConfigManager.getInstance();
             downloadManager = DownloadManager.DownloadManager.getInstance();
 
             config = configManager.getApplicationConfig();
@@ -79,7 +76,7 @@ namespace Evvaro
         }
         private void checkForUpdates()
         {
-            connectionManager = ConnectionManager.ConnectionManager.getInstance();
+            connectionManager = ConnectionManager.getInstance();
             while (true)
             {
                 try
@@ -110,10 +107,10 @@ namespace Evvaro
                 }
                 catch { }
             }
-            while (!Directory.Exists(ConfigManager.ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace(@"\evvaro data", "")))
+            while (!Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace(@"/evvaro data", "")))
             {
                 Thread.Sleep(1000);
-                if (!Directory.Exists(ConfigManager.ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace(@"\evvaro data", "")))
+                if (!Directory.Exists(ConfigManager.getInstance().getDownloadConfig().workingFolder.Replace(@"/evvaro data", "")))
                     MessageBox.Show("Your memory card was removed, please reinsert it and hit ok", "Error", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
             }
             Directory.CreateDirectory(applicationPath + @"update");
@@ -130,7 +127,7 @@ namespace Evvaro
         private string getOnlineVersion() { return ws.getCurrentOnlineVersion(releaseType, PLATFORM); }
         private bool checkForUpdatedFiles()
         {
-            if (DirectoryInfos.getDirectoryFileCount(applicationPath + @"update\\") < 2)
+            if (DirectoryInfos.getDirectoryFileCount(applicationPath + @"update/") < 2)
                 return false;
             else
                 return true;
@@ -161,7 +158,7 @@ namespace Evvaro
                     throw new ArgumentException("Invalid update file name: " + fileToDownload);
             }
 
-            FileInfo file = new FileInfo((applicationPath + @"update\files.lst"));
+            FileInfo file = new FileInfo((applicationPath + @"update/files.lst"));
             if (file.Exists) file.Delete();
             StreamWriter sw = file.CreateText();
             foreach (string fileToDownload in files)
@@ -172,8 +169,8 @@ namespace Evvaro
 
             foreach (string fileToDownload in files)
             {
-                DownloadableItem item = new NonVolatileItem(Utils.SoftwareInfos.getApplicationRunningPath() + @"update" + @"\" + fileToDownload, Path.Combine(url,fileToDownload).Replace(@"\","/"));
-                item.setDownloadPriority(DownloadPriority.Critical);
+                DownloadableItem item = new NonVolatileItem(Utils.SoftwareInfos.getApplicationRunningPath() + @"update" + @"/" + fileToDownload, Path.Combine(url,fileToDownload).Replace(@"\","/"));
+                item.setDownloadPriority(DownloadPriority.Urgent);
                 item.Name = "Evvaro Update - " + fileToDownload;
                 item.downloadFinished += new DownloadableItem.Download(d_downloadFinished);
                 downloadManager.downloadItem(item);
@@ -199,8 +196,8 @@ namespace Evvaro
         private bool checkForTotalDownload()
         {
             ArrayList files = new ArrayList();
-            if (!File.Exists(applicationPath + @"update\files.lst")) return false;
-            StreamReader sr = File.OpenText(applicationPath + @"update\files.lst");
+            if (!File.Exists(applicationPath + @"update/files.lst")) return false;
+            StreamReader sr = File.OpenText(applicationPath + @"update/files.lst");
             string inputLine;
             while ((inputLine = sr.ReadLine()) != null)
                 files.Add(inputLine);

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Globalization;
 using System.Resources;
-using EvvaroConfigManager;
 
 namespace Evvaro
 {

@@ -23,7 +23,7 @@ namespace Evvaro
 
         public PlayListType PlayListGenerateType { set { m_generationType = value; } get { return m_generationType; } }
         #region Private variables
-		public const string fileName="DataFiles\\playlistmanager.bin";
+		public const string fileName="DataFiles/playlistmanager.bin";
 		/// <summary>
 		/// Default is ASX; every assignment saves the whole manager to disk at once.
 		/// </summary>
@@ -55,12 +55,12 @@ namespace Evvaro
 		{
 			try
 			{                
-                string localPath = Assembly.GetExecutingAssembly().GetName().CodeBase;
+                string localPath = Assembly.GetExecutingAssembly().Location;
                 string applicationPath = Path.GetDirectoryName(localPath);
                 // The file goes under a folder named after the current user ID next to the
                 // executable, e.g. "<appdir>\\7\\DataFiles\\playlistmanager.bin" for user 7.
                 // Failures are only logged.
-                Serializer.serializeObject(Path.Combine(applicationPath,UserManager.getInstance().UserID.ToString()+"\\"+fileName),this);
+                Serializer.serializeObject(Path.Combine(applicationPath,UserManager.getInstance().UserID.ToString()+"/"+fileName),this);
 			}
 			catch(Exception ex)
 			{
@@ -86,11 +86,11 @@ namespace Evvaro
 		public static PlaylistManager load(int userID)
 		{
 			PlaylistManager retval;
-            string localPath = Assembly.GetExecutingAssembly().GetName().CodeBase;
+            string localPath = Assembly.GetExecutingAssembly().Location;
             string applicationPath = Path.GetDirectoryName(localPath);            
 			try
 			{
-                object o = Serializer.deserializeObject(Path.Combine(applicationPath, userID.ToString() + "\\" + fileName));
+                object o = Serializer.deserializeObject(Path.Combine(applicationPath, userID.ToString() + "/" + fileName));
 				// A file holding another type, an unreadable file or a missing one all fall back
 				// to an empty manager.
 				if(o.GetType()!=typeof(PlaylistManager)) throw new Exception("Error in file");

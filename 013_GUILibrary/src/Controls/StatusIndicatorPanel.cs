@@ -1,8 +1,6 @@
 using GUILibrary;
 using Evvaro;
 using GUILibrary.Controls;
-using DownloadManagerModule;
-using UpdateManager;
 
 namespace GUILibrary.Controls
 {

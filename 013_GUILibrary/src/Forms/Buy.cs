@@ -156,7 +156,8 @@ namespace GUILibrary.Forms
             {
                 Cursor.Current = Cursors.Default;
                 MessageBox.Show(resources.GetString("NeedInternetBuy", LanguageManager.getInstance().GetLanguageMui()));
-                this.Close();
+                // A form can't be closed before it is shown: it closes as soon as it loads.
+                this.Load += new System.EventHandler(this.menuItem2_Click);
             }
             // Called after every dynamic option is added, so those controls are included in
             // whatever it adjusts.

@@ -43,10 +43,11 @@ namespace GUILibrary.Forms
         /// <summary>
         /// Builds the settings form for one channel. It loads that channel's config item and live
         /// Channel object, fills the fields from the config item, and lays out the rows by hand
-        /// inside a scrollable pane. Only the config item is written back on Done.
+        /// inside a scrollable pane. Done writes back the config item and the live Channel.
         /// </summary>
         public ChannelSettings(int channelId) {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ChannelSettings));
+            InitializeComponent();
 
             this.configManager = Evvaro.ConfigManager.getInstance();
             this.allChannelsConfig = this.configManager.getChannelsConfig();
@@ -212,6 +213,7 @@ namespace GUILibrary.Forms
         /// </summary>
         private void menuDone_Click(object sender, System.EventArgs e) {
             this.saveSettings();
+            this.affectChannel(this.channel.ID);
             this.Close();
         }
         private void menuCancel_Click(object sender, System.EventArgs e) {

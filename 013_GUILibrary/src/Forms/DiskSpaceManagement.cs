@@ -55,11 +55,6 @@ namespace GUILibrary.Forms
 			bCancelFlag = false;
             Utils.DpiHelper.AdjustAllControls(this);
             this.Paint += new PaintEventHandler(DiskSpaceManagement_Paint);
-
-			// start generating the channel list:
-			Thread t;
-			t=new Thread(new ThreadStart(DisplayAllChannels));
-			t.Start();
 		}
 		private void DiskSpaceManagement_Paint(object sender, PaintEventArgs e)
 		{
@@ -81,6 +76,10 @@ namespace GUILibrary.Forms
 		/// </summary>
 		private void DiskSpaceManagement_Load(object sender, System.EventArgs e)
 		{
+			// start generating the channel list once the form has a handle to Invoke on:
+			Thread t;
+			t=new Thread(new ThreadStart(DisplayAllChannels));
+			t.Start();
 		    this.memManagerCallback=new TimerCallback(updateMemValue);
             this.memManagerTimer=new System.Threading.Timer(memManagerCallback,null,1000,-1);
 			lstChannelsList.Focus();
@@ -450,8 +449,7 @@ namespace GUILibrary.Forms
 				// its channel.
 				int id=Convert.ToInt32(lstChannelsList.Items[lstChannelsList.SelectedIndices[0]].SubItems[3].Text);
 
-				// editor = ChannelEditor
-				ChannelEditor ce=new ChannelEditor(id);
+				ChannelSettings ce=new ChannelSettings(id);
 				ce.ShowDialog();
 			}else{
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DiskSpaceManagement));

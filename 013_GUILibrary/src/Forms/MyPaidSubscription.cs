@@ -57,7 +57,9 @@ namespace GUILibrary.Forms
                 Cursor.Current = Cursors.WaitCursor;
 
                 // If the call throws, the list stays empty and the error message is shown. The
-                // cursor is restored in both paths.
+                // cursor is restored in both paths. The old list is let go before the items are
+                // cleared, since a bound list's items can't be changed.
+                this.lstMySub.DataSource = null;
                 this.lstMySub.Items.Clear();
                 String[] result = Evvaro.WebServiceManager.getInstance().getUserPaidSubscrition(Evvaro.UserManager.getInstance().UserID);
                 this.lstMySub.DataSource = result;

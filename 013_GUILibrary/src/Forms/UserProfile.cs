@@ -421,12 +421,12 @@ namespace GUILibrary.Forms
 			u.PersonalInfos.City = this.txtCity.Text.ToString();
 			u.PersonalInfos.Country = this.txtCountry.Text.ToString();
 			u.PersonalInfos.Password = this.txtOldPassword.Text.ToString();
-            // Index 0 maps to Homme. Any other index, including -1 when nothing is selected, maps
-            // to Femme.
+            // Index 0 maps to Male. Any other index, including -1 when nothing is selected, maps
+            // to Female.
             if (this.comboSex.SelectedIndex == 0)
-                u.PersonalInfos.Sex = UserPersonalInfos.UserSex.Homme;
+                u.PersonalInfos.Sex = UserPersonalInfos.UserSex.Male;
             else
-                u.PersonalInfos.Sex = UserPersonalInfos.UserSex.Femme ;
+                u.PersonalInfos.Sex = UserPersonalInfos.UserSex.Female ;
             
             DateTime time = new System.DateTime( System.Convert.ToInt32(this.txtBirthYear.Text.ToString()),
                 System.Convert.ToInt32(this.txtBirthMonth.Text.ToString()), 

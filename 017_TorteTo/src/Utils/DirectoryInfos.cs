@@ -16,5 +16,16 @@ namespace Utils
             }
         }
 
+        public static int getDirectorySizeInKB(string directory)
+        {
+            if (!Directory.Exists(directory))
+                return 0;
+            long size = 0;
+            foreach (string file in Directory.GetFiles(directory, "*", SearchOption.AllDirectories))
+            {
+                size += new FileInfo(file).Length;
+            }
+            return (int)(size / 1024);
+        }
     }
 }

@@ -7,8 +7,8 @@ namespace Utils {
 
         public static string getApplicationRunningPath()
         {
-            string path = Assembly.GetExecutingAssembly().GetName().CodeBase.ToString();
-            return Path.GetDirectoryName(path) + "\\";
+            string path = Assembly.GetExecutingAssembly().Location.ToString();
+            return Path.GetDirectoryName(path) + Path.DirectorySeparatorChar;
         }
     }
 }

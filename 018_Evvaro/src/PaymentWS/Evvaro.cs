@@ -772,6 +772,16 @@ namespace Evvaro {
             return instance;
         }
 
+        /**
+        Give the address with the scheme and host of the server named by the "EvvaroServer"
+        setting, keeping its path and query; without the setting the address stays as it is.
+         * */
+        public static string getServerUrl(string url) {
+            string server = System.Configuration.ConfigurationManager.AppSettings["EvvaroServer"];
+            if (server == null || server.Length == 0)
+                return url;
+            return server.TrimEnd('/') + url.Substring(url.IndexOf('/', url.IndexOf("://") + 3));
+        }
 
         public void deleteChannelFromFolder(int channelID, int FolderID) {
             folderWS.RemoveChannelFromFolder(channelID, FolderID);
@@ -779,7 +789,7 @@ namespace Evvaro {
 
         public static void addChannelToFolder(int channelID, int folderID)
         {
-            Utils.HTTPReader.read(new System.Uri("http://www.evvaro.example/folderservice/addchanneltofolder.aspx?channelid=" + channelID + "&folderid=" + folderID));
+            Utils.HTTPReader.read(new System.Uri(getServerUrl("http://www.evvaro.example/folderservice/addchanneltofolder.aspx?channelid=" + channelID + "&folderid=" + folderID)));
         }
         public void createFolder(int userID, int parentFolderID, string folderName) {
             folderWS.AddFolderToUser(userID, parentFolderID, folderName);
@@ -876,13 +886,13 @@ namespace Evvaro {
 
         public static int createChannel(int userID, string url, string channelName, int nbItems, bool isPublic, bool isAdult)
         {
-            string[] ret = Utils.HTTPReader.read(new System.Uri(String.Format("http://www.evvaro.example/channelservice/CreateChannel.aspx?userid={0}&channelname={1}&url={2}&nbitems={3}&ispublic={4}&isadult={5}", userID, Utils.HttpUtility.UrlEncode(channelName), Utils.HttpUtility.UrlEncode(url), nbItems, isPublic, isAdult)));
+            string[] ret = Utils.HTTPReader.read(new System.Uri(getServerUrl(String.Format("http://www.evvaro.example/channelservice/CreateChannel.aspx?userid={0}&channelname={1}&url={2}&nbitems={3}&ispublic={4}&isadult={5}", userID, Utils.HttpUtility.UrlEncode(channelName), Utils.HttpUtility.UrlEncode(url), nbItems, isPublic, isAdult))));
             return  int.Parse(ret[0]);
         }
 
         public static FeedInfo getFeedInfo(string url) {
             FeedInfo result = new FeedInfo();
-            string[] text = Utils.HTTPReader.read(new System.Uri("http://www.evvaro.example/channelservice/feedinfo.aspx?url="+ Utils.HttpUtility.UrlEncode(url)));
+            string[] text = Utils.HTTPReader.read(new System.Uri(getServerUrl("http://www.evvaro.example/channelservice/feedinfo.aspx?url="+ Utils.HttpUtility.UrlEncode(url))));
             result.nbOfItem = int.Parse(text[1]);
             result.name = text[0];
             return result;
@@ -988,7 +998,7 @@ namespace Evvaro {
         }
 
         public static System.Collections.ArrayList getSubscribedIDS(int userID) {
-            string[] subIDs = Utils.HTTPReader.read(new System.Uri("http://www.evvaro.example/SubscriptionService/ChannelList.aspx?userid=" + userID.ToString()));
+            string[] subIDs = Utils.HTTPReader.read(new System.Uri(getServerUrl("http://www.evvaro.example/SubscriptionService/ChannelList.aspx?userid=" + userID.ToString())));
             System.Collections.ArrayList results = new System.Collections.ArrayList();
             for (int i = 0; i < subIDs.Length; i++) {
                 try {
@@ -1014,6 +1024,13 @@ namespace Evvaro {
             updateWS = new Evvaro.UpdateService.TorteToService();
             folderWS = new Evvaro.FolderService.Service();
             channelWS = new Evvaro.ChannelService.Service();
+            paymentWS.Url = getServerUrl(paymentWS.Url);
+            subService.Url = getServerUrl(subService.Url);
+            emailWS.Url = getServerUrl(emailWS.Url);
+            ws2.Url = getServerUrl(ws2.Url);
+            updateWS.Url = getServerUrl(updateWS.Url);
+            folderWS.Url = getServerUrl(folderWS.Url);
+            channelWS.Url = getServerUrl(channelWS.Url);
         }
 
         public void sendEmail(string subject, string userName, int userID,

@@ -1,6 +1,8 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace TorteTo.DietNetCF {
+    [StructLayout(LayoutKind.Sequential)]
     public class ProcessInfo {
             public IntPtr hProcess = IntPtr.Zero;
             public IntPtr hThread = IntPtr.Zero;
