@@ -773,11 +773,16 @@ namespace Evvaro {
         }
 
         /**
+        The "EvvaroServer" setting, read once before any proxy exists: under Mono, creating a
+        proxy hides the program's settings from later reads.
+         * */
+        private static string server = System.Configuration.ConfigurationManager.AppSettings["EvvaroServer"];
+
+        /**
         Give the address with the scheme and host of the server named by the "EvvaroServer"
         setting, keeping its path and query; without the setting the address stays as it is.
          * */
         public static string getServerUrl(string url) {
-            string server = System.Configuration.ConfigurationManager.AppSettings["EvvaroServer"];
             if (server == null || server.Length == 0)
                 return url;
             return server.TrimEnd('/') + url.Substring(url.IndexOf('/', url.IndexOf("://") + 3));
