@@ -52,13 +52,22 @@ void SystemIdleTimerReset(void)
 }
 
 /* Free space of the file system holding lpDirectoryName: bytes free to this user, total bytes
- * and free bytes. Returns 0 (and zeros) when the path cannot be examined. */
+ * and free bytes. As on the device, a folder not made yet is on the file system of its nearest
+ * existing parent. Returns 0 (and zeros) when the path cannot be examined. */
 int32_t GetDiskFreeSpaceEx(const char *lpDirectoryName, uint64_t *lpFreeBytesAvailableToCaller,
 		uint64_t *lpTotalNumberOfBytes, uint64_t *lpTotalNumberOfFreeBytes)
 {
 	struct statvfs st;
+	char path[4096];
+	char *slash = NULL;
+	int found = 0;
 
-	if (lpDirectoryName == NULL || statvfs(lpDirectoryName, &st) != 0) {
+	if (lpDirectoryName != NULL && strlen(lpDirectoryName) < sizeof(path)) {
+		strcpy(path, lpDirectoryName);
+		while (!(found = statvfs(path, &st) == 0) && errno == ENOENT && (slash = strrchr(path, '/')) != NULL && strcmp(path, "/") != 0)
+			slash[slash == path ? 1 : 0] = '\0';
+	}
+	if (!found) {
 		if (lpFreeBytesAvailableToCaller != NULL)
 			*lpFreeBytesAvailableToCaller = 0;
 		if (lpTotalNumberOfBytes != NULL)
