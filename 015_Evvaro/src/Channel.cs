@@ -592,7 +592,7 @@ namespace Evvaro
 										{
 											if(img.webUrl!="")
 											{
-												DownloadManager.Image test = new DownloadManager.Image(sampath,Utils.HttpUtility.HtmlDecode(img.webUrl),ID,itemId,sampath+".html");
+												DownloadManager.Image test = new DownloadManager.Image(sampath+"/",Utils.HttpUtility.HtmlDecode(img.webUrl),ID,itemId,sampath+".html");
 												((DownloadManager.DownloadableItem)test).Name=rsschannel.items[i].title+"@"+this.Name;
 												int IDD = test.getID();
 												if(!isTemp)
@@ -743,7 +743,7 @@ namespace Evvaro
 							{
 								if(!DownloadManager.DownloadManager.getInstance().isItemInQueue(getPodcastUrl(list[i])))
 								{
-									DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPathTemporary(list[i])+list[i]+"/Podcast/",getPodcastUrl(list[i]),ID,list[i]);
+									DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPathTemporary(list[i])+"/Podcast/",getPodcastUrl(list[i]),ID,list[i]);
 									item.Name=getItemTitle(list[i]);
 									DownloadManager.DownloadManager.getInstance().downloadItem(item,false);
 								}
