@@ -185,10 +185,12 @@ namespace Evvaro
 
 		/// <summary>
 		/// Replaces the singleton with a fresh load and starts its refresh thread. The previous
-		/// instance's refresh thread is not stopped here.
+		/// instance's refresh thread is not stopped here, but it no longer hears of finished
+		/// downloads.
 		/// </summary>
 		public static void Reload()
 		{
+			DownloadManager.DownloadManager.getInstance().removeObservator(instance);
 			instance = load();
 			instance.startRefreshing();
 		}
@@ -667,10 +669,7 @@ namespace Evvaro
 						// Channel deleted
 						if(ChannelDeleted != null)
 							ChannelDeleted(intIDList[i]);
-						// This path is rooted at the current drive, not at the download folder
-						// used by deleteChannelDataFolder.
-						if(System.IO.Directory.Exists((@"\" + intIDList[i] +@"\")))
-							System.IO.Directory.Delete((@"\" + intIDList[i]), true);
+						deleteChannelDataFolder(intIDList[i]);
 						this.channelHash.Remove( intIDList[i] );
 						deleteChannelDataFile( intIDList[i] );
 					}
@@ -781,8 +780,7 @@ namespace Evvaro
 								if(ChannelDeleted != null)
 									ChannelDeleted(channelIDList[i]);
 
-								if(System.IO.Directory.Exists((@"\" + channelIDList[i] +@"\")))
-									System.IO.Directory.Delete((@"\" + channelIDList[i]), true);
+								deleteChannelDataFolder(channelIDList[i]);
 								this.channelHash.Remove( channelIDList[i] );
 								deleteChannelDataFile( channelIDList[i] );							
 							}
