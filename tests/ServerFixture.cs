@@ -87,7 +87,10 @@ namespace EvvaroTests
 			}
 		}
 
-		private void stop()
+		/// <summary>
+		/// Stops the server; its state file stays for the next start.
+		/// </summary>
+		public void stop()
 		{
 			if (server != null && !server.HasExited)
 			{
