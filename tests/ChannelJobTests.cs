@@ -192,8 +192,8 @@ namespace EvvaroTests
 		}
 
 		/// <summary>
-		/// Logs the current user out, registers the account, then reloads the channels and folders
-		/// for it (Form1's Relogin).
+		/// Logs the current user out, registers the account, then reloads and syncs the channels
+		/// and folders for it (Form1's Relogin).
 		/// </summary>
 		public static ChannelController signUp(string name)
 		{
@@ -204,6 +204,8 @@ namespace EvvaroTests
 			UserManager.getInstance().register(name, "secret", "Ann", "Reader", name + "@example.org", new DateTime(1980, 1, 2), false, "", "", "Paris", "France", "75001", "");
 			channels.Reload();
 			FolderController.getInstance().Reload();
+			channels.forceSyncMyHub(false);
+			FolderController.getInstance().Sync();
 			return channels;
 		}
 
