@@ -1786,7 +1786,7 @@ namespace Evvaro
 					// getItemPath marks the item read as a side effect. ForcedDownload keeps
 					// checkPodcast from deleting the file once the item falls outside
 					// PodcastToDownload.
-					DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPath(itemID),getPodcastUrl(itemID),ID,itemID);
+					DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPath(itemID)+"/Podcast/",getPodcastUrl(itemID),ID,itemID);
 					item.setDownloadPriority(DownloadPriority.Urgent);
 					this.getItem(itemID).ForcedDownload=true;
 					item.Name=getItemTitle(itemID);
