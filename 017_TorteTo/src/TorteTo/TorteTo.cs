@@ -15,7 +15,7 @@ namespace TorteTo {
 
         private static void Main(string[] arguments) {
             for (int i = 0; i < arguments.Length; i++) {
-                if (arguments[i].Equals("/s")) {
+                if (arguments[i].Equals("/p")) {
                     try {
                         EvvaroProcessID = Int32.Parse(arguments[i + 1]);
                     }
@@ -91,18 +91,18 @@ namespace TorteTo {
 
         private bool checkForTotalDownload () {
             ArrayList files = new ArrayList();
-            if (!File.Exists(Path.Combine(this.runningPath, "update\\files.lst")))
+            if (!File.Exists(Path.Combine(this.updatePath, "files.lst")))
                 return false;
-            StreamReader sr = File.OpenText(Path.Combine(this.runningPath, "update\\files.lst"));
+            StreamReader sr = File.OpenText(Path.Combine(this.updatePath, "files.lst"));
             {
-                files.Add(Path.Combine(this.runningPath, "update\\files.lst"));                
+                files.Add(Path.Combine(this.updatePath, "files.lst"));                
                 System.Console.Write("Validation list :\r\n");
                     while (true)
                     {
                         string fileName = sr.ReadLine();
                         if (fileName == null) break;
-                        files.Add(Path.Combine(this.runningPath, "update\\" + fileName));
-                        System.Console.Write(Path.Combine(this.runningPath, "update\\" + fileName) + "\r\n");
+                        files.Add(Path.Combine(this.updatePath, fileName));
+                        System.Console.Write(Path.Combine(this.updatePath, fileName) + "\r\n");
                     }
             }
             sr.Close();
