@@ -448,6 +448,9 @@ namespace Evvaro
 				}
 			}
 
+			// Until the explorer has sized the view no row fits, and there is nothing to draw.
+			if (rowCount == 0)
+				return;
 			int itemCountOnScreen = colCount * rowCount;
 
 			int maxIndex = currentStartIndex + itemCountOnScreen;
