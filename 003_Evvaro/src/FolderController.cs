@@ -371,13 +371,13 @@ namespace Evvaro
 	  return folderManager.createFolder(parentFolderID, folderName);
 	}
 	/// <summary>
-	/// Renames the folder locally first, then on the web service. A web failure leaves the local
-	/// name already changed.
+	/// Renames the folder on the web service, then locally. A web failure leaves the local name
+	/// as it was.
 	/// </summary>
 	public void renameFolder(int folderID, string name)
 	{
-	  ((Folder)folderManager.getFolder(folderID)).Name = name;
 	  WebServiceManager.getInstance().RenameFolder(folderID, name);
+	  ((Folder)folderManager.getFolder(folderID)).Name = name;
 	}
 
     public int getNextFolder(int folderID) {

@@ -617,8 +617,8 @@ namespace DownloadManager
 			{
 				switch (item.getDownloadPriority())
 				{
-					// Urgent items go to the front and start before all others; Normal and Delayed
-					// both go to the back.
+					// Urgent items go to the front and start before all others; Normal items go
+					// before the first Delayed one, and Delayed items go to the back.
 					case DownloadPriority.Urgent: 
 						if (downloadQueue.Count > 0)
 							downloadQueue.Insert(0, item);
@@ -626,7 +626,10 @@ namespace DownloadManager
 							downloadQueue.Add(item);
 						break;
 					case DownloadPriority.Normal: 
-						downloadQueue.Add(item);
+						int index = 0;
+						while (index < downloadQueue.Count && ((DownloadableItem)downloadQueue[index]).getDownloadPriority() != DownloadPriority.Delayed)
+							index++;
+						downloadQueue.Insert(index, item);
 						break;
 					case DownloadPriority.Delayed: 
 						downloadQueue.Add(item);

@@ -72,6 +72,8 @@ namespace DownloadManager
 					tr.Close();
 
 					string newHtml=html.Replace(getCurrentlyDownloadingPath(((Image)sender).getID()),((Image)sender).getFilePath());
+					// An image that failed before shows the error picture until its retry succeeds.
+					newHtml=newHtml.Replace(getDownloadFailedPath(((Image)sender).getID()),((Image)sender).getFilePath());
 
 					TextWriter tw=new StreamWriter(htmlPath,false,System.Text.Encoding.UTF8);
 					tw.Write(newHtml);

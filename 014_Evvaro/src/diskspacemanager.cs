@@ -75,7 +75,7 @@ namespace Evvaro
                 System.String directory = System.IO.Path.GetDirectoryName(codeBase);
                 // The file lives under a per-user subfolder named by the user ID, so each user
                 // keeps a separate reserve setting.
-                Serializer.serializeObject(Path.Combine(directory, string.Format(@"{0}\{1}", UserManager.getInstance().UserID, fileName)), this);
+                Serializer.serializeObject(Path.Combine(directory, string.Format("{0}/{1}", UserManager.getInstance().UserID, fileName)), this);
             }
             catch (Exception e)
             {
@@ -90,7 +90,7 @@ namespace Evvaro
             System.String directory = System.IO.Path.GetDirectoryName(codeBase);
             try
             {
-                object loadedObject = Serializer.deserializeObject(Path.Combine(directory, string.Format(@"{0}\{1}", userID, fileName)));
+                object loadedObject = Serializer.deserializeObject(Path.Combine(directory, string.Format("{0}/{1}", userID, fileName)));
                 // Make sure it is of the right type
                 if (loadedObject.GetType() != typeof(DiskSpaceManager))
                     throw new Exception("Error in file");

@@ -724,9 +724,9 @@ namespace Evvaro
 		}
 
 		/// <summary>
-		/// Podcasts of the first PodcastToDownload items in id order, the oldest kept ones, are
-		/// queued. For later items, any queued download is cancelled and the local file is deleted
-		/// unless the user forced it.
+		/// Podcasts of the newest PodcastToDownload items (the highest ids) are queued, into the
+		/// item's folder. For older items, any queued download is cancelled and the local file is
+		/// deleted unless the user forced it.
 		/// </summary>
 		public void checkPodcast()
 		{
@@ -735,7 +735,7 @@ namespace Evvaro
 				int[] list = getItemIDList();
 				for(int i=0;i<list.Length;i++)
 				{
-					if(i<PodcastToDownload)
+					if(i>=list.Length-PodcastToDownload)
 					{
 						if(getPodcastUrl(list[i]).StartsWith("http"))
 						{
@@ -743,7 +743,7 @@ namespace Evvaro
 							{
 								if(!DownloadManager.DownloadManager.getInstance().isItemInQueue(getPodcastUrl(list[i])))
 								{
-									DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPathTemporary(list[i])+list[i]+"/Podcast/",getPodcastUrl(list[i]),ID,list[i]);
+									DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPathTemporary(list[i])+"/Podcast/",getPodcastUrl(list[i]),ID,list[i]);
 									item.Name=getItemTitle(list[i]);
 									DownloadManager.DownloadManager.getInstance().downloadItem(item,false);
 								}
@@ -1125,14 +1125,18 @@ namespace Evvaro
 						}
 						catch{}
 						
+						if(!itemToBeDeleted.getRead())
+							NbUnreadItem--;
 						itemHash.Remove(lastID-m_ItemToKeep);
 					}
 
 					path = Path.Combine(downloadConfig.getDownloadPath(),m_ID+"/");
 					path+=lastID.ToString();
+					// Counted before the item is in, so a first count of the items does not take
+					// it twice.
+					NbUnreadItem++;
 					itemHash.Add(lastID,new Item(lastID,MD5,podcastOnline,path,fullItemLink,name));
 					lastID++;
-					NbUnreadItem++;
 					save();
 					// lastID was just incremented, so this returns the id of the item just added.
 					return lastID-1;

@@ -185,10 +185,13 @@ namespace Evvaro
 
 		/// <summary>
 		/// Replaces the singleton with a fresh load and starts its refresh thread. The previous
-		/// instance's refresh thread is not stopped here.
+		/// instance's refresh thread is not stopped here, but it no longer hears of finished
+		/// downloads, which only the new instance's channels take.
 		/// </summary>
 		public static void Reload()
 		{
+			if (instance != null)
+				DownloadManager.DownloadManager.getInstance().removeObservator(instance);
 			instance = load();
 			instance.startRefreshing();
 		}

@@ -400,7 +400,7 @@ namespace Evvaro {
             try {
                 string codeBase = Assembly.GetExecutingAssembly().Location;
                 string directory = System.IO.Path.GetDirectoryName(codeBase);
-                Serializer.serializeObject(Path.Combine(directory, System.String.Format("{0}\\{1}", UserManager.getInstance().UserID, fileName)), this);
+                Serializer.serializeObject(Path.Combine(directory, System.String.Format("{0}/{1}", UserManager.getInstance().UserID, fileName)), this);
                 return;
             }
             catch (System.Exception err) {
@@ -881,7 +881,7 @@ namespace Evvaro {
             string codeBase = Assembly.GetExecutingAssembly().Location;
             string directory = System.IO.Path.GetDirectoryName(codeBase);
             try {
-                string absolute = Path.Combine (directory, System.String.Format ("{0}\\{1}", userID, fileName));
+                string absolute = Path.Combine (directory, System.String.Format ("{0}/{1}", userID, fileName));
                 object s = Serializer.deserializeObject (absolute);
                 if (s.GetType () != typeof (FolderManager)) throw new System.Exception ("Error in file");
                 fMgr = (FolderManager) s;

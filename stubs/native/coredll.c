@@ -52,13 +52,23 @@ void SystemIdleTimerReset(void)
 }
 
 /* Free space of the file system holding lpDirectoryName: bytes free to this user, total bytes
- * and free bytes. Returns 0 (and zeros) when the path cannot be examined. */
+ * and free bytes. As on the device, the folder itself need not exist yet: the volume it would be
+ * on answers (its nearest existing parent). Returns 0 (and zeros) when the path cannot be
+ * examined. */
 int32_t GetDiskFreeSpaceEx(const char *lpDirectoryName, uint64_t *lpFreeBytesAvailableToCaller,
 		uint64_t *lpTotalNumberOfBytes, uint64_t *lpTotalNumberOfFreeBytes)
 {
 	struct statvfs st;
+	char *path = lpDirectoryName == NULL ? NULL : strdup(lpDirectoryName);
+	char *slash;
+	int found = path != NULL && statvfs(path, &st) == 0;
 
-	if (lpDirectoryName == NULL || statvfs(lpDirectoryName, &st) != 0) {
+	while (!found && path != NULL && errno == ENOENT && (slash = strrchr(path, '/')) != NULL) {
+		slash[slash == path ? 1 : 0] = '\0';
+		found = statvfs(path, &st) == 0;
+	}
+	free(path);
+	if (!found) {
 		if (lpFreeBytesAvailableToCaller != NULL)
 			*lpFreeBytesAvailableToCaller = 0;
 		if (lpTotalNumberOfBytes != NULL)
