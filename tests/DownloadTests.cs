@@ -32,6 +32,11 @@ namespace EvvaroTests
 				Assert.Equal(0, site.count("/older.mp3"));
 				Assert.False(channel.getItem(older).gotLocalPodcast());
 				Assert.False(DownloadManager.DownloadManager.getInstance().isItemInQueue(episode));
+
+				// The user asks for the older one too.
+				channel.ForceDownload(older);
+				TestSupport.waitUntil(delegate { return channel.getItem(older).gotLocalPodcast(); }, 30);
+				Assert.Equal(Path.Combine(Path.Combine(channel.getItemPathTemporary(older), "Podcast"), "older.mp3"), channel.getPodcastUrl(older));
 				ChannelManager.getInstance().removeChannel(channel.ID);
 			}
 		}

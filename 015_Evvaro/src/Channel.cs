@@ -1787,10 +1787,10 @@ namespace Evvaro
 			{
 				if(!DownloadManager.DownloadManager.getInstance().isItemInQueue(getPodcastUrl(itemID)))
 				{
-					// getItemPath marks the item read as a side effect. ForcedDownload keeps
-					// checkPodcast from deleting the file once the item falls outside
-					// PodcastToDownload.
-					DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPath(itemID),getPodcastUrl(itemID),ID,itemID);
+					// getItemPath marks the item read as a side effect. The file goes to the
+					// item's folder, as checkPodcast's do. ForcedDownload keeps checkPodcast from
+					// deleting the file once the item falls outside PodcastToDownload.
+					DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPath(itemID)+"/Podcast/",getPodcastUrl(itemID),ID,itemID);
 					item.setDownloadPriority(DownloadPriority.Urgent);
 					this.getItem(itemID).ForcedDownload=true;
 					item.Name=getItemTitle(itemID);
