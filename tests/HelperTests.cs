@@ -9,6 +9,7 @@ using Xunit;
 
 namespace EvvaroTests
 {
+	[Collection("server")]
 	public class HelperTests
 	{
 		private class Subject : Observable

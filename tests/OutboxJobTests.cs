@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using Evvaro;
 using Xunit;
@@ -59,6 +60,9 @@ namespace EvvaroTests
 				outbox.addEmail("Later " + name, name, UserManager.getInstance().UserID, name + "@example.org", 3, "http://example.org/a", "", "", "friend@example.org", "<p>item</p>");
 				server.start("2.2.0");
 				Assert.True(outbox.haveItemInQueue());
+				TestSupport.saved();
+				OutboxManager read = (OutboxManager)Serializer.deserializeObject(Path.Combine(TestSupport.programFolder(), OutboxManager.fileName));
+				Assert.True(read.haveItemInQueue());
 				Thread.Sleep(4000);
 				Assert.DoesNotContain(subject, String.Join("\n", server.getMessages()));
 			}

@@ -10,7 +10,8 @@ namespace EvvaroTests
 	/// <summary>
 	/// Starts the stand-in server (EvvaroServer.exe, beside the tests) on the port the tests'
 	/// App.config names, with its state, static files and update folder in a new temporary
-	/// folder, and removes the program's own data files left by an earlier run.
+	/// folder, and removes the program's own data files left by an earlier run. Every test class
+	/// is in its collection, so that this happens before any test.
 	/// </summary>
 	public class ServerFixture : IDisposable
 	{

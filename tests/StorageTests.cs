@@ -33,6 +33,7 @@ namespace EvvaroTests
 		}
 	}
 
+	[Collection("server")]
 	public class StorageTests
 	{
 		[Fact]

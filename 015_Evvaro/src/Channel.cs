@@ -724,9 +724,9 @@ namespace Evvaro
 		}
 
 		/// <summary>
-		/// Podcasts of the first PodcastToDownload items in id order, the oldest kept ones, are
-		/// queued. For later items, any queued download is cancelled and the local file is deleted
-		/// unless the user forced it.
+		/// Podcasts of the newest PodcastToDownload items (the highest ids) are queued, into the
+		/// item's folder. For older items, any queued download is cancelled and the local file is
+		/// deleted unless the user forced it.
 		/// </summary>
 		public void checkPodcast()
 		{
@@ -735,7 +735,7 @@ namespace Evvaro
 				int[] list = getItemIDList();
 				for(int i=0;i<list.Length;i++)
 				{
-					if(i<PodcastToDownload)
+					if(i>=list.Length-PodcastToDownload)
 					{
 						if(getPodcastUrl(list[i]).StartsWith("http"))
 						{
@@ -1125,14 +1125,18 @@ namespace Evvaro
 						}
 						catch{}
 						
+						if(!itemToBeDeleted.getRead())
+							NbUnreadItem--;
 						itemHash.Remove(lastID-m_ItemToKeep);
 					}
 
 					path = Path.Combine(downloadConfig.getDownloadPath(),m_ID+"/");
 					path+=lastID.ToString();
+					// Counted before the item is in, so a first count of the items does not take
+					// it twice.
+					NbUnreadItem++;
 					itemHash.Add(lastID,new Item(lastID,MD5,podcastOnline,path,fullItemLink,name));
 					lastID++;
-					NbUnreadItem++;
 					save();
 					// lastID was just incremented, so this returns the id of the item just added.
 					return lastID-1;
@@ -1783,9 +1787,9 @@ namespace Evvaro
 			{
 				if(!DownloadManager.DownloadManager.getInstance().isItemInQueue(getPodcastUrl(itemID)))
 				{
-					// getItemPath marks the item read as a side effect. ForcedDownload keeps
-					// checkPodcast from deleting the file once the item falls outside
-					// PodcastToDownload.
+					// getItemPath marks the item read as a side effect. The file goes to the
+					// item's folder, as checkPodcast's do. ForcedDownload keeps checkPodcast from
+					// deleting the file once the item falls outside PodcastToDownload.
 					DownloadManager.DownloadableItem item = new DownloadManager.Podcast(getItemPath(itemID)+"/Podcast/",getPodcastUrl(itemID),ID,itemID);
 					item.setDownloadPriority(DownloadPriority.Urgent);
 					this.getItem(itemID).ForcedDownload=true;

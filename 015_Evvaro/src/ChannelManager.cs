@@ -190,7 +190,8 @@ namespace Evvaro
 		/// </summary>
 		public static void Reload()
 		{
-			DownloadManager.DownloadManager.getInstance().removeObservator(instance);
+			if (instance != null)
+				DownloadManager.DownloadManager.getInstance().removeObservator(instance);
 			instance = load();
 			instance.startRefreshing();
 		}
