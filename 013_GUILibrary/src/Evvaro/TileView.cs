@@ -125,12 +125,12 @@ namespace Evvaro
 				imgAttrib.SetColorKey(Color.FromArgb(255,0,245), Color.FromArgb(255,0,245));
 
 				int colCount = 2;
-				if (Screen.PrimaryScreen.WorkingArea.Width > Screen.PrimaryScreen.WorkingArea.Height)
+				if (FindForm().ClientSize.Width > FindForm().ClientSize.Height)
 					colCount = 3;
 
-				// Cell width fills the screen width minus 5 px margins and 5 px gaps. Example: 240
-				// wide, 2 columns gives (240-10-5)/2 = 112.
-				int cellWidth = (Screen.PrimaryScreen.WorkingArea.Width - 10 - (5*(colCount-1))) / colCount; //width
+				// Cell width fills the window's width (the screen's on the device) minus 5 px margins
+				// and 5 px gaps. Example: 240 wide, 2 columns gives (240-10-5)/2 = 112.
+				int cellWidth = (FindForm().ClientSize.Width - 10 - (5*(colCount-1))) / colCount; //width
 				// Cell height keeps the selection image's aspect ratio. Example: a 112 px cell
 				// over a 224x60 image gives 30.
 				int cellHeight = (int) ( ((float)(cellWidth) / (float)selectedItemImage.Width) * (float)selectedItemImage.Height); //height
@@ -214,7 +214,7 @@ namespace Evvaro
 					if((this.itemArray.Count - 1) >= (maxIndex))
 						showDown = true;
  
-					if (Screen.PrimaryScreen.WorkingArea.Width > Screen.PrimaryScreen.WorkingArea.Height)
+					if (FindForm().ClientSize.Width > FindForm().ClientSize.Height)
 					{
 						if(showUp)
 						{
@@ -334,7 +334,7 @@ namespace Evvaro
 			try
 			{
 				int colCount = 2;
-				if (Screen.PrimaryScreen.WorkingArea.Width > Screen.PrimaryScreen.WorkingArea.Height)
+				if (FindForm().ClientSize.Width > FindForm().ClientSize.Height)
 					colCount = 3;
 		
 
@@ -426,10 +426,10 @@ namespace Evvaro
 			imgAttrib.SetColorKey(Color.FromArgb(255,0,245), Color.FromArgb(255,0,245));
 
 			int colCount = 2;
-			if (Screen.PrimaryScreen.WorkingArea.Width > Screen.PrimaryScreen.WorkingArea.Height)
+			if (FindForm().ClientSize.Width > FindForm().ClientSize.Height)
 				colCount = 3;
 
-			int cellWidth = (Screen.PrimaryScreen.WorkingArea.Width - 10 - (5*(colCount-1))) / colCount; //width
+			int cellWidth = (FindForm().ClientSize.Width - 10 - (5*(colCount-1))) / colCount; //width
 			int cellHeight = (int) ( ((float)(cellWidth) / (float)selectedItemImage.Width) * (float)selectedItemImage.Height); //height
 
 
@@ -487,7 +487,7 @@ namespace Evvaro
 			if((this.itemArray.Count - 1) >= (maxIndex))
 				showDown = true;
 
-			if (Screen.PrimaryScreen.WorkingArea.Width > Screen.PrimaryScreen.WorkingArea.Height)
+			if (FindForm().ClientSize.Width > FindForm().ClientSize.Height)
 			{
 				if(showUp)
 				{

@@ -29,7 +29,7 @@ namespace GUILibrary.Forms
             ControlBox = false;
             Utils.DpiHelper.AdjustAllControls(this);
             // Placed after DPI scaling, two checkbox heights above the bottom edge.
-            chkDontShow.Location = new System.Drawing.Point(2, Height - 2 * chkDontShow.Height);
+            chkDontShow.Location = new System.Drawing.Point(2, ClientSize.Height - 2 * chkDontShow.Height);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -46,7 +46,7 @@ namespace GUILibrary.Forms
             // explanation.
             int lsize = (int)e.Graphics.MeasureString("t",smallBackFont).Height;
             e.Graphics.DrawString(helpExplanation, smallBackFont, backBrush, new RectangleF(2, 2 + 2 * lsize,
-                        Width, Height));
+                        ClientSize.Width, Height));
 
             // The checkbox is too small for its own caption, so the text is drawn beside it.
             e.Graphics.DrawString(Evvaro.LanguageManager.getInstance().getString("DontShowAgain"), smallBackFont,

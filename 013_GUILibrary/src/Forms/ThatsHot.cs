@@ -30,7 +30,7 @@ namespace GUILibrary.Forms
             ControlBox = false;
             Utils.DpiHelper.AdjustAllControls(this);
             // Placed after DPI scaling, two checkbox heights above the bottom edge.
-            chkDontShow.Location = new System.Drawing.Point(2, Height - 2 * chkDontShow.Height);
+            chkDontShow.Location = new System.Drawing.Point(2, ClientSize.Height - 2 * chkDontShow.Height);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -50,7 +50,7 @@ namespace GUILibrary.Forms
             // The explanation wraps inside a rectangle as wide as the form.
             e.Graphics.DrawString(Evvaro.LanguageManager.getInstance().getString("ThatsHotExplanation"),
                     smallBackFont, backBrush, new RectangleF(2, 2 + 2 * lsize,
-                        Width, Height));
+                        ClientSize.Width, Height));
 
             // The checkbox is only 15x15, so its own caption does not show. This text is drawn 4
             // pixels to its right instead.
