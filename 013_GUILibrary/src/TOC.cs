@@ -1829,6 +1829,9 @@ namespace GUILibrary
 			{
 				mainTview.Nodes.Add(item);
 				item.Expand();
+				// The keys and actions work on the selected node: a refilled tree starts on its first.
+				if (mainTview.Nodes.Count == 1)
+					mainTview.SelectedNode = item;
 			}
 			catch(Exception ex)
 			{

@@ -42,8 +42,9 @@ namespace GUILibrary.Forms
 
         /// <summary>
         /// Builds the settings form for one channel. It loads that channel's config item and live
-        /// Channel object, fills the fields from the config item, and lays out the rows by hand
-        /// inside a scrollable pane. Done writes back the config item and the live Channel.
+        /// Channel object, fills the fields from the Channel where it holds them and from the config
+        /// item otherwise, and lays out the rows by hand inside a scrollable pane. Done writes back
+        /// the config item and the live Channel.
         /// </summary>
         public ChannelSettings(int channelId) {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ChannelSettings));
@@ -98,9 +99,9 @@ namespace GUILibrary.Forms
             this.lblLogin.Text = resources.GetString("FeedLogin", Evvaro.LanguageManager.getInstance().GetLanguageMui());
             this.lblPassword.Text = resources.GetString("FeedPw", Evvaro.LanguageManager.getInstance().GetLanguageMui());
 
-            this.txtItemCount.Text = this.channelConfigItem.getItemCount().ToString();
-            this.txtEnclosureCount.Text = this.channelConfigItem.getEnclosureCount().ToString();
-            this.txtRefreshRate.Text = this.channelConfigItem.getRefreshRate().ToString();
+            this.txtItemCount.Text = this.channel.ItemToKeep.ToString();
+            this.txtEnclosureCount.Text = this.channel.PodcastToDownload.ToString();
+            this.txtRefreshRate.Text = this.channel.RefreshInterval.ToString();
             // getLogin and getPassword must return non-null strings, because ToString is called on
             // their results.
             this.txtLogin.Text = this.channelConfigItem.getLogin().ToString();
@@ -108,7 +109,7 @@ namespace GUILibrary.Forms
 
             this.chkTodayScreen.Checked = this.channelConfigItem.getTodayScreenStatus();
             this.chkPublic.Checked = this.channelConfigItem.getPublicStatus();
-            this.chkAdult.Checked = this.channelConfigItem.getAdultContentStatus();
+            this.chkAdult.Checked = this.channel.IsAdult;
 
             this.menuDone.Click += new System.EventHandler(this.menuDone_Click);
             this.menuCancel.Click += new System.EventHandler(this.menuCancel_Click);
@@ -221,12 +222,13 @@ namespace GUILibrary.Forms
         }
 
         /// <summary>
-        /// Copies the adult flag, item count and refresh interval from the form onto the live
-        /// Channel object.
+        /// Copies the adult flag, item count, enclosure count and refresh interval from the form
+        /// onto the live Channel object. The item count goes through the services, which keep it:
+        /// each sync brings theirs back.
         /// </summary>
         private void affectChannel(int channelId) {
+            this.channelManager.setChannelBasicSetting(channelId, (int) Convert.ToInt16(this.txtItemCount.Text.ToString()), (int) Convert.ToInt16(this.txtEnclosureCount.Text.ToString()), (int) Convert.ToInt16(this.txtRefreshRate.Text.ToString()));
             this.channel.IsAdult = this.chkAdult.Checked;
-            this.channel.ItemToKeep = (int) Convert.ToInt16(this.txtItemCount.Text.ToString());
             this.channel.RefreshInterval = (int) Convert.ToInt16(this.txtRefreshRate.Text.ToString());
         }
 

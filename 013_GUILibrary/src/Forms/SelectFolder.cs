@@ -16,6 +16,7 @@ namespace GUILibrary.Forms
         private TreeView treeView1;
         private MainMenu mainMenu1;
         private FolderController fCtrl;
+        private int selectedFolder = -1;
         private Label label1;
 
         /// <summary>
@@ -81,12 +82,11 @@ namespace GUILibrary.Forms
             }
         }
         /// <summary>
-        /// Valid only after OK, which requires a selected node; otherwise SelectedNode is null and
-        /// the cast fails.
+        /// The folder selected when OK was pressed: a closed dialog's tree has lost its selection.
         /// </summary>
         public int getSelectedFolder()
         {
-            return (int)treeView1.SelectedNode.Tag;
+            return selectedFolder;
         }
         #region Windows Form Designer generated code
         /// <summary>
@@ -172,6 +172,7 @@ namespace GUILibrary.Forms
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(SelectFolder));
             if (treeView1.SelectedNode != null)
             {
+                selectedFolder = (int)treeView1.SelectedNode.Tag;
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }
