@@ -45,8 +45,13 @@ namespace EvvaroTests
 			ChannelManager.getInstance().refreshChannel(second);
 			host = new ViewHost(channels);
 
-			// My Hub opens on the tree of folders and channels.
+			// Right on the title goes round My Hub, Discover and Management; Center shows the tree.
 			Assert.Equal("My Hub", host.view.getTitle());
+			host.keys(MoveDirection.Up, MoveDirection.Right);
+			Assert.Equal("Discover", host.view.getTitle());
+			host.keys(MoveDirection.Right, MoveDirection.Right, MoveDirection.Center);
+			Assert.Equal("My Hub", host.view.getTitle());
+			// My Hub shows the tree of folders and channels.
 			Assert.Equal(new string[] { "\\My Channels", " \\News", "  First", "  Second" }, host.tocNodes());
 			host.keys(MoveDirection.Down, MoveDirection.Center);
 			Assert.Equal("News", host.folderView().getTitle());

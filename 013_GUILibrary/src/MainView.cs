@@ -93,7 +93,7 @@ namespace GUILibrary
 		}
 
 		/// <summary>
-		/// Only while this control has smart focus, Right cycles My Channels to Discover to
+		/// Only while this control has smart focus, Right cycles My Hub to Discover to
 		/// Management, and any other title to My Hub. Left goes in reverse. Center on Discover
 		/// rebuilds that menu, and Center on Management is consumed without action.
 		/// </summary>
@@ -118,7 +118,7 @@ namespace GUILibrary
 				}
 				else if(direction == MoveDirection.Right)
 				{
-					if(getTitle() == "My Channels") 
+					if(getTitle() == "My Hub") 
 					{
 						showDiscover();
 						done = true;
@@ -147,7 +147,7 @@ namespace GUILibrary
 						showMyHub();
 						done = true;
 					}
-					else if(getTitle() == "My Channels")
+					else if(getTitle() == "My Hub")
 					{
 						showManagement();
 						done = true;
