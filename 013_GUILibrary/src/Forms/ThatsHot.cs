@@ -18,6 +18,11 @@ namespace GUILibrary.Forms
         private MainMenu mainMenu1;
 
         /// <summary>
+        /// The start of the names of the help's title and explanation in the language resources.
+        /// </summary>
+        protected string helpName = "ThatsHot";
+
+        /// <summary>
         /// Help screen about hot items. The designer texts are not localized; the visible texts are
         /// painted in OnPaint from the language manager.
         /// </summary>
@@ -41,14 +46,14 @@ namespace GUILibrary.Forms
                     new Rectangle(0, 0, Eula.getFuwBackground().Width, Eula.getFuwBackground().Height),
                     GraphicsUnit.Pixel);
 
-            e.Graphics.DrawString(Evvaro.LanguageManager.getInstance().getString("ThatsHotTitle"),
+            e.Graphics.DrawString(Evvaro.LanguageManager.getInstance().getString(helpName + "Title"),
                     smallBackFont, backBrush, 2,2);
             
             // The height of one text line leaves a blank line between the title and the
             // explanation.
             int lsize = (int)e.Graphics.MeasureString("t",smallBackFont).Height;
             // The explanation wraps inside a rectangle as wide as the form.
-            e.Graphics.DrawString(Evvaro.LanguageManager.getInstance().getString("ThatsHotExplanation"),
+            e.Graphics.DrawString(Evvaro.LanguageManager.getInstance().getString(helpName + "Explanation"),
                     smallBackFont, backBrush, new RectangleF(2, 2 + 2 * lsize,
                         ClientSize.Width, Height));
 
@@ -117,10 +122,16 @@ namespace GUILibrary.Forms
         /// </summary>
         private void menuItem1_Click(object sender, EventArgs e)
         {
-            Evvaro.ConfigManager.getInstance().getApplicationConfig().DisplayHotItemHelp = !chkDontShow.Checked;
+            setDisplayHelp(!chkDontShow.Checked);
             Evvaro.ConfigManager.getInstance().saveConfig();
             this.DialogResult = DialogResult.OK;
             this.Close();
 
-        }	}
+        }
+
+        protected virtual void setDisplayHelp(bool display)
+        {
+            Evvaro.ConfigManager.getInstance().getApplicationConfig().DisplayHotItemHelp = display;
+        }
+	}
 }
