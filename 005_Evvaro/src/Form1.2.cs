@@ -9,22 +9,9 @@ using Utils2003;
 using GUILibrary;
 using GUILibrary.Forms;
 using OpenNETCF.Diagnostics;
-using NetCF.Windows.Forms;
-using ConnectionManager;
-using Serializer;
 using DownloadManager;
-using WebServiceManager;
-using Controllers;
 using Utils;
-using EvvaroConfigManager;
-using ONetCF;
-using LanguageManager;
-using TodayPluginIntegration;
-using UserManager;
 using PlaylistManager;
-using UpdateManager;
-using DiskSpaceManager;
-using ChannelManager;
 
 namespace Evvaro
 {
@@ -77,7 +64,7 @@ namespace Evvaro
 		private System.Windows.Forms.MenuItem mnu3Thread;
 		private System.Windows.Forms.MenuItem menuItem10;
 		private System.Windows.Forms.MenuItem menuItem9;
-		private FolderView mainView;
+		private MainView mainView;
 		private MenuItem mnuFullScreen;
 		private MenuItem menuItem11;
 		private MenuItem menuItem12;
@@ -105,13 +92,13 @@ namespace Evvaro
  				case Keys.LWin:
 				{
 					if (mainView!=null)
-						mainView.SendKey(MoveDirection.LeftShoulder);
+						mainView.SendKey(MoveDirection.LeftHolded);
 					break;
 				}
 				case Keys.RWin:
 				{
 					if (mainView!=null)
-						mainView.SendKey(MoveDirection.RightShoulder);
+						mainView.SendKey(MoveDirection.RightHolded);
 					break;
 				}
 				case Keys.Up:
@@ -141,7 +128,7 @@ namespace Evvaro
 				case Keys.Select:
 				{
 					if (mainView!=null)
-						mainView.SendKey(MoveDirection.LaunchAction);
+						mainView.SendKey(MoveDirection.Center);
 					break;
 				}
 			}
@@ -153,10 +140,9 @@ namespace Evvaro
 
 		private void Form1_helpRequested(object sender, System.EventArgs e)
 		{
-			// CodeBase gives the executable path, and the tutorial is looked up relative to its
-			// folder.
-			string path = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase.ToString();
-			Process.Start(Path.Combine(Path.GetDirectoryName(path), "static\\EvvaroTutorial.htm"));
+			// The tutorial is looked up relative to the executable's folder.
+			string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
+			Process.Start(Path.Combine(Path.GetDirectoryName(path), "static/EvvaroTutorial.htm"));
 		}
 
 		private void Form1_refreshGUI(object sender, System.EventArgs e)
@@ -198,11 +184,11 @@ namespace Evvaro
 
 		private void installItem_Click(object sender, System.EventArgs e)
 		{
-			string path = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
 			string executablePath = Path.GetDirectoryName(path);
 			MessageBox.Show("The today plugin installation will begin when you’ll click ok.\r\nTo activate the plugin :\r\nGo to Windows Start Menu \r\n-> Settings -> Personnal \r\nTab -> Today\r\n","Instruction", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 			MessageBox.Show("Validate that Evvaro plugin\r\nis checked in the items tab\r\nand close the form.\r\nThe today plugin will then be displayed","Instruction", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-			Process.Start(Path.Combine(executablePath,"Plugin\\EvvaroTodayPlugin.CAB"));
+			Process.Start(Path.Combine(executablePath,"Plugin/EvvaroTodayPlugin.CAB"));
 			// The install entry removes itself after launching the CAB so the installer is not
 			// offered twice. This check skips the removal when the method is not called from a
 			// menu item.
@@ -212,10 +198,10 @@ namespace Evvaro
 
 		private void installHomeItem_Click(object sender, System.EventArgs e)
 		{
-			string path = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
 			string executablePath = Path.GetDirectoryName(path);
 			MessageBox.Show("The home plugin installation will begin when you click ok.\r\nTo activate the plugin, go in settings, home screen and change the home screen layout for Evvaro.\r\nThe home plugin will then be displayed","Instruction", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-			Process.Start(Path.Combine(executablePath,"Plugin\\HomescreenCab.CAB"));
+			Process.Start(Path.Combine(executablePath,"Plugin/HomescreenCab.CAB"));
 			if (sender.GetType() == typeof(System.Windows.Forms.MenuItem))
 				menuItem6.MenuItems.Remove((MenuItem)sender);
 		}
@@ -302,25 +288,11 @@ namespace Evvaro
 		private void ReSetView()
 		{
 			// -1 selects no particular entry inside the current folder.
-			mainView.setFolder(folderController.getCurrentFolder(),-1);
+			mainView.setFolderID(folderController.getCurrentFolder(),-1);
 		}
 		#endregion
 
 		#region MenuItem Handler
-
-		private void mnuSetting_Popup(object sender, System.EventArgs e)
-		{
-			// The editor submenu is rebuilt on every popup from the view's current actions, so it
-			// reflects whatever is shown at that moment.
-			this.mnuEditor.MenuItems.Clear();
-			ActionEntry[] entries = this.mainView.getLeftMenuAction();
-			foreach (ActionEntry entry in entries)
-			{
-				MenuItem mnuEntry = getMenuItem(entry);
-				if (mnuEntry != null)
-					this.mnuEditor.MenuItems.Add(mnuEntry);
-			}
-		}
 
 		/// <summary>
 		/// This converts an action tree into menus recursively. A null action yields null, which
@@ -349,37 +321,6 @@ namespace Evvaro
 			folderController.addChannelListToRoot(channelIDList);
 		}
 
-		private void menuItem_Click(object sender, System.EventArgs e)
-		{
-			Cursor.Current = Cursors.WaitCursor;
-			LanguageManager.LanguageManager languageManager = LanguageManager.LanguageManager.getInstance();
-			// The clicked item's text is the language name, so the menu text must match a name
-			// that LanguageManager accepts.
-			languageManager.SetLanguageMui(((MenuItem)sender).Text);
-			loadMui();
-			
-			// Update language menu
-			string[] languages = LanguageManager.LanguageManager.getAvailableLanguage();
-			// The language list is rebuilt so that exactly the current language is checked. Each
-			// new item gets this same handler.
-			mnuLanguage.MenuItems.Clear();
-			for (int i = 0; i < languages.Length; i++)
-			{
-				try
-				{
-					MenuItem tempItem = new MenuItem();
-					tempItem.Text = languages[i];
-					if (LanguageManager.LanguageManager.getInstance().isCurrentLanguage(languages[i]))
-						tempItem.Checked = true;
-					else
-						tempItem.Checked = false;
-					tempItem.Click += new EventHandler(menuItem_Click);
-					mnuLanguage.MenuItems.Add(tempItem);
-				}
-				catch {}
-			}
-			Cursor.Current = Cursors.Default;
-		}
 		#endregion
 
 		#region Constructor/Destructor
@@ -391,14 +332,20 @@ namespace Evvaro
 			//
 			// Requis pour la prise en charge du concepteur Windows Form
 			//
-			InitializeComponent();
+			Init();
+			Load += new System.EventHandler(Form1_Load);
+			Closing += new System.ComponentModel.CancelEventHandler(Form1_Closing);
+			// As on the device, the client area starts under the 26 pixel title bar, where the
+			// key handler measures taps from; here the menu bar lies between the two.
+			StartPosition = FormStartPosition.Manual;
+			Location = new Point(0, 26 - SystemInformation.MenuHeight);
 		}
 		#endregion
 
 		#region Implicit code
 		private void Init()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new global::System.ComponentModel.ComponentResourceManager(typeof(Evvaro.Form1));
+			System.ComponentModel.ComponentResourceManager resources = new global::System.ComponentModel.ComponentResourceManager(typeof(Form1));
 			this.mainMenu1 = new global::System.Windows.Forms.MainMenu();
 			this.menuItem1 = new global::System.Windows.Forms.MenuItem();
 			this.mnuSetting = new global::System.Windows.Forms.MenuItem();
@@ -600,105 +547,9 @@ namespace Evvaro
 			this.Menu = this.mainMenu1;
 			this.Text = resources.GetString("$this.Text");
 		}
-
-		/// <summary>
-		/// Used to loadMUI
-		/// </summary>
-		private void loadMui()
-		{
-			// MUI HANDLING
-			System.ComponentModel.ComponentResourceManager resources = new global::System.ComponentModel.ComponentResourceManager(typeof(Evvaro.Form1));
-			// Each string is looked up with the selected MUI culture. The resource keys must match
-			// the ones Init uses.
-			this.menuItem1.Text = resources.GetString("menuItem1.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuSetting.Text = resources.GetString("mnuSetting.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuEditor.Text = resources.GetString("mnuEditor.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuDiscover.Text = resources.GetString("mnuDiscover.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuDiscNewest.Text = resources.GetString("mnuDiscNewest.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuDiscPopular.Text = resources.GetString("mnuDiscPopular.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuDiscSuggestions.Text = resources.GetString("mnuDiscSuggestions.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuDiscSearch.Text = resources.GetString("mnuDiscSearch.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuPlaylist.Text = resources.GetString("mnuPlaylist.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuPlsAudio.Text = resources.GetString("mnuPlsAudio.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuPlsVideo.Text = resources.GetString("mnuPlsVideo.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuManagement.Text = resources.GetString("mnuManagement.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.menuItem5.Text = resources.GetString("menuItem5.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuChannelRefresh.Text = resources.GetString("mnuChannelRefresh.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuPodcastQueue.Text = resources.GetString("mnuPodcastQueue.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuImageQueue.Text = resources.GetString("mnuImageQueue.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.menuItem3.Text = resources.GetString("menuItem3.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.menuItem6.Text = resources.GetString("menuItem6.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuDownloadSettings.Text = resources.GetString("mnuDownloadSettings.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.menuItem7.Text = resources.GetString("menuItem7.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnu1Thread.Text = resources.GetString("mnu1Thread.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnu2Thread.Text = resources.GetString("mnu2Thread.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnu3Thread.Text = resources.GetString("mnu3Thread.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuEnlargeTitleBar.Text = resources.GetString("mnuEnlargeTitleBar.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuStatusMonitor.Text = resources.GetString("mnuStatusMonitor.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuMemory.Text = resources.GetString("mnuMemory.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuConnection.Text = resources.GetString("mnuConnection.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.menuItem4.Text = resources.GetString("menuItem4.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuUserProfile.Text = resources.GetString("mnuUserProfile.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuAbout.Text = resources.GetString("mnuAbout.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuGesture.Text = resources.GetString("mnuGesture.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuLanguage.Text = resources.GetString("mnuLanguage.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuLogout.Text = resources.GetString("mnuLogout.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.mnuClose.Text = resources.GetString("mnuClose.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.menuItem9.Text = resources.GetString("menuItem9.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-			this.Text = resources.GetString("$this.Text", LanguageManager.LanguageManager.getInstance().GetLanguageMui());
-
-			// The view may not exist yet when this runs during startup, so it is only reloaded
-			// when present.
-			if (mainView != null)
-				mainView.reloadMUI();
-		}
 		#endregion
 
 		#region Method
-		/// <summary>
-		/// Used to communicated with the server in order to login
-		/// </summary>
-		private void Relogin()
-		{
-			// The connection check is called for its side effect and its result is ignored.
-			ConnectionManager.ConnectionManager.getInstance().isConnectionAvailable("Relogin");
-			// Show login form
-			UserStartup frmStartup = new UserStartup();
-			frmStartup.setUserController(userController);
-			if (frmStartup.ShowDialog() == DialogResult.OK)
-			{
-				Cursor.Current = Cursors.WaitCursor;
-				// We need to remove data previously fetch
-				channelController.Reload();
-				PlaylistManager.PlaylistManager.Reload();
-				ConfigManager.getInstance().Reload();
-				DiskSpaceManager.Reload();
-				folderController.Sync();
-				folderController.Reload();
-				channelController.forceSyncMyHub(false);
-				folderController.Sync();
-				ReSetView();
-				// Temporary users cannot edit a profile, so that menu entry is disabled for them.
-				if (userController.isTemporaryUser())
-					mnuUserProfile.Enabled = false;
-				else
-					mnuUserProfile.Enabled = true;
-
-				mainView.showMyHub();
-			}
-			else
-			{
-				// Declining to log in again leaves no usable session, so the application
-				// terminates.
-				try
-				{
-					terminateSafely();
-				}
-				catch (Exception) {}
-			}
-			Cursor.Current  = Cursors.Default;
-
-		}
 		public void emulateKey(object sender, EventArgs e)
 		{
 			// TickCount modulo 4 picks one of four directions in a pseudo-random way. TickCount
@@ -903,7 +754,7 @@ namespace Evvaro
 							idChannelToSubscribe.Add(int.Parse(idToSubscribes[i].ToString()));
 					try
 					{
-						ChannelManager.ChannelManager.getInstance().subscribeToChannels((int[])idChannelToSubscribe.ToArray(typeof(int)));
+						ChannelManager.getInstance().subscribeToChannels((int[])idChannelToSubscribe.ToArray(typeof(int)));
 					}
 					catch {}
 					for (int i = 0; i < idToUnsubscribes.Count; i++)
@@ -911,7 +762,7 @@ namespace Evvaro
 						{
 							try
 							{  
-								WebServiceManager.WebServiceManager.getInstance().deleteChannel(int.Parse(idToUnsubscribes[i].ToString()),UserManager.UserManager.getInstance().UserID);
+								WebServiceManager.getInstance().deleteChannel(int.Parse(idToUnsubscribes[i].ToString()),UserManager.getInstance().UserID);
 								channelController.DeleteChannel(int.Parse(idToUnsubscribes[i].ToString()));
 							}
 							catch {}
@@ -972,7 +823,7 @@ namespace Evvaro
 		{
 			try
 			{
-				LanguageManager.LanguageManager languageManager = LanguageManager.LanguageManager.getInstance();
+				LanguageManager languageManager = LanguageManager.getInstance();
 				if (System.Windows.Forms.MessageBox.Show(languageManager.getString("LogoutConfirm"),"Confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
 				{
 					Cursor.Current = Cursors.WaitCursor;
@@ -1003,12 +854,15 @@ namespace Evvaro
 		/// </summary>
 		private void SwitchFullScreen()
 		{
-			if (WindowState == FormWindowState.Normal)
+			// Without a window manager the form's state stays Normal, so the menu bar tells the mode.
+			if (Menu != null)
 			// switch to full screen
 			{
 				// Full screen drops the menu bar so the client area grows. Restoring it must come
 				// with the Normal state, or the menu would be lost.
 				Menu = null;
+				// The screen's top, as on the device: no window manager maximizes the form here.
+				Location = Point.Empty;
 				WindowState = FormWindowState.Maximized;
 			}
 			else
@@ -1016,11 +870,12 @@ namespace Evvaro
 			{
 				Menu = mainMenu1;
 				WindowState = FormWindowState.Normal;
+				Location = new Point(0, 26 - SystemInformation.MenuHeight);
 			}
 			// The view is resized to the new client size, and the key handler is told the mode so
 			// the hardware keys behave to match it.
 			mainView.setSize(ClientSize.Width,ClientSize.Height);
-			HardWareKeyHandler.getInstance().setFullScreen(WindowState == FormWindowState.Maximized);
+			HardWareKeyHandler.HardWareKeyHandler.getInstance().setFullScreen(Menu == null);
 		}
 
 		private void menuItem1_Click_1(object sender, System.EventArgs e)
@@ -1051,7 +906,7 @@ namespace Evvaro
 				DownloadManager.DownloadManager.getInstance().save();
 				if (folderController != null)
 					folderController.save();
-                Serializer.Serializer.getInstance().faster();
+                Serializer.getInstance().faster();
 				Cursor.Current = Cursors.Default;
 				Saving frmSave = new Saving();
 				frmSave.ShowDialog();
@@ -1068,7 +923,7 @@ namespace Evvaro
 		{
 			try
 			{
-				String generatedList = PlaylistManager.PlaylistManager.getInstance().getAudioPlaylist();
+				String generatedList = PlaylistManager.getInstance().getAudioPlaylist();
 				// An empty path means the playlist has no items. A non-empty path that does not
 				// exist on disk means generation failed.
 				if (generatedList.Length == 0)
@@ -1090,7 +945,7 @@ namespace Evvaro
 		{
 			try
 			{
-				String generatedList = PlaylistManager.PlaylistManager.getInstance().getVideoPlaylist();
+				String generatedList = PlaylistManager.getInstance().getVideoPlaylist();
 
 				if (generatedList.Length == 0)
 					MessageBox.Show("There's currently no item in this playlist","Warning", MessageBoxButtons.OK,MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button1);
@@ -1110,7 +965,7 @@ namespace Evvaro
 		{
 			try
 			{
-				mainView.ShowNewestChannels();
+				mainView.showNewestChannels();
 			}
 			catch(Exception) {}
 		}
@@ -1119,7 +974,7 @@ namespace Evvaro
 		{
 			try
 			{
-				mainView.ShowMostPopularsChannels();
+				mainView.showMostPopularChannels();
 			}
 			catch(Exception) {}
 		}
@@ -1128,7 +983,7 @@ namespace Evvaro
 		{
 			try
 			{
-				mainView.ShowSuggestedChannels();
+				mainView.showSuggestedChannels();
 			}
 			catch(Exception) {}
 		}
@@ -1137,16 +992,7 @@ namespace Evvaro
 		{
 			try
 			{
-				mainView.ShowChannelSearch();
-			}
-			catch(Exception) {}
-		}
-
-		private void mnuDownloadSettings_Click(object sender, System.EventArgs e)
-		{
-			try
-			{
-				FolderView.ShowDownloadSettings();
+				mainView.showChannelSearch();
 			}
 			catch(Exception) {}
 		}
@@ -1156,15 +1002,6 @@ namespace Evvaro
 			try
 			{
 				mainView.ShowChannelRefreshQueue();
-			}
-			catch(Exception) {}
-		}
-
-		private void mnuPodcastQueue_Click(object sender, System.EventArgs e)
-		{
-			try
-			{
-				FolderView.ShowPodcastQueue();
 			}
 			catch(Exception) {}
 		}
@@ -1186,32 +1023,6 @@ namespace Evvaro
 			}
 			catch(Exception) {}
 
-		}
-
-		private void mnuUserProfile_Click(object sender, System.EventArgs e)
-		{
-			try
-			{
-				FolderView.ShowProfileEditor();
-			}
-			catch(Exception) {}
-		}
-
-		private void mnuAbout_Click(object sender, System.EventArgs e)
-		{
-			try
-			{
-				FolderView.ShowAbout();
-			}
-			catch(Exception) {}
-		}
-		private void mnuImageQueue_Click(object sender, System.EventArgs e)
-		{
-			try
-			{
-				FolderView.ShowImageQueue();
-			}
-			catch(Exception) {}
 		}
 
 		private void menuItem4_Click_1(object sender, System.EventArgs e)
@@ -1382,14 +1193,14 @@ namespace Evvaro
 			keyForm.ShowDialog();
 			// The full-screen key is reread from config after the dialog, whether or not it was
 			// changed.
-			HardWareKeyHandler.getInstance().setFullScreenKey(ConfigManager.getInstance().getApplicationConfig().FullScreenKey);
+			HardWareKeyHandler.HardWareKeyHandler.getInstance().setFullScreenKey(ConfigManager.getInstance().getApplicationConfig().FullScreenKey);
 		}
 
 		private void menuItem12_Click(object sender, EventArgs e)
 		{
 			KeyAssigment keyForm = new KeyAssigment();
 			keyForm.ShowDialog();
-			HardWareKeyHandler.getInstance().setFullScreenKey(ConfigManager.getInstance().getApplicationConfig().FullScreenKey);
+			HardWareKeyHandler.HardWareKeyHandler.getInstance().setFullScreenKey(ConfigManager.getInstance().getApplicationConfig().FullScreenKey);
 		}
 	}
 }

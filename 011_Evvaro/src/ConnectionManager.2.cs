@@ -486,6 +486,9 @@ namespace Evvaro
 
 
 		private static ConnectionManager instance;
+		// One caller at a time: threads starting together would each read the file, and the one
+		// refused by the other's open would start over with empty lists and save them.
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public static ConnectionManager getInstance()
 		{
 			if(instance == null)

@@ -84,6 +84,24 @@ namespace HardWareKeyHandler
 
         System.Collections.Stack DelegateStack = new System.Collections.Stack();
 		bool isPocketPC = false;
+		bool isFullScreen = false;
+		int fullScreenKey = -1;
+
+        /// <summary>
+        /// In full screen no title bar lies above the form, so taps need no 26 pixel correction.
+        /// </summary>
+        public void setFullScreen(bool fullScreen)
+        {
+            isFullScreen = fullScreen;
+        }
+
+        /// <summary>
+        /// The virtual key code passed on as Keys.Zoom; -1 for none.
+        /// </summary>
+        public void setFullScreenKey(int key)
+        {
+            fullScreenKey = key;
+        }
 
         /// <summary>
         /// 保持最近一个Delegate到栈顶
@@ -158,8 +176,8 @@ namespace HardWareKeyHandler
                 {
                     // 取得栈顶有效方法
                    KeyEventHandler Delegate = (KeyEventHandler)DelegateStack.Peek();
-                    // Keys other than the four arrows and return leave intercept false, so the
-                    // message still reaches the focused window.
+                    // Keys other than the four arrows, return and the full-screen key leave
+                    // intercept false, so the message still reaches the focused window.
                     switch (m.WParam.ToInt32())
                     {
 
@@ -190,6 +208,13 @@ namespace HardWareKeyHandler
                             Delegate(null, new KeyEventArgs(Keys.Select));
                             intercept = true;
                             break;
+                        default:
+                            if (m.WParam.ToInt32() == fullScreenKey)
+                            {
+                                Delegate(null, new KeyEventArgs(Keys.Zoom));
+                                intercept = true;
+                            }
+                            break;
                     }
                 }
             }
@@ -211,7 +236,7 @@ namespace HardWareKeyHandler
                         Rectangle rectangle = Win32Window.GetWindowRect(m.HWnd);
                         xDwn += rectangle.X;
                         yDwn += rectangle.Y;
-                        if (isPocketPC)
+                        if (isPocketPC && !isFullScreen)
                             yDwn -= 26;				
                         if (mouseDown != null)
                         {
@@ -232,7 +257,7 @@ namespace HardWareKeyHandler
                         Rectangle rectangle2 = Win32Window.GetWindowRect(m.HWnd);
                         xUp += rectangle2.X;
                         yUp += rectangle2.Y;
-                        if (isPocketPC)
+                        if (isPocketPC && !isFullScreen)
                             yUp -= 26;	
 
                         if (mouseUp != null)

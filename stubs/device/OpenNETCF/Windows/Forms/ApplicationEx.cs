@@ -1,7 +1,7 @@
 // Stand-in for OpenNETCF.Windows.Forms.ApplicationEx (OpenNETCF Smart Device Framework), the
 // message loop that hands every message to the filters added with AddMessageFilter. Here the
-// WinForms message loop runs, and one WinForms message filter passes each of its messages to
-// those filters.
+// WinForms message loop runs, and one WinForms message filter passes the messages of the form
+// that Run shows to those filters.
 using System;
 using System.Collections;
 using System.Windows.Forms;
@@ -12,6 +12,7 @@ namespace OpenNETCF.Windows.Forms
 	{
 		private static ArrayList messageFilters = new ArrayList();
 		private static FilterBridge bridge = null;
+		private static Form runForm = null;
 
 		private ApplicationEx()
 		{
@@ -22,6 +23,7 @@ namespace OpenNETCF.Windows.Forms
 		/// </summary>
 		public static void Run(Form mainForm)
 		{
+			runForm = mainForm;
 			if (bridge == null)
 			{
 				bridge = new FilterBridge();
@@ -67,6 +69,12 @@ namespace OpenNETCF.Windows.Forms
 		{
 			public bool PreFilterMessage(ref System.Windows.Forms.Message m)
 			{
+				// On the device, dialogs and menus run loops of their own, which the filters never
+				// see: only messages for the form that Run shows reach them, and none while one of
+				// its menus is open (the menu then holds the form's capture).
+				Control target = Control.FromHandle(m.HWnd);
+				if (target == null || target.TopLevelControl != runForm || runForm.Capture)
+					return false;
 				Microsoft.WindowsCE.Forms.Message ceMessage = Microsoft.WindowsCE.Forms.Message.Create(m.HWnd, m.Msg, m.WParam, m.LParam);
 				return ApplicationEx.filterMessage(ref ceMessage);
 			}

@@ -1,0 +1,209 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Evvaro;
+using Xunit;
+
+namespace EvvaroTests
+{
+	/// <summary>
+	/// The program's main window, run as Main runs it (ApplicationEx.Run) on a thread of its own,
+	/// once for all the tests that drive it. Each dialog it opens is handed to answer, which may
+	/// fill it in and names the soft key or button to press, as a user would.
+	/// </summary>
+	internal class MainWindow
+	{
+		public delegate string Answer(Form dialog);
+		public delegate void Work();
+		private delegate string Press(Form dialog, string key);
+
+		public static Form1 form;
+		public static Answer answer;
+		public static ArrayList seen = new ArrayList();
+		public static string[] firstStart;
+		public static string firstTitle;
+		private static ArrayList answered = new ArrayList();
+		private static ManualResetEvent shown = new ManualResetEvent(false);
+
+		public static Form1 start()
+		{
+			if (form == null)
+			{
+				// A first start: no user is logged in.
+				new UserController().LogoutUser();
+				answer = new Answer(firstStartAnswer);
+				Thread thread = new Thread(new ThreadStart(run));
+				thread.IsBackground = true;
+				thread.Start();
+				Assert.True(shown.WaitOne(180000));
+			}
+			return form;
+		}
+
+		/// <summary>
+		/// First use: agree, no account, then Next through the wizard, keeping data already there.
+		/// </summary>
+		private static string firstStartAnswer(Form dialog)
+		{
+			if (dialog.Menu == null)
+				return "No";
+			if (dialog is GUILibrary.Eula)
+				return "I agree";
+			if (dialog is GUILibrary.UserStartup)
+				((ComboBox)find(dialog, typeof(ComboBox))).SelectedIndex = 2;
+			return dialog is GUILibrary.FuwTutorial ? "Finish" : "Next";
+		}
+
+		private static void run()
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += new EventHandler(answerDialogs);
+			timer.Start();
+			form = new Form1();
+			form.Shown += new EventHandler(formShown);
+			OpenNETCF.Windows.Forms.ApplicationEx.Run(form);
+		}
+
+		private static void formShown(object sender, EventArgs e)
+		{
+			// Leaves out the question about data an earlier use left.
+			seen.Remove("MessageBoxForm");
+			firstStart = (string[])seen.ToArray(typeof(string));
+			firstTitle = view().getTitle();
+			shown.Set();
+		}
+
+		private static void answerDialogs(object sender, EventArgs e)
+		{
+			for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+			{
+				Form dialog = Application.OpenForms[i];
+				if (dialog != form && dialog.Visible && !answered.Contains(dialog))
+				{
+					answered.Add(dialog);
+					seen.Add(dialog.GetType().Name);
+					string key = answer(dialog);
+					// Pressed from the loop, not from this tick: a dialog it opens gets ticks too.
+					if (key != null)
+						dialog.BeginInvoke(new Press(press), new object[] { dialog, key });
+					return;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Runs work on the window's thread; dialogs it opens are answered meanwhile.
+		/// </summary>
+		public static void run(Work work)
+		{
+			IAsyncResult done = form.BeginInvoke(work);
+			Assert.True(done.AsyncWaitHandle.WaitOne(180000));
+			form.EndInvoke(done);
+		}
+
+		/// <summary>
+		/// Opens the main menu along path, as the menus pop up, and clicks its last entry.
+		/// </summary>
+		public static void click(params string[] path)
+		{
+			run(delegate
+			{
+				Menu menu = form.Menu;
+				MenuItem item = null;
+				for (int i = 0; i < path.Length; i++)
+				{
+					if (item != null)
+						typeof(MenuItem).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(item, new object[] { EventArgs.Empty });
+					item = null;
+					foreach (MenuItem entry in menu.MenuItems)
+						if (entry.Text == path[i])
+							item = entry;
+					Assert.True(item != null, path[i]);
+					menu = item;
+				}
+				item.PerformClick();
+			});
+		}
+
+		/// <summary>
+		/// Presses the soft key, menu entry (at any depth) or button of the dialog named key.
+		/// </summary>
+		public static string press(Form dialog, string key)
+		{
+			MenuItem item = dialog.Menu == null ? null : findItem(dialog.Menu.MenuItems, key);
+			if (item != null)
+				item.PerformClick();
+			else
+				((Button)find(dialog, key)).PerformClick();
+			return key;
+		}
+
+		private static MenuItem findItem(Menu.MenuItemCollection items, string text)
+		{
+			foreach (MenuItem item in items)
+			{
+				if (item.Text == text)
+					return item;
+				MenuItem inner = findItem(item.MenuItems, text);
+				if (inner != null)
+					return inner;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The first control under parent of the given type, or showing the given text.
+		/// </summary>
+		public static Control find(Control parent, object typeOrText)
+		{
+			foreach (Control control in parent.Controls)
+			{
+				if (typeOrText is Type ? ((Type)typeOrText).IsInstanceOfType(control) : control.Text.Replace("&", "") == (string)typeOrText)
+					return control;
+				Control inner = find(control, typeOrText);
+				if (inner != null)
+					return inner;
+			}
+			return null;
+		}
+
+		public static GUILibrary.MainView view()
+		{
+			return (GUILibrary.MainView)typeof(Form1).GetField("mainView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+		}
+
+		/// <summary>
+		/// The text of the page the view shows.
+		/// </summary>
+		public static string page()
+		{
+			return pageIn(form);
+		}
+
+		private static string pageIn(Control parent)
+		{
+			foreach (Control control in parent.Controls)
+			{
+				if (control is OpenNETCF.Windows.Forms.WebBrowser && control.Visible)
+					return ((OpenNETCF.Windows.Forms.WebBrowser)control).DocumentText;
+				string inner = pageIn(control);
+				if (inner != null)
+					return inner;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Hands the device's message (a key or a tap at a point of target) to the message filters,
+		/// as the device's message loop does.
+		/// </summary>
+		public static void send(Control target, int msg, int wParam, int x, int y)
+		{
+			object[] args = new object[] { Microsoft.WindowsCE.Forms.Message.Create(target.Handle, msg, new IntPtr(wParam), new IntPtr((y << 16) | x)) };
+			typeof(OpenNETCF.Windows.Forms.ApplicationEx).GetMethod("filterMessage", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+		}
+	}
+}
