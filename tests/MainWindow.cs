@@ -11,7 +11,8 @@ namespace EvvaroTests
 	/// <summary>
 	/// The program's main window, run as Main runs it (ApplicationEx.Run) on a thread of its own,
 	/// once for all the tests that drive it. Each dialog it opens is handed to answer, which may
-	/// fill it in and names the soft key or button to press, as a user would.
+	/// fill it in and names the soft key or button to press, as a user would (null: none; "":
+	/// not ready yet).
 	/// </summary>
 	internal class MainWindow
 	{
@@ -31,8 +32,12 @@ namespace EvvaroTests
 		{
 			if (form == null)
 			{
-				// A first start: no user is logged in.
-				new UserController().LogoutUser();
+				// A first start: no user is logged in (a channel controller hears the log-out).
+				if (UserManager.getInstance().UserID != -1)
+				{
+					new ChannelController();
+					new UserController().LogoutUser();
+				}
 				answer = new Answer(firstStartAnswer);
 				Thread thread = new Thread(new ThreadStart(run));
 				thread.IsBackground = true;
@@ -84,8 +89,14 @@ namespace EvvaroTests
 				if (dialog != form && dialog.Visible && !answered.Contains(dialog))
 				{
 					answered.Add(dialog);
-					seen.Add(dialog.GetType().Name);
 					string key = answer(dialog);
+					if (key == "")
+					{
+						// Not ready yet: asked again at the next tick.
+						answered.Remove(dialog);
+						return;
+					}
+					seen.Add(dialog.GetType().Name);
 					// Pressed from the loop, not from this tick: a dialog it opens gets ticks too.
 					if (key != null)
 						dialog.BeginInvoke(new Press(press), new object[] { dialog, key });
@@ -118,10 +129,14 @@ namespace EvvaroTests
 					if (item != null)
 						typeof(MenuItem).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(item, new object[] { EventArgs.Empty });
 					item = null;
+					string entries = "";
 					foreach (MenuItem entry in menu.MenuItems)
+					{
+						entries += entry.Text + "; ";
 						if (entry.Text == path[i])
 							item = entry;
-					Assert.True(item != null, path[i]);
+					}
+					Assert.True(item != null, path[i] + " is not among " + entries);
 					menu = item;
 				}
 				item.PerformClick();
@@ -141,6 +156,17 @@ namespace EvvaroTests
 			return key;
 		}
 
+		/// <summary>
+		/// Holds the stylus on control for its context menu and chooses key.
+		/// </summary>
+		public static void pressContext(Control control, string key)
+		{
+			typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control.ContextMenu, new object[] { EventArgs.Empty });
+			MenuItem item = findItem(control.ContextMenu.MenuItems, key);
+			Assert.True(item != null, key + " is not among " + control.ContextMenu.MenuItems.Count + " entries");
+			item.PerformClick();
+		}
+
 		private static MenuItem findItem(Menu.MenuItemCollection items, string text)
 		{
 			foreach (MenuItem item in items)
@@ -155,13 +181,13 @@ namespace EvvaroTests
 		}
 
 		/// <summary>
-		/// The first control under parent of the given type, or showing the given text.
+		/// The first control under parent of the given type, or with the given name or text.
 		/// </summary>
 		public static Control find(Control parent, object typeOrText)
 		{
 			foreach (Control control in parent.Controls)
 			{
-				if (typeOrText is Type ? ((Type)typeOrText).IsInstanceOfType(control) : control.Text.Replace("&", "") == (string)typeOrText)
+				if (typeOrText is Type ? ((Type)typeOrText).IsInstanceOfType(control) : control.Name == (string)typeOrText || control.Text.Replace("&", "") == (string)typeOrText)
 					return control;
 				Control inner = find(control, typeOrText);
 				if (inner != null)
@@ -170,9 +196,46 @@ namespace EvvaroTests
 			return null;
 		}
 
+		/// <summary>
+		/// A field of a screen, such as a list that has no name.
+		/// </summary>
+		public static object field(object owner, string name)
+		{
+			return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+		}
+
 		public static GUILibrary.MainView view()
 		{
-			return (GUILibrary.MainView)typeof(Form1).GetField("mainView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+			return (GUILibrary.MainView)field(form, "mainView");
+		}
+
+		/// <summary>
+		/// Logs out and in again as name (password "secret") through the menu and the log-in
+		/// screens.
+		/// </summary>
+		public static void logIn(string name)
+		{
+			answer = delegate(Form dialog)
+			{
+				if (dialog is GUILibrary.UserLoginForm)
+				{
+					find(dialog, "txtUsername").Text = name;
+					find(dialog, "txtPassword").Text = "secret";
+					return "Login";
+				}
+				if (dialog is GUILibrary.UserStartup)
+					return "Next";
+				return dialog is GUILibrary.Forms.Saving ? null : "Yes";
+			};
+			click("Menu", "Management", "Logout");
+		}
+
+		/// <summary>
+		/// Presses a device key, through the message filters.
+		/// </summary>
+		public static void key(int code)
+		{
+			run(delegate { send(form, 0x100, code, 0, 0); });
 		}
 
 		/// <summary>
