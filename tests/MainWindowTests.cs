@@ -291,12 +291,16 @@ namespace EvvaroTests
 
 			// Two endless talks join the feed; the channels' queue refreshes it. With one thread the
 			// first downloads and the second waits: the second is started, the first stopped.
+			System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
 			HttpListener slow = new HttpListener();
-			slow.Prefixes.Add("http://127.0.0.1:" + (ServerFixture.Port + 1) + "/");
+			slow.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			slow.Start();
 			new Thread(new ParameterizedThreadStart(trickle)).Start(slow);
 			string path = Path.Combine(server.StaticFolder, Path.GetFileName(new Uri(feed).LocalPath));
-			string endless = "<enclosure url=\"http://127.0.0.1:" + (ServerFixture.Port + 1) + "/{0}.mp3\" length=\"100000000\" type=\"audio/mpeg\"/>";
+			string endless = "<enclosure url=\"http://127.0.0.1:" + port + "/{0}.mp3\" length=\"100000000\" type=\"audio/mpeg\"/>";
 			File.WriteAllText(path, File.ReadAllText(path).Replace("</channel>", "<item><title>One</title><guid>one</guid>" + string.Format(endless, "one") + "</item><item><title>Two</title><guid>two</guid>" + string.Format(endless, "two") + "</item></channel>"));
 			MainWindow.click("Menu", "Management", "Settings", "Download Threads", "1 Thread");
 			MainWindow.answer = delegate(Form dialog)
