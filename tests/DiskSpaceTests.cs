@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EvvaroTests
 {
-	[Collection("server")]
+	[Collection("disk space")]
 	public class DiskSpaceTests
 	{
 		[Fact]

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace EvvaroTests
 {
-	[Collection("server")]
+	[Collection("main window")]
 	public class MainWindowTests
 	{
 		private ServerFixture server;
@@ -59,8 +59,15 @@ namespace EvvaroTests
 			info.RedirectStandardOutput = true;
 			info.WorkingDirectory = server.ProgramFolder;
 			Process later = Process.Start(info);
-			string output = later.StandardOutput.ReadToEnd();
-			Assert.True(later.WaitForExit(120000));
+			System.Text.StringBuilder printed = new System.Text.StringBuilder();
+			later.OutputDataReceived += delegate(object sender, DataReceivedEventArgs line) { lock (printed) printed.AppendLine(line.Data); };
+			later.BeginOutputReadLine();
+			bool ended = later.WaitForExit(120000);
+			if (!ended)
+				later.Kill();
+			later.WaitForExit();
+			string output = printed.ToString();
+			Assert.True(ended, output);
 			// No log-in was asked: the first dialog is the saving screen, after My Hub was shown.
 			int title = output.IndexOf("title My Hub");
 			Assert.True(title >= 0);

@@ -110,4 +110,20 @@ namespace EvvaroTests
 	public class ServerCollection : ICollectionFixture<ServerFixture>
 	{
 	}
+
+	/// <summary>
+	/// The main window's tests, run after all the others with a server of their own.
+	/// </summary>
+	[CollectionDefinition("main window")]
+	public class MainWindowCollection : ICollectionFixture<ServerFixture>
+	{
+	}
+
+	/// <summary>
+	/// The disk space tests, run before any view with a server of their own.
+	/// </summary>
+	[CollectionDefinition("disk space")]
+	public class DiskSpaceCollection : ICollectionFixture<ServerFixture>
+	{
+	}
 }
