@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Utils.ObservatorPattern;
@@ -83,13 +82,8 @@ namespace EvvaroTests
 		[Fact]
 		public void HTTPReaderReturnsTheLinesOfThePage()
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			HttpListener listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
+			int port;
+			HttpListener listener = LocalSite.listen(out port);
 			Thread server = new Thread(new ThreadStart(delegate
 			{
 				HttpListenerContext context = listener.GetContext();

@@ -298,13 +298,8 @@ namespace EvvaroTests
 
 			// Two endless talks join the feed; the channels' queue refreshes it. With one thread the
 			// first downloads and the second waits: the second is started, the first stopped.
-			System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			HttpListener slow = new HttpListener();
-			slow.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			slow.Start();
+			int port;
+			HttpListener slow = LocalSite.listen(out port);
 			new Thread(new ParameterizedThreadStart(trickle)).Start(slow);
 			string path = Path.Combine(server.StaticFolder, Path.GetFileName(new Uri(feed).LocalPath));
 			string endless = "<enclosure url=\"http://127.0.0.1:" + port + "/{0}.mp3\" length=\"100000000\" type=\"audio/mpeg\"/>";

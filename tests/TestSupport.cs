@@ -27,14 +27,23 @@ namespace EvvaroTests
 
 		public LocalSite()
 		{
+			listener = listen(out port);
+			listener.BeginGetContext(new AsyncCallback(received), null);
+		}
+
+		/// <summary>
+		/// An HTTP listener started on a free port of 127.0.0.1.
+		/// </summary>
+		public static HttpListener listen(out int port)
+		{
 			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 			free.Start();
 			port = ((IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
-			listener = new HttpListener();
+			HttpListener listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
-			listener.BeginGetContext(new AsyncCallback(received), null);
+			return listener;
 		}
 
 		/// <summary>
