@@ -25,6 +25,11 @@ namespace EvvaroTests
 		public static ArrayList seen = new ArrayList();
 		public static string[] firstStart;
 		public static string firstTitle;
+		public static string firstUser = ServerJobs.newName("first");
+		public static string firstTree = "";
+		public static bool askedOnWindowThread;
+		public static bool connectionAllowed = true;
+		private static Thread asker;
 		private static ArrayList answered = new ArrayList();
 		private static ManualResetEvent shown = new ManualResetEvent(false);
 
@@ -32,7 +37,11 @@ namespace EvvaroTests
 		{
 			if (form == null)
 			{
-				// A first start: no user is logged in (a channel controller hears the log-out).
+				// A first start: no user is logged in (a channel controller hears the log-out); the
+				// wizard logs in an account that has two channels.
+				ServerJobs.signUp(firstUser);
+				for (int i = 0; i < 2; i++)
+					WebServiceManager.createChannel(UserManager.getInstance().UserID, "http://127.0.0.1/" + firstUser + i + ".rss", firstUser + i, 5, false, false);
 				if (UserManager.getInstance().UserID != -1)
 				{
 					new ChannelController();
@@ -43,21 +52,29 @@ namespace EvvaroTests
 				thread.IsBackground = true;
 				thread.Start();
 				Assert.True(shown.WaitOne(180000));
+				Assert.True(asker.Join(180000));
 			}
 			return form;
 		}
 
 		/// <summary>
-		/// First use: agree, no account, then Next through the wizard, keeping data already there.
+		/// First use: agree, log in, then Next through the wizard, keeping data already there.
 		/// </summary>
 		private static string firstStartAnswer(Form dialog)
 		{
+			if (dialog.Text.StartsWith("New Internet connection found"))
+				askedOnWindowThread = !dialog.InvokeRequired;
 			if (dialog.Menu == null)
 				return "No";
 			if (dialog is GUILibrary.Eula)
 				return "I agree";
 			if (dialog is GUILibrary.UserStartup)
-				((ComboBox)find(dialog, typeof(ComboBox))).SelectedIndex = 2;
+				((ComboBox)find(dialog, typeof(ComboBox))).SelectedIndex = 0;
+			if (dialog is GUILibrary.UserLoginForm)
+			{
+				find(dialog, "txtUsername").Text = firstUser;
+				find(dialog, "txtPassword").Text = "secret";
+			}
 			return dialog is GUILibrary.FuwTutorial ? "Finish" : "Next";
 		}
 
@@ -69,15 +86,33 @@ namespace EvvaroTests
 			timer.Start();
 			form = new Form1();
 			form.Shown += new EventHandler(formShown);
+			form.Load += new EventHandler(askConnection);
 			OpenNETCF.Windows.Forms.ApplicationEx.Run(form);
+		}
+
+		/// <summary>
+		/// While the window loads, a thread of the program's asks about a connection not yet known.
+		/// </summary>
+		private static void askConnection(object sender, EventArgs e)
+		{
+			asker = new Thread(delegate()
+			{
+				ConnectionManager previous = TestSupport.newConnectionManager(connectionManagerSetting.Prompt);
+				connectionAllowed = ConnectionManager.getInstance().isConnectionAvailable("ChannelRefreshThread");
+				TestSupport.restoreConnectionManager(previous);
+			});
+			asker.Start();
 		}
 
 		private static void formShown(object sender, EventArgs e)
 		{
-			// Leaves out the question about data an earlier use left.
-			seen.Remove("MessageBoxForm");
+			// Leaves out the questions about data an earlier use left and a new connection.
+			while (seen.Contains("MessageBoxForm"))
+				seen.Remove("MessageBoxForm");
 			firstStart = (string[])seen.ToArray(typeof(string));
 			firstTitle = view().getTitle();
+			foreach (TreeNode node in ((TreeView)find(view(), typeof(TreeView))).Nodes[0].Nodes)
+				firstTree += node.Text + "; ";
 			shown.Set();
 		}
 

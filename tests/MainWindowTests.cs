@@ -26,9 +26,47 @@ namespace EvvaroTests
 		public void FirstStartRunsTheWizardThenShowsMyHub()
 		{
 			MainWindow.start();
-			Assert.Equal(new string[] { "Eula", "UserStartup", "FuwSettings", "FuwSuggestion", "FuwImportOpml", "FuwTutorial" }, MainWindow.firstStart);
+			Assert.Equal(new string[] { "Eula", "UserStartup", "UserLoginForm", "FuwSettings", "FuwSuggestion", "FuwImportOpml", "FuwTutorial" }, MainWindow.firstStart);
 			Assert.Equal("My Hub", MainWindow.firstTitle);
+			Assert.Contains(MainWindow.firstUser + "0", MainWindow.firstTree);
+			Assert.Contains(MainWindow.firstUser + "1", MainWindow.firstTree);
 			Assert.True(UserManager.getInstance().UserID != -1);
+		}
+
+		/// <summary>
+		/// A connection not yet known, asked about by a thread of the program's while the window
+		/// loads, is asked on the window's thread and No blocks it; asked about again, it is asked
+		/// once, then allowed or blocked as told.
+		/// </summary>
+		[Fact]
+		public void ANewConnectionIsAskedAboutOnTheWindowsThreadOnceThenAllowedOrBlockedAsTold()
+		{
+			MainWindow.start();
+			Assert.True(MainWindow.askedOnWindowThread);
+			Assert.False(MainWindow.connectionAllowed);
+
+			ConnectionManager previous = TestSupport.newConnectionManager(connectionManagerSetting.Prompt);
+			int asked = 0;
+			MainWindow.answer = delegate(Form dialog) { asked++; return "No"; };
+			try
+			{
+				ConnectionManager connections = ConnectionManager.getInstance();
+				Assert.False(connections.isConnectionAvailable("StartDownloads"));
+				string name = ConnectionManager.getConnectionsName()[0];
+				Assert.Equal(new string[] { name }, connections.getBlockedConnection());
+				Assert.False(connections.isConnectionAvailable("SendEmail"));
+				connections.allow(name);
+				Assert.True(connections.isConnectionAvailable("StartDownloads"));
+				Assert.Empty(connections.getBlockedConnection());
+				connections.block(name);
+				Assert.False(connections.isConnectionAvailable("StartDownloads"));
+				Assert.Empty(connections.getAllowedConnection());
+				Assert.Equal(1, asked);
+			}
+			finally
+			{
+				TestSupport.restoreConnectionManager(previous);
+			}
 		}
 
 		/// <summary>

@@ -333,6 +333,8 @@ namespace Evvaro
 			// Requis pour la prise en charge du concepteur Windows Form
 			//
 			Init();
+			// Made here, on the UI thread, so that the new connection prompt runs on it.
+			ConnectionManager.invokeCtrl.CreateControl();
 			Load += new System.EventHandler(Form1_Load);
 			Closing += new System.ComponentModel.CancelEventHandler(Form1_Closing);
 			// As on the device, the client area starts under the 26 pixel title bar, where the
@@ -745,7 +747,7 @@ namespace Evvaro
 				}
 				// Subscription changes are applied only when the wizard finished. Ids are stored
 				// as objects and parsed back to int.
-				if ((notDone&&idToSubscribes.Count > 0) || (notDone &&idToUnsubscribes.Count > 0))
+				if (notDone)
 				{
 					Cursor.Current = Cursors.WaitCursor;
 					ArrayList idChannelToSubscribe = new ArrayList();
@@ -770,8 +772,11 @@ namespace Evvaro
 						}
 					try
 					{
-						// One sync after all changes brings the hub up to date with the server.
+						// One sync after all changes brings the hub, and the account's channels
+						// of a log-in, up to date with the server; they go to the root folder as
+						// an OPML import's do, before the view is made.
 						channelController.forceSyncMyHub(false);
+						folderController.AddNonReferencedChannelsToRoot(channelController.getChannelIdList());
 					}
 					catch {}
 

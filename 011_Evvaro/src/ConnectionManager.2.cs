@@ -181,7 +181,8 @@ namespace Evvaro
 
 		private string currentlyAsking = "";
 		private bool temporaryReturn = false;
-		private Label invokeCtrl = new Label();
+		// Its handle is made by Form1 on the UI thread, so the prompt runs there.
+		public static Label invokeCtrl = new Label();
 
 		/// <summary>
 		/// Check if there's an allowed interner connection to use.
@@ -202,7 +203,11 @@ namespace Evvaro
 				// it cannot wake a connection the user has blocked.
 				if(blockedConnection.Count == 0 && activeConnections.Count == 0)
 				{
-					Monitor.Enter(this);
+					// The UI thread answers while it waits: the thread holding the lock may be
+					// showing the prompt through it.
+					while(!Monitor.TryEnter(this, 100))
+						if(!invokeCtrl.InvokeRequired)
+							Application.DoEvents();
 					// Probing is throttled to once every 10 seconds, so callers arriving together
 					// share one request instead of each opening a connection.
 					if(LastWebRequestDate < DateTime.Now.Subtract(new TimeSpan(0, 0, 10)))
@@ -244,12 +249,15 @@ namespace Evvaro
 						// someone give the response.
 						while(currentlyAsking != "")
 						{
-							Application.DoEvents();
+							if(!invokeCtrl.InvokeRequired)
+								Application.DoEvents();
 							Thread.Sleep(100);
 						}
 
 						// Get a lock before between seing the connection list and accepting the internet connection.
-						Monitor.Enter(this);
+						while(!Monitor.TryEnter(this, 100))
+							if(!invokeCtrl.InvokeRequired)
+								Application.DoEvents();
 						
 
 						// An allowed entry wins over a blocked one when a name is in both lists.
@@ -276,13 +284,10 @@ namespace Evvaro
 									// treated as blocked for this call only, without being stored.
 									if(cName.Trim() != "")
 									{
-										// The message box runs on the UI thread, the one that owns
-										// the open forms; Invoke blocks until the user answers, and
+										// The message box must run on the thread that owns
+										// invokeCtrl; Invoke blocks until the user answers, and
 										// prompt stores the answer in temporaryReturn.
-										if(Application.OpenForms.Count > 0 && Application.OpenForms[0].InvokeRequired)
-											Application.OpenForms[0].Invoke(new System.EventHandler(prompt));
-										else
-											prompt(invokeCtrl, EventArgs.Empty);
+										invokeCtrl.Invoke(new System.EventHandler(prompt));
 										b = temporaryReturn;
 										if(b)
 										{
