@@ -172,13 +172,14 @@ namespace EvvaroTests
 			FolderController folders = FolderController.getInstance();
 			Assert.Equal("\\Work", folders.getFolderTitle(folders.getFolderSubFolders(folders.getRootFolder())[0]));
 
-			// The playlists list the downloaded enclosures; no program here opens them.
+			// The playlists list the downloaded enclosures and are handed to the player.
 			waitFor(delegate { return Evvaro.PlaylistManager.getInstance().getVideoPlaylist().Length > 0; });
-			MainWindow.answer = delegate(Form dialog) { return "OK"; };
+			TestSupport.fakeOpener();
 			MainWindow.click("Menu", "Playlist", "Latest Audio");
 			Assert.Contains(song, File.ReadAllText(Path.Combine(server.ProgramFolder, "stream.asx")));
 			MainWindow.click("Menu", "Playlist", "Latest Video");
 			Assert.Contains(film, File.ReadAllText(Path.Combine(server.ProgramFolder, "stream.asx")));
+			TestSupport.handedOver(Path.Combine(server.ProgramFolder, "stream.asx"));
 
 			MainWindow.answer = delegate(Form dialog) { return "Close"; };
 			MainWindow.click("Menu", "Help");

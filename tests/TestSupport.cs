@@ -167,6 +167,37 @@ namespace EvvaroTests
 			Assert.True(condition(), "Still waiting after " + seconds + " s");
 		}
 
+		private static string opened;
+
+		/// <summary>
+		/// Puts a stand-in for the desktop's opener, xdg-open, first on the PATH (once): a script
+		/// that writes down each file or address the program hands it, from this call on.
+		/// </summary>
+		public static void fakeOpener()
+		{
+			if (opened == null)
+			{
+				string folder = Path.Combine(Path.GetTempPath(), "evvaro-opener-" + Guid.NewGuid().ToString("N"));
+				Directory.CreateDirectory(folder);
+				opened = Path.Combine(folder, "opened");
+				File.WriteAllText(Path.Combine(folder, "xdg-open"), "#!/bin/sh\necho \"$1\" >> '" + opened + "'\n");
+				System.Diagnostics.ProcessStartInfo chmod = new System.Diagnostics.ProcessStartInfo("chmod", "+x xdg-open");
+				chmod.WorkingDirectory = folder;
+				chmod.UseShellExecute = false;
+				System.Diagnostics.Process.Start(chmod).WaitForExit();
+				Environment.SetEnvironmentVariable("PATH", folder + ":" + Environment.GetEnvironmentVariable("PATH"));
+			}
+			File.WriteAllText(opened, "");
+		}
+
+		/// <summary>
+		/// Waits until the program has handed what to the opener of fakeOpener.
+		/// </summary>
+		public static void handedOver(string what)
+		{
+			waitUntil(delegate { return Array.IndexOf(File.ReadAllLines(opened), what) != -1; }, 10);
+		}
+
 		/// <summary>
 		/// Downloads, refreshes, folder syncs and the outbox ask the ConnectionManager, which would
 		/// ask the user about a new connection: the tests allow them all, as the server tests do.

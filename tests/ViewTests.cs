@@ -155,8 +155,10 @@ namespace EvvaroTests
 			host.view.setFolderChannelItem(FolderController.getInstance().getRootFolder(), id, item);
 			Assert.Contains("Listen", host.page());
 
-			// Streaming hands a playlist of the address to the player; there is no player here.
-			Assert.Throws<System.ComponentModel.Win32Exception>(delegate { host.run("Stream Podcast"); });
+			// Streaming hands a playlist of the address to the player.
+			TestSupport.fakeOpener();
+			host.run("Stream Podcast");
+			TestSupport.handedOver(Path.Combine(server.ProgramFolder, "stream.asx"));
 			Assert.Contains(server.Url(clip), File.ReadAllText(Path.Combine(server.ProgramFolder, "stream.asx")));
 
 			host.expectBox("OK");
@@ -166,17 +168,18 @@ namespace EvvaroTests
 			string file = channels.getPodcastPath(id, item);
 			Assert.Equal(3000000, new FileInfo(file).Length);
 			host.view.setFolderChannelItem(FolderController.getInstance().getRootFolder(), id, item);
-			Assert.Throws<System.ComponentModel.Win32Exception>(delegate { host.run("Play Channel"); });
+			host.run("Play Channel");
+			TestSupport.handedOver(Path.Combine(server.ProgramFolder, "channel" + id + ".asx"));
 			Assert.Contains(file, File.ReadAllText(Path.Combine(server.ProgramFolder, "channel" + id + ".asx")));
-			host.expectBox("OK");
 			host.run("Play Podcast");
+			TestSupport.handedOver(file);
 
 			// Deleting the enclosure tells its size and offers to save it again.
 			host.expectBox("Yes");
 			host.run("Delete Item");
 			Assert.False(File.Exists(file));
 			Assert.Contains("Save Enclosure", host.actions());
-			Assert.Equal(new string[] { "The enclosure was added to the download queue.", "Access denied", "Delete this podcast? It frees 2 mB." }, (string[])host.messages.ToArray(typeof(string)));
+			Assert.Equal(new string[] { "The enclosure was added to the download queue.", "Delete this podcast? It frees 2 mB." }, (string[])host.messages.ToArray(typeof(string)));
 			host.done();
 		}
 
@@ -203,9 +206,10 @@ namespace EvvaroTests
 			host = new ViewHost(channels);
 			host.view.setFolderChannelItem(FolderController.getInstance().getRootFolder(), id, item);
 
-			// The browser would open the item's link; there is none here, which is told.
-			host.expectBox("OK");
+			// The browser opens the item's link.
+			TestSupport.fakeOpener();
 			host.run("Open Web");
+			TestSupport.handedOver("http://127.0.0.1/p");
 			host.expect("SendEmail", delegate(Form dialog) { ViewHost.type(dialog, "txtDest", "friend@example.org"); ViewHost.press(dialog, "Send"); });
 			host.run("Email This");
 			host.expect("SelectBlog", delegate(Form dialog) { ViewHost.press(dialog, "Add Blog"); ViewHost.press(dialog, "Post"); });
@@ -230,7 +234,7 @@ namespace EvvaroTests
 			host.run("Refresh Now");
 			Assert.Equal(2, channels.getItemIDList(id).Length);
 			Assert.Contains("2 items", host.page());
-			Assert.Equal(new string[] { "Cannot find the specified file", "Your hot item was sent." }, (string[])host.messages.ToArray(typeof(string)));
+			Assert.Equal(new string[] { "Your hot item was sent." }, (string[])host.messages.ToArray(typeof(string)));
 			host.done();
 		}
 

@@ -1,6 +1,8 @@
 // Stand-in for OpenNETCF.Diagnostics.Process (OpenNETCF Smart Device Framework): starting a
 // program or opening a document or address, and ending a process. Here it is a
-// System.Diagnostics.Process; a .exe started under Mono is run by mono.
+// System.Diagnostics.Process; a .exe started under Mono is run by mono, and a document or
+// address is handed to the desktop's opener, xdg-open, in place of the device's player and
+// browser.
 using System;
 
 namespace OpenNETCF.Diagnostics
@@ -16,7 +18,7 @@ namespace OpenNETCF.Diagnostics
 
 		/// <summary>
 		/// Opens fileName through the shell: a program, a document with its program, or an
-		/// address with the browser. Failures (no such file, no program for it) are thrown.
+		/// address with the browser. Failures to start are thrown; the opener's own are not.
 		/// </summary>
 		public static Process Start(string fileName)
 		{
@@ -57,6 +59,12 @@ namespace OpenNETCF.Diagnostics
 			{
 				info.Arguments = "\"" + info.FileName + "\" " + info.Arguments;
 				info.FileName = "mono";
+				info.UseShellExecute = false;
+			}
+			else if (info.UseShellExecute)
+			{
+				info.Arguments = "\"" + info.FileName + "\"";
+				info.FileName = "xdg-open";
 				info.UseShellExecute = false;
 			}
 
