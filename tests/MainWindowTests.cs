@@ -321,12 +321,14 @@ namespace EvvaroTests
 				if (shown.Length < 2 || !shown[0].isCurrentlyDownloading)
 					return "";
 				((OpenNETCF.Windows.Forms.ListBoxEx)queue).SelectedIndex = 1;
-				MainWindow.pressContext(queue, "Download Now");
+				MainWindow.press(dialog, "Download Now");
 				((OpenNETCF.Windows.Forms.ListBoxEx)queue).SelectedIndex = 0;
 				MainWindow.pressContext(queue, "Stop");
 				return "Done";
 			};
 			MainWindow.click("Menu", "Management", "Queues", "Podcast Queue");
+			// The stopped download ends without being queued again.
+			waitFor(delegate { return !view[0].IsStopping; });
 			Assert.Equal(new DownloadManager.DownloadableItem[] { view[1] }, DownloadManager.DownloadManager.getInstance().getDownloadView());
 			Assert.True(view[1].isCurrentlyDownloading);
 			slow.Stop();

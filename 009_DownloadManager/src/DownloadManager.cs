@@ -203,14 +203,13 @@ namespace DownloadManager
 		{
 			bool found = false; 
 
-			// A running item is only asked to stop; it leaves currentDownloads through its own
-			// finish or fail event.
+			// A running item is stopped and leaves currentDownloads at once.
 			for(int i = 0; i < currentDownloads.Count; i++)
 			{
 				DownloadableItem item = (DownloadableItem)currentDownloads[i];
 				if (item.getUrl().Equals(url))
 				{
-					item.Stop();
+					StopItem(item);
 					found = true;
 					break;
 				}

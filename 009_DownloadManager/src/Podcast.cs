@@ -133,6 +133,7 @@ namespace DownloadManager
 				Utils2003.DebugLogger.getInstance().writeLine("Podcast download from "+m_url +" error : "+e.ToString());
 			}
 
+			bool stopped=mustStopFlag;
 			mustStopFlag=false;
 
 			isCurrentlyDownloading=false;
@@ -141,7 +142,7 @@ namespace DownloadManager
 
 			if(result)
 				downloadSuccess();
-			else
+			else if(!stopped)
 				downloadFail();
 
 			return result;

@@ -246,6 +246,7 @@ namespace GUILibrary
             // 
             this.menuItem3.Enabled = ((bool)(resources.GetObject("menuItem3.Enabled")));
             this.menuItem3.Text = resources.GetString("menuItem3.Text");
+            this.menuItem3.Click += new System.EventHandler(this.mnuStart_Click);
             // 
             // listQueue
             // 
