@@ -98,7 +98,7 @@ namespace EvvaroTests
 				new ChannelController();
 				int itemID = TestSupport.addItem(channel, "Photos", "");
 				string itemPath = channel.getItemPathTemporary(itemID);
-				DownloadManager.Image image = new DownloadManager.Image(itemPath, site.add("/photo.png", 300, 1), channel.ID, itemID, itemPath + ".html");
+				DownloadManager.Image image = new DownloadManager.Image(itemPath, site.add("/photo.png", 300, 100), channel.ID, itemID, itemPath + ".html");
 				toSave page = new toSave();
 				page.path = itemPath + ".html";
 				page.content = "<img src=\"" + HtmlDownloader.getCurrentlyDownloadingPath(image.getID()) + "\">";
@@ -108,9 +108,19 @@ namespace EvvaroTests
 				page.save();
 				page.download();
 
+				// The failed image is offered again now and then, not every time the queue is idle.
+				TestSupport.waitUntil(delegate { return site.count("/photo.png") > 0; }, 30);
+				System.Threading.Thread.Sleep(9000);
+				Assert.InRange(site.count("/photo.png"), 1, 2);
+
+				// Download Failed Images Again puts it in the queue; now it answers.
+				site.add("/photo.png", 300, 0);
+				site.hold("/photo.png");
+				channel.getItem(itemID).TryToDownloadFailedImages();
+				Assert.True(DownloadManager.DownloadManager.getInstance().isImageInQueue(image));
+				site.releaseHeld();
 				TestSupport.waitUntil(delegate { return File.ReadAllText(page.path).IndexOf(image.getFilePath()) != -1; }, 30);
 				Assert.Equal(DownloadStatus.Downloaded, image.dloadStatus);
-				Assert.Equal(2, site.count("/photo.png"));
 				Assert.Equal(LocalSite.content(300), File.ReadAllBytes(image.getFilePath()));
 				Assert.Equal("<html><body><img src=\"" + image.getFilePath() + "\"></body></html>", File.ReadAllText(page.path));
 				Assert.Equal(1, channel.getItem(itemID).getDownloadedImageCount());

@@ -23,6 +23,7 @@ namespace DownloadManager
 
 		private int imageFailed = 0;
 		private int imageFailedRequested = 0;
+		private DateTime nextFailedImagesRequest = DateTime.MinValue;
 		private int imageSuccess = 0;
 		
 		private long totalBytesLoaded = 0;
@@ -461,12 +462,14 @@ namespace DownloadManager
 				
 				
 				// Waits longer when no images are pending to cut down on polling. Once the images
-				// are done, those that failed since the last request are offered again.
+				// are done, those that failed since the last request are offered again, at most
+				// every five minutes.
 				if (imageQueue.Count == 0)
 				{
-					if (imageFailed != imageFailedRequested && currentImageDownloads.Count == 0 && requestFailedImages != null)
+					if (imageFailed != imageFailedRequested && currentImageDownloads.Count == 0 && requestFailedImages != null && DateTime.Now >= nextFailedImagesRequest)
 					{
 						imageFailedRequested = imageFailed;
+						nextFailedImagesRequest = DateTime.Now.AddMinutes(5);
 						requestFailedImages(this, EventArgs.Empty);
 					}
 					Thread.Sleep(2000);

@@ -27,7 +27,7 @@ namespace Evvaro
 
 		/// <summary>
 		/// Each image is taken out of the download queue first, so a retry is never queued twice;
-		/// only images not yet downloaded are requested again.
+		/// only images not yet downloaded are queued again.
 		/// </summary>
 		public void TryToDownloadFailedImages()
 		{
@@ -35,7 +35,7 @@ namespace Evvaro
 			{
 				DownloadManager.DownloadManager.getInstance().removeImageFromQueue(currentImage);
 				if(currentImage.dloadStatus != DownloadStatus.Downloaded)
-					currentImage.download();
+					DownloadManager.DownloadManager.getInstance().AddImageToQueue(currentImage);
 			}
 		}
 
