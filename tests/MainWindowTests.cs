@@ -210,13 +210,14 @@ namespace EvvaroTests
 			FolderController folders = FolderController.getInstance();
 			Assert.Equal("\\Work", folders.getFolderTitle(folders.getFolderSubFolders(folders.getRootFolder())[0]));
 
-			// The playlists list the downloaded enclosures; no program here opens them.
+			// The playlists list the downloaded enclosures and are handed to the player.
 			waitFor(delegate { return Evvaro.PlaylistManager.getInstance().getVideoPlaylist().Length > 0; });
-			MainWindow.answer = delegate(Form dialog) { return "OK"; };
+			TestSupport.fakeOpener();
 			MainWindow.click("Menu", "Playlist", "Latest Audio");
 			Assert.Contains(song, File.ReadAllText(Path.Combine(server.ProgramFolder, "stream.asx")));
 			MainWindow.click("Menu", "Playlist", "Latest Video");
 			Assert.Contains(film, File.ReadAllText(Path.Combine(server.ProgramFolder, "stream.asx")));
+			TestSupport.handedOver(Path.Combine(server.ProgramFolder, "stream.asx"));
 
 			MainWindow.answer = delegate(Form dialog) { return "Close"; };
 			MainWindow.click("Menu", "Help");
@@ -358,12 +359,14 @@ namespace EvvaroTests
 				if (shown.Length < 2 || !shown[0].isCurrentlyDownloading)
 					return "";
 				((OpenNETCF.Windows.Forms.ListBoxEx)queue).SelectedIndex = 1;
-				MainWindow.pressContext(queue, "Download Now");
+				MainWindow.press(dialog, "Download Now");
 				((OpenNETCF.Windows.Forms.ListBoxEx)queue).SelectedIndex = 0;
 				MainWindow.pressContext(queue, "Stop");
 				return "Done";
 			};
 			MainWindow.click("Menu", "Management", "Queues", "Podcast Queue");
+			// The stopped download ends without being queued again.
+			waitFor(delegate { return !view[0].IsStopping; });
 			Assert.Equal(new DownloadManager.DownloadableItem[] { view[1] }, DownloadManager.DownloadManager.getInstance().getDownloadView());
 			Assert.True(view[1].isCurrentlyDownloading);
 			slow.Stop();

@@ -23,6 +23,7 @@ namespace DownloadManager
 
 		private int imageFailed = 0;
 		private int imageFailedRequested = 0;
+		private DateTime nextFailedImagesRequest = DateTime.MinValue;
 		private int imageSuccess = 0;
 		
 		private long totalBytesLoaded = 0;
@@ -203,14 +204,13 @@ namespace DownloadManager
 		{
 			bool found = false; 
 
-			// A running item is only asked to stop; it leaves currentDownloads through its own
-			// finish or fail event.
+			// A running item is stopped and leaves currentDownloads at once.
 			for(int i = 0; i < currentDownloads.Count; i++)
 			{
 				DownloadableItem item = (DownloadableItem)currentDownloads[i];
 				if (item.getUrl().Equals(url))
 				{
-					item.Stop();
+					StopItem(item);
 					found = true;
 					break;
 				}
@@ -462,12 +462,14 @@ namespace DownloadManager
 				
 				
 				// Waits longer when no images are pending to cut down on polling. Once the images
-				// are done, those that failed since the last request are offered again.
+				// are done, those that failed since the last request are offered again, at most
+				// every five minutes.
 				if (imageQueue.Count == 0)
 				{
-					if (imageFailed != imageFailedRequested && currentImageDownloads.Count == 0 && requestFailedImages != null)
+					if (imageFailed != imageFailedRequested && currentImageDownloads.Count == 0 && requestFailedImages != null && DateTime.Now >= nextFailedImagesRequest)
 					{
 						imageFailedRequested = imageFailed;
+						nextFailedImagesRequest = DateTime.Now.AddMinutes(5);
 						requestFailedImages(this, EventArgs.Empty);
 					}
 					Thread.Sleep(2000);
