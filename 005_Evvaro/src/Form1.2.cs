@@ -834,6 +834,7 @@ namespace Evvaro
 						folderController.save();
 					Saving frmSave = new Saving();
 					frmSave.ShowDialog();
+					frmSave.Dispose();
 							
 					DownloadManager.DownloadManager.getInstance().flush();
 					// This line has no null check, unlike the save above, so folderController must
@@ -910,6 +911,7 @@ namespace Evvaro
 				Cursor.Current = Cursors.Default;
 				Saving frmSave = new Saving();
 				frmSave.ShowDialog();
+				frmSave.Dispose();
             }
 			catch (Exception) {}
             // Kill runs even when saving failed, because the first catch swallows the error.
@@ -1113,6 +1115,7 @@ namespace Evvaro
 			{
 				MyPaidSubscription frmPaid = new MyPaidSubscription();
 				frmPaid.ShowDialog();
+				frmPaid.Dispose();
 			}
 			catch(Exception) {}
 		}
@@ -1191,6 +1194,7 @@ namespace Evvaro
 		{
 			KeyAssigment keyForm = new KeyAssigment();
 			keyForm.ShowDialog();
+			keyForm.Dispose();
 			// The full-screen key is reread from config after the dialog, whether or not it was
 			// changed.
 			HardWareKeyHandler.HardWareKeyHandler.getInstance().setFullScreenKey(ConfigManager.getInstance().getApplicationConfig().FullScreenKey);
@@ -1200,6 +1204,7 @@ namespace Evvaro
 		{
 			KeyAssigment keyForm = new KeyAssigment();
 			keyForm.ShowDialog();
+			keyForm.Dispose();
 			HardWareKeyHandler.HardWareKeyHandler.getInstance().setFullScreenKey(ConfigManager.getInstance().getApplicationConfig().FullScreenKey);
 		}
 	}

@@ -280,6 +280,7 @@ namespace Evvaro
             }
             else
                 this.terminateSafely();
+            user.Dispose();
             Cursor.Current = Cursors.Default;
         }
 

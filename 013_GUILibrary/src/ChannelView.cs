@@ -334,6 +334,7 @@ namespace GUILibrary
 				Cursor.Current = Cursors.Default;
 				setChannel(CurrentChannel.ID);
 			}
+			buy.Dispose();
 		}
 		#endregion
 		#region init actions(ok)
@@ -680,12 +681,14 @@ namespace GUILibrary
 				GUILibrary.Forms.ImageViewerHelp f = new GUILibrary.Forms.ImageViewerHelp();
 				if(f.ShowDialog()== DialogResult.Cancel)
 					showNextScreen =false;
+				f.Dispose();
 			}
 			if(showNextScreen)
 			{
 			Cursor.Current = Cursors.Default;
 			GUILibrary.Forms.ImageViewer imgViewer = new GUILibrary.Forms.ImageViewer(CurrentChannel.ID, CurrentItemID);
 			imgViewer.ShowDialog();
+			imgViewer.Dispose();
 			}
 		}
 #endregion 
@@ -698,6 +701,7 @@ namespace GUILibrary
 		{
 			GUILibrary.Forms.ChannelSettings ed = new GUILibrary.Forms.ChannelSettings(CurrentChannel.ID);
 			ed.ShowDialog();
+			ed.Dispose();
 		}
 #endregion 
 #region forcedownload
@@ -742,6 +746,7 @@ namespace GUILibrary
 						DogIT(CurrentChannel.ID, folderID);
 						Cursor.Current = Cursors.Default;
 					}
+					selectFolder.Dispose();
 					
 				}
                 catch(Exception ex)
@@ -800,6 +805,7 @@ namespace GUILibrary
 					GUILibrary.Forms.ThatsHot sendAsHot = new GUILibrary.Forms.ThatsHot();
 					if(sendAsHot.ShowDialog()== DialogResult.Cancel)
 						showNextScreen=false;
+					sendAsHot.Dispose();
 				}
 				if(showNextScreen)
 				{
@@ -850,6 +856,7 @@ namespace GUILibrary
 			f.setItem(CurrentChannel.getItem(CurrentItemID).getName(), emailBody);
 			Cursor.Current = Cursors.Default;
 			f.ShowDialog();
+			f.Dispose();
 		}
 
 		private void PlayClicked(object sender, EventArgs e)
@@ -891,6 +898,7 @@ namespace GUILibrary
 				Cursor.Current = Cursors.Default;
 				MessageBox.Show("Error :\r\n" + ex.Message);
 			}
+			f.Dispose();
 		}
 
 		#region events

@@ -72,6 +72,7 @@ namespace GUILibrary {
 		private static void btnEula_Click(object sender, System.EventArgs e) {
 			FuwEulaBrowser browser = new FuwEulaBrowser();
 			browser.ShowDialog();
+			browser.Dispose();
 		}
 
 		private void InitializeComponent() {

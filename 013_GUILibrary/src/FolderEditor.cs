@@ -191,6 +191,7 @@ namespace GUILibrary
 
                 Cursor.Current = Cursors.Default;
             }
+            selection.Dispose();
         }
 
         private void menuItem2_Click(object sender, EventArgs e)

@@ -303,6 +303,7 @@ namespace GUILibrary
                     fCtrl.createFolder(FIDSelected, cnf.getFinalText());
                     refreshTreeView();
                 }
+                cnf.Dispose();
             }
             else
             {
@@ -324,6 +325,7 @@ namespace GUILibrary
                         // Refreshing makes the node show the new title.
                         this.refreshTreeView();
                 }
+                rf.Dispose();
                 
             }
             else
@@ -342,6 +344,7 @@ namespace GUILibrary
                 // not rebuilt afterwards, because it shows folders only.
                 FolderEditor editor = new FolderEditor(folderID, fCtrl, cCtrl);
                 editor.ShowDialog();
+                editor.Dispose();
             }
             else
             {

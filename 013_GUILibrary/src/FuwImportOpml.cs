@@ -170,6 +170,7 @@ namespace GUILibrary
 					,"Import opml"
 					, MessageBoxButtons.OK,MessageBoxIcon.Warning,MessageBoxDefaultButton.Button1);
 			}
+			frmUrlRequest.Dispose();
 			return sucessfullyImported;
 		}
 

@@ -280,6 +280,7 @@ namespace GUILibrary
                     MessageBox.Show("An internet connection is required to search for channels", "Attention", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
                 }
             }
+            enterKeyword.Dispose();
         }
 
 		public void showMostPopularChannels()
@@ -546,18 +547,21 @@ namespace GUILibrary
 		{
 			DownloadSettingsForm f = new DownloadSettingsForm();
 			f.ShowDialog();
+			f.Dispose();
 		}
 
 		public void ShowChannelRefreshQueue()
 		{
 			ChannelRefreshQueue f = new ChannelRefreshQueue();
 			f.ShowDialog();
+			f.Dispose();
 		}
 
 		public void ShowPodcastQueue()
 		{
 			podcastQueueForm = new PodcastQueueForm();
 			podcastQueueForm.ShowDialog();
+			podcastQueueForm.Dispose();
 		}
 
 		/// <summary>
@@ -567,36 +571,42 @@ namespace GUILibrary
 		{
 			Forms.DiskSpaceManagement f = new Forms.DiskSpaceManagement();
 			f.ShowDialog();
+			f.Dispose();
 		}
 
 		public void ShowConnectionEditor()
 		{
 			ConnectionManagerEditor f = new ConnectionManagerEditor();
 			f.ShowDialog();
+			f.Dispose();
 		}
 
 		public void ShowProfileEditor()
 		{
 			Forms.UserProfile f = new Forms.UserProfile();
 			f.ShowDialog();
+			f.Dispose();
 		}
 
 		public void ShowAbout()
 		{
 			Forms.About f = new Forms.About();
 			f.ShowDialog();
+			f.Dispose();
 		}
 
 		public void ShowImageQueue()
 		{
 			ImageQueueForm f = new ImageQueueForm();
 			f.ShowDialog();
+			f.Dispose();
 		}
 
 		public void ShowTodayScreenManager()
 		{
 			TodaySettings f = new TodaySettings(foldCtrl);
 			f.ShowDialog();
+			f.Dispose();
 		}
 		#endregion
 

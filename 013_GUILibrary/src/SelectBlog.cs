@@ -250,6 +250,7 @@ namespace GUILibrary
 			// Reloads only after OK, which also resets the selection to the first blog.
 			if (dlg.ShowDialog() == DialogResult.OK)
 				refreshList();
+			dlg.Dispose();
 		}
 
 		private void mnuSelect_Click(object sender, System.EventArgs e)

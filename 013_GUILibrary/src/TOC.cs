@@ -599,6 +599,7 @@ namespace GUILibrary
 				int channelID=(int)this.mainTview.SelectedNode.Tag;
 				ChannelSettings cls = new ChannelSettings (channelID);
 				cls.ShowDialog ();
+				cls.Dispose();
 			}
 			catch ( Exception )
 			{
@@ -1069,6 +1070,7 @@ namespace GUILibrary
 					this.ExportOPML (fullPath);
 					Cursor.Current=Cursors.Default;
 				}
+				en.Dispose();
 			}
 		}
 
@@ -1127,6 +1129,7 @@ namespace GUILibrary
 					Cursor.Current=Cursors.Default;
 					MessageBox.Show(""+numberChannels+resourceManager.GetString("ChannelsCreated",LanguageManager.getInstance().GetLanguageMui()),"Import opml",MessageBoxButtons.OK,MessageBoxIcon.Warning,MessageBoxDefaultButton.Button1);
 				}
+				request.Dispose();
 			}
 			catch (Exception ex)
 			{
@@ -1138,6 +1141,7 @@ namespace GUILibrary
 			int channelID=(int)this.mainTview.SelectedNode.Tag;
 			ChannelSettings cls = new ChannelSettings (channelID);
 			cls.ShowDialog();
+			cls.Dispose();
 		}
 
 		private void RefreshNow (object sender,EventArgs e)
@@ -1274,6 +1278,7 @@ namespace GUILibrary
 						if (this.mRefillRequest!=null)
 							this.mRefillRequest(this,null);
 					}
+					rfolder.Dispose();
 				}
 			}
 			catch (Exception ex)
@@ -1340,6 +1345,7 @@ namespace GUILibrary
 							MessageBox.Show ("Error :\r\n"+ex.Message,"Error",MessageBoxButtons.OK,MessageBoxIcon.Information,MessageBoxDefaultButton.Button1);
 						}
 					}
+					cls.Dispose();
 					Cursor.Current=Cursors.Default;
 				}
 				}
@@ -1416,6 +1422,7 @@ namespace GUILibrary
 
 						Cursor.Current=Cursors.Default;
 					}
+					cls.Dispose();
 				}
 				catch (Exception ex)
 				{
@@ -1473,6 +1480,7 @@ namespace GUILibrary
 
 					Cursor.Current=Cursors.Default;
 				}
+				cls.Dispose();
 				}
 		 		catch (Exception ex)
 		 		{
@@ -1521,6 +1529,7 @@ namespace GUILibrary
 								}
 								Cursor.Current=Cursors.Default;
 							}
+							del.Dispose();
 						}
 						catch (Exception ex)
 						{
@@ -1548,6 +1557,7 @@ namespace GUILibrary
 								this.mRefillRequest(this,null);
 							Cursor.Current=Cursors.Default;
 						}
+						del.Dispose();
 					}
 					catch(Exception ex)
 					{

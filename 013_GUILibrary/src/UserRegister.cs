@@ -56,6 +56,7 @@ namespace GUILibrary
                             {
                                 exit = true;
                             }
+                            reg.Dispose();
                             break;
                         }
                     case 2:
@@ -77,6 +78,7 @@ namespace GUILibrary
                                 // Cancel here returns to step 1 instead of ending the wizard.
                                 counter--;
                             }
+                            reg.Dispose();
                             break;
                         }
                     case 3:
@@ -154,6 +156,7 @@ namespace GUILibrary
                             {
                                 counter--;
                             }
+                            reg.Dispose();
                             break;
                         }
                 }

@@ -451,6 +451,7 @@ namespace GUILibrary.Forms
 
 				ChannelSettings ce=new ChannelSettings(id);
 				ce.ShowDialog();
+				ce.Dispose();
 			}else{
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DiskSpaceManagement));
                 MessageBox.Show(resources.GetString("NoSelect", LanguageManager.getInstance().GetLanguageMui()));

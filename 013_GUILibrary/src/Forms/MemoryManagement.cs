@@ -175,6 +175,7 @@ namespace GUILibrary.Forms {
                 Forms.ChannelSettings channelSettings = new ChannelSettings(this.selectedChannel.getChannelId());
                 // Modal: this handler does not return until the settings form is closed.
                 channelSettings.ShowDialog();
+                channelSettings.Dispose();
             }
 		}
 
