@@ -209,6 +209,18 @@ namespace EvvaroTests
 			Assert.True(LanguageManager.getInstance().isCurrentLanguage("English"));
 		}
 
+		[Fact]
+		public void TheStatusMonitorSettingHidesAndShowsTheMonitorAtOnce()
+		{
+			MainWindow.start();
+			Control monitor = (Control)MainWindow.field(MainWindow.field(MainWindow.view(), "toc"), "statusMon");
+			bool shown = ConfigManager.getInstance().getApplicationConfig().showStatusMonitor;
+			MainWindow.click("Menu", "Management", "Settings", "Status Monitor");
+			Assert.Equal(!shown, monitor.Height > 0);
+			MainWindow.click("Menu", "Management", "Settings", "Status Monitor");
+			Assert.Equal(shown, monitor.Height > 0);
+		}
+
 		/// <summary>
 		/// Serves enclosures that never end, a little at a time: podcasts that stay in the queue.
 		/// </summary>

@@ -1101,9 +1101,10 @@ namespace Evvaro
 				ConfigManager.getInstance().getApplicationConfig().showStatusMonitor = !ConfigManager.getInstance().getApplicationConfig().showStatusMonitor;
 				checkStatusMonitor();
 				ConfigManager.getInstance().saveConfig();
-				// The view is reapplied at the same size to force a relayout after the status
-				// monitor is shown or hidden.
-				mainView.setSize(mainView.Width,mainView.Height);
+				// The view skips a size it already has, so it is made a pixel shorter and given its
+				// height back: its tables of contents lay out again and show or hide the monitor.
+				mainView.setSize(mainView.Width,mainView.Height-1);
+				mainView.setSize(mainView.Width,mainView.Height+1);
 				Cursor.Current = Cursors.Default;
 			}
 			catch(Exception) {}
