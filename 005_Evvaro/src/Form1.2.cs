@@ -839,6 +839,7 @@ namespace Evvaro
 						folderController.save();
 					Saving frmSave = new Saving();
 					frmSave.ShowDialog();
+					frmSave.Dispose();
 							
 					DownloadManager.DownloadManager.getInstance().flush();
 					// This line has no null check, unlike the save above, so folderController must
@@ -915,6 +916,7 @@ namespace Evvaro
 				Cursor.Current = Cursors.Default;
 				Saving frmSave = new Saving();
 				frmSave.ShowDialog();
+				frmSave.Dispose();
             }
 			catch (Exception) {}
             // Kill runs even when saving failed, because the first catch swallows the error.
@@ -1104,9 +1106,10 @@ namespace Evvaro
 				ConfigManager.getInstance().getApplicationConfig().showStatusMonitor = !ConfigManager.getInstance().getApplicationConfig().showStatusMonitor;
 				checkStatusMonitor();
 				ConfigManager.getInstance().saveConfig();
-				// The view is reapplied at the same size to force a relayout after the status
-				// monitor is shown or hidden.
-				mainView.setSize(mainView.Width,mainView.Height);
+				// The view skips a size it already has, so it is made a pixel shorter and given its
+				// height back: its tables of contents lay out again and show or hide the monitor.
+				mainView.setSize(mainView.Width,mainView.Height-1);
+				mainView.setSize(mainView.Width,mainView.Height+1);
 				Cursor.Current = Cursors.Default;
 			}
 			catch(Exception) {}
@@ -1118,6 +1121,7 @@ namespace Evvaro
 			{
 				MyPaidSubscription frmPaid = new MyPaidSubscription();
 				frmPaid.ShowDialog();
+				frmPaid.Dispose();
 			}
 			catch(Exception) {}
 		}
@@ -1196,6 +1200,7 @@ namespace Evvaro
 		{
 			KeyAssigment keyForm = new KeyAssigment();
 			keyForm.ShowDialog();
+			keyForm.Dispose();
 			// The full-screen key is reread from config after the dialog, whether or not it was
 			// changed.
 			HardWareKeyHandler.HardWareKeyHandler.getInstance().setFullScreenKey(ConfigManager.getInstance().getApplicationConfig().FullScreenKey);
@@ -1205,6 +1210,7 @@ namespace Evvaro
 		{
 			KeyAssigment keyForm = new KeyAssigment();
 			keyForm.ShowDialog();
+			keyForm.Dispose();
 			HardWareKeyHandler.HardWareKeyHandler.getInstance().setFullScreenKey(ConfigManager.getInstance().getApplicationConfig().FullScreenKey);
 		}
 	}
