@@ -268,5 +268,19 @@ namespace EvvaroTests
 			object[] args = new object[] { Microsoft.WindowsCE.Forms.Message.Create(target.Handle, msg, new IntPtr(wParam), new IntPtr((y << 16) | x)) };
 			typeof(OpenNETCF.Windows.Forms.ApplicationEx).GetMethod("filterMessage", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
 		}
+
+		/// <summary>
+		/// Hands a message for target (null: no window) to the window's message loop as it comes
+		/// from the screen: to the message filters, then, unless one drops it, to target.
+		/// </summary>
+		public static void post(Control target, int msg, int wParam, int x, int y)
+		{
+			run(delegate
+			{
+				Message m = Message.Create(target == null ? IntPtr.Zero : target.Handle, msg, new IntPtr(wParam), new IntPtr((y << 16) | x));
+				if (!Application.FilterMessage(ref m) && target != null)
+					typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { m });
+			});
+		}
 	}
 }

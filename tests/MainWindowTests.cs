@@ -394,6 +394,31 @@ namespace EvvaroTests
 		}
 
 		[Fact]
+		public void KeysStillReachTheViewWhenTheirWindowLeftTheFormOrClosed()
+		{
+			MainWindow.start();
+			logInWithChannel("<item><title>Only</title><description>The only page</description></item>");
+			// Opening the channel takes the tree off the form; the next key still goes to it.
+			Control tree = MainWindow.find(MainWindow.form, typeof(TreeView));
+			MainWindow.post(tree, 0x100, 0x28, 0, 0);
+			MainWindow.post(tree, 0x100, 0x0D, 0, 0);
+			MainWindow.post(tree, 0x100, 0x0D, 0, 0);
+			Assert.Contains("The only page", MainWindow.page());
+
+			// Once the key assignment dialog has closed, keys go to no window.
+			MainWindow.answer = delegate(Form dialog)
+			{
+				typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { new KeyEventArgs(Keys.F5) });
+				return "Ok";
+			};
+			MainWindow.click("Menu", "Management", "Settings", "Key Assignment");
+			MainWindow.post(null, 0x100, (int)Keys.F5, 0, 0);
+			Assert.Null(MainWindow.form.Menu);
+			MainWindow.post(null, 0x100, (int)Keys.F5, 0, 0);
+			Assert.NotNull(MainWindow.form.Menu);
+		}
+
+		[Fact]
 		public void TheTodayFeedWritesTheLatestItemAndOpensItWhenThePlugInAsks()
 		{
 			MainWindow.start();

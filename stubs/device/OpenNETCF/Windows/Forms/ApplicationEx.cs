@@ -71,9 +71,11 @@ namespace OpenNETCF.Windows.Forms
 			{
 				// On the device, dialogs and menus run loops of their own, which the filters never
 				// see: only messages for the form that Run shows reach them, and none while one of
-				// its menus is open (the menu then holds the form's capture).
+				// its menus is open (the menu then holds the form's capture). Keys whose window is
+				// gone or was taken off the form are the form's while it is the only one open.
 				Control target = Control.FromHandle(m.HWnd);
-				if (target == null || target.TopLevelControl != runForm || runForm.Capture)
+				bool lostKey = (m.Msg == 0x100 || m.Msg == 0x101) && (target == null || target.TopLevelControl == null) && Application.OpenForms.Count == 1;
+				if (!lostKey && (target == null || target.TopLevelControl != runForm) || runForm.Capture)
 					return false;
 				Microsoft.WindowsCE.Forms.Message ceMessage = Microsoft.WindowsCE.Forms.Message.Create(m.HWnd, m.Msg, m.WParam, m.LParam);
 				return ApplicationEx.filterMessage(ref ceMessage);
