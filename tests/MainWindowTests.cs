@@ -419,6 +419,24 @@ namespace EvvaroTests
 		}
 
 		[Fact]
+		public void ATapOnTheTreeAfterADialogClosedSelectsItsChannel()
+		{
+			MainWindow.start();
+			logInWithChannel("");
+			// My Channels shows the hub's tree where the hub shows a channel.
+			if (MainWindow.find(MainWindow.form, typeof(TreeView)) == null)
+				MainWindow.click("My Channels");
+			MainWindow.answer = delegate(Form dialog) { return "Close"; };
+			MainWindow.click("Menu", "Management", "About");
+			TreeView tree = (TreeView)MainWindow.find(MainWindow.form, typeof(TreeView));
+			System.Drawing.Rectangle channel = tree.Nodes[0].Nodes[0].Bounds;
+			MainWindow.post(tree, 0x201, 1, channel.X + 5, channel.Y + 5);
+			MainWindow.post(tree, 0x202, 0, channel.X + 5, channel.Y + 5);
+			Assert.True(tree.Focused);
+			Assert.Same(tree.Nodes[0].Nodes[0], tree.SelectedNode);
+		}
+
+		[Fact]
 		public void TheTodayFeedWritesTheLatestItemAndOpensItWhenThePlugInAsks()
 		{
 			MainWindow.start();

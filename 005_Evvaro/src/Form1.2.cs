@@ -1170,6 +1170,8 @@ namespace Evvaro
 				{
 				}
 				frmTutorial.Dispose();
+				// The control in front when the dialog opened takes the focus back.
+				ActiveControl.Focus();
 			}
 			catch
 			{

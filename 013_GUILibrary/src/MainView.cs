@@ -585,6 +585,8 @@ namespace GUILibrary
 		{
 			Forms.About f = new Forms.About();
 			f.ShowDialog();
+			// The control in front when the dialog opened takes the focus back.
+			FindForm().ActiveControl.Focus();
 		}
 
 		public void ShowImageQueue()
