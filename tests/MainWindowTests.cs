@@ -447,6 +447,49 @@ namespace EvvaroTests
 		}
 
 		[Fact]
+		public void KeysStillReachTheViewWhenTheirWindowLeftTheFormOrClosed()
+		{
+			MainWindow.start();
+			logInWithChannel("<item><title>Only</title><description>The only page</description></item>");
+			// Opening the channel takes the tree off the form; the next key still goes to it.
+			Control tree = MainWindow.find(MainWindow.form, typeof(TreeView));
+			MainWindow.post(tree, 0x100, 0x28, 0, 0);
+			MainWindow.post(tree, 0x100, 0x0D, 0, 0);
+			MainWindow.post(tree, 0x100, 0x0D, 0, 0);
+			Assert.Contains("The only page", MainWindow.page());
+
+			// Once the key assignment dialog has closed, keys go to no window.
+			MainWindow.answer = delegate(Form dialog)
+			{
+				typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { new KeyEventArgs(Keys.F5) });
+				return "Ok";
+			};
+			MainWindow.click("Menu", "Management", "Settings", "Key Assignment");
+			MainWindow.post(null, 0x100, (int)Keys.F5, 0, 0);
+			Assert.Null(MainWindow.form.Menu);
+			MainWindow.post(null, 0x100, (int)Keys.F5, 0, 0);
+			Assert.NotNull(MainWindow.form.Menu);
+		}
+
+		[Fact]
+		public void ATapOnTheTreeAfterADialogClosedSelectsItsChannel()
+		{
+			MainWindow.start();
+			logInWithChannel("");
+			// My Channels shows the hub's tree where the hub shows a channel.
+			if (MainWindow.find(MainWindow.form, typeof(TreeView)) == null)
+				MainWindow.click("My Channels");
+			MainWindow.answer = delegate(Form dialog) { return "Close"; };
+			MainWindow.click("Menu", "Management", "About");
+			TreeView tree = (TreeView)MainWindow.find(MainWindow.form, typeof(TreeView));
+			System.Drawing.Rectangle channel = tree.Nodes[0].Nodes[0].Bounds;
+			MainWindow.post(tree, 0x201, 1, channel.X + 5, channel.Y + 5);
+			MainWindow.post(tree, 0x202, 0, channel.X + 5, channel.Y + 5);
+			Assert.True(tree.Focused);
+			Assert.Same(tree.Nodes[0].Nodes[0], tree.SelectedNode);
+		}
+
+		[Fact]
 		public void TheTodayFeedWritesTheLatestItemAndOpensItWhenThePlugInAsks()
 		{
 			MainWindow.start();
