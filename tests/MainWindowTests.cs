@@ -394,6 +394,19 @@ namespace EvvaroTests
 		}
 
 		[Fact]
+		public void ATapOnAnEntryOfMyHubsDiscoverListOpensThatList()
+		{
+			MainWindow.start();
+			MainWindow.click("My Channels");
+			MainWindow.key(0x27);
+			Assert.Equal("Discover", title());
+			Control entry = MainWindow.view().getInnerControl().Controls[0];
+			System.Drawing.Point at = MainWindow.view().PointToClient(entry.PointToScreen(new System.Drawing.Point(entry.Width / 2, entry.Height / 2)));
+			tap(0x201, at.X, at.Y);
+			Assert.Equal("Newest Channels", listTitle());
+		}
+
+		[Fact]
 		public void TheTodayFeedWritesTheLatestItemAndOpensItWhenThePlugInAsks()
 		{
 			MainWindow.start();

@@ -270,6 +270,23 @@ namespace EvvaroTests
 			Assert.Contains("Buy", host.actions());
 			host.done();
 		}
+
+		[Fact]
+		public void APaidChannelFoundInDiscoverShowsItsPremiumNoticeAndBuy()
+		{
+			ChannelController channels = ServerJobs.signUp(ServerJobs.newName("reader"));
+			int paid = WebServiceManager.createChannel(UserManager.getInstance().UserID, ServerJobs.writeFeed(server, "", ""), "Free", 5, true, false) + 1000;
+			string name = ServerJobs.newName("Paid");
+			ServerJobs.addToState(server, "<channel id=\"" + paid + "\" name=\"" + name + "\" url=\"" + ServerJobs.writeFeed(server, "", "<item><title>Dear</title></item>") + "\" isFree=\"false\"><offer id=\"" + (paid + 1) + "\" name=\"Month\" price=\"2.5\"/></channel>");
+			host = new ViewHost(channels);
+
+			host.expect("EnterKeyword", delegate(Form dialog) { ViewHost.type(dialog, "txtKeyword", name); ViewHost.press(dialog, "Search"); });
+			host.view.showChannelSearch();
+			Assert.Contains("Premium Channel", host.page());
+			Assert.Contains("Buy", host.actions());
+			Assert.DoesNotContain("Subscribe", host.actions());
+			host.done();
+		}
 	}
 
 	/// <summary>

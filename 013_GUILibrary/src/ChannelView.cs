@@ -724,7 +724,7 @@ namespace GUILibrary
 			if(folderID != -1)
 				WebServiceManager.addChannelToFolder(channelID, folderID);
 			fController.addChannelListToFolder(folderID, new int[]{channelID});
-			setChannel(channelID, CurrentItemID);			
+			setChannel(channelID, -1);			
 		}
 		private void DogItClicked(object sender, EventArgs e)
 		{

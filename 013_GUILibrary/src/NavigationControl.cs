@@ -824,6 +824,13 @@ namespace GUILibrary
 						pnlTitle.Invalidate();
 						done = ((SmartWebbrowser)innerControl).SendMouseMove(p);
 					}
+					else if(typeof(ConfigMenu).IsAssignableFrom(innerControl.GetType()))
+					{
+						removeSmartFocus();
+						Point p=new Point(point.X - ctrlContainter.Location.X,point.Y - ctrlContainter.Location.Y);
+						((ConfigMenu)innerControl).SendMouseDown(p);
+						done = true;
+					}
 				}
 			}
 			return done;

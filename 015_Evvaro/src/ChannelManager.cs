@@ -488,6 +488,7 @@ namespace Evvaro
 			else
 			{
 				tmpChan= new Channel(channelID , true );
+				Channel.SyncChannel(tmpChan, WebServiceManager.getInstance().getOnlineChannel(channelID));
 				tmpChan.ItemToKeep = nbItems;
 				tmpChan.refreshChannel( false );
 				tempChannelHash.Add(channelID, tmpChan);
