@@ -131,6 +131,42 @@ namespace EvvaroTests
 			host.done();
 		}
 
+		[Fact]
+		public void ARefreshRateSetInAChannelsSettingsOutlivesTheNextSync()
+		{
+			ChannelController channels = ServerJobs.signUp(ServerJobs.newName("reader"));
+			int id = WebServiceManager.createChannel(UserManager.getInstance().UserID, ServerJobs.writeFeed(server, "", ""), "Film Club", 5, true, false);
+			channels.forceSyncMyHub(false);
+			FolderController.getInstance().Sync();
+			host = new ViewHost(channels);
+			host.keys(MoveDirection.Down);
+			host.expect("ChannelSettings", delegate(Form dialog) { ViewHost.boxes(dialog)[2].Text = "90"; ViewHost.press(dialog, "Done"); });
+			host.run("Edit Channel");
+			channels.forceSyncMyHub(false);
+			Assert.Equal(90, channels.getChannelRefreshInterval(id));
+			host.done();
+		}
+
+		[Fact]
+		public void DeleteEndsTheSubscriptionOfAChannelOfMyChannels()
+		{
+			ChannelController channels = ServerJobs.signUp(ServerJobs.newName("reader"));
+			int userID = UserManager.getInstance().UserID;
+			WebServiceManager.createChannel(userID, ServerJobs.writeFeed(server, "", ""), "Gone", 5, true, false);
+			channels.forceSyncMyHub(false);
+			FolderController.getInstance().Sync();
+			host = new ViewHost(channels);
+			host.keys(MoveDirection.Down);
+			host.expect("DeleteChannel", delegate(Form dialog) { ViewHost.press(dialog, "Delete"); });
+			host.run("Delete");
+			Assert.Equal(new string[] { "\\My Channels" }, host.tocNodes());
+			Assert.Empty(WebServiceManager.getSubscribedIDS(userID));
+			// The next folder sync leaves it out.
+			FolderController.getInstance().Sync();
+			Assert.Empty(FolderController.getInstance().getFolderChannels(FolderController.getInstance().getRootFolder()));
+			host.done();
+		}
+
 		/// <summary>
 		/// Waits for the channel to hold that many downloaded enclosures; gives how many it holds.
 		/// </summary>

@@ -79,8 +79,9 @@ namespace Evvaro
     public void removeChannelFromAllFolders(int channelID)
     {
       // Asks for the containing folder again after each removal, so a channel filed in several
-      // folders is removed from all of them. The loop ends only when -1 comes back.
-      for(int folder = folderManager.getContainingFolder(channelID); folder != -1;folder = folderManager.getContainingFolder(channelID))
+      // folders is removed from all of them. The loop ends once no folder, the root included,
+      // holds it (-1 is also the root's id).
+      for(int folder = folderManager.getContainingFolder(channelID); folderManager.isChannelInAFolder(channelID);folder = folderManager.getContainingFolder(channelID))
       {
         folderManager.removeChannelFromFolder(folder, channelID);
       }

@@ -1538,10 +1538,12 @@ namespace GUILibrary
 						if (del.ShowDialog()==DialogResult.OK)
 						{
 							// The channel is removed from the selected parent folder online, but
-							// from every folder locally.
+							// from every folder locally, and the subscription ends.
 							int folderID=(int)this.mainTview.SelectedNode.Parent.Tag;
 							if (folderID!=-1)
 								WebServiceManager.getInstance().deleteChannelFromFolder (channelID,folderID);
+							WebServiceManager.getInstance().deleteChannel(channelID,UserManager.getInstance().UserID);
+							ChannelManager.getInstance().removeChannel(channelID);
 							this.fController.removeChannelFromAllFolders(channelID);
 							this.Clear();
 							if (this.mRefillRequest!=null)

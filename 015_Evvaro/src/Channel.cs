@@ -1688,9 +1688,9 @@ namespace Evvaro
 		}
 
 		/// <summary>
-		/// Copies the service's terms onto the channel and returns true only when one of them
-		/// differed. Offers are always cleared and re-added, and that saves on its own whatever the
-		/// return value is.
+		/// Copies the service's terms and author onto the channel and returns true only when one
+		/// of them differed. Offers are always cleared and re-added, and that saves on its own
+		/// whatever the return value is.
 		/// </summary>
 		internal static bool SyncChannel(Channel currentChannel, SubscribedChannelWithOffers onlineChannelToSync)
 		{
@@ -1725,6 +1725,12 @@ namespace Evvaro
 			{
 				didSave=true;
 				currentChannel.subscriptionExpiration=onlineChannelToSync.expirationDate;
+			}
+			int authorID=WebServiceManager.getInstance().getChannel(onlineChannelToSync.id).AuthorID;
+			if(currentChannel.AuthorID!=authorID)
+			{
+				didSave=true;
+				currentChannel.AuthorID=authorID;
 			}
 			currentChannel.clearOffer();
 			for(int i=0;i<onlineChannelToSync.offers.Length;i++)

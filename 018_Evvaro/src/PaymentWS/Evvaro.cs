@@ -812,6 +812,10 @@ namespace Evvaro {
             return folderWS.getUserFolders(userID);
         }
 
+        public Evvaro.EvvaroWS.Channel getChannel(int channelID) {
+            return ws2.GetChannel(channelID);
+        }
+
         public void modifyChannelRefreshInterval(int channelID, int refreshInterval) {
             // get the channel
             Evvaro.EvvaroWS.Channel channel = ws2.GetChannel(channelID);
