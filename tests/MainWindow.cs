@@ -146,7 +146,13 @@ namespace EvvaroTests
 		public static void run(Work work)
 		{
 			IAsyncResult done = form.BeginInvoke(work);
-			Assert.True(done.AsyncWaitHandle.WaitOne(180000));
+			if (!done.AsyncWaitHandle.WaitOne(180000))
+			{
+				string open = "";
+				for (int i = 0; i < Application.OpenForms.Count; i++)
+					open += Application.OpenForms[i].GetType().Name + " ";
+				Assert.True(false, "The window's thread is still busy; open: " + open);
+			}
 			form.EndInvoke(done);
 		}
 
@@ -262,6 +268,8 @@ namespace EvvaroTests
 					return "Next";
 				return dialog is GUILibrary.Forms.Saving ? null : "Yes";
 			};
+			// The save queue at full speed, as at exit: the log-out's Saving dialog waits for it.
+			Serializer.getInstance().faster();
 			click("Menu", "Management", "Logout");
 		}
 

@@ -211,7 +211,7 @@ namespace EvvaroTests
 			Assert.Equal("\\Work", folders.getFolderTitle(folders.getFolderSubFolders(folders.getRootFolder())[0]));
 
 			// The playlists list the downloaded enclosures and are handed to the player.
-			waitFor(delegate { return Evvaro.PlaylistManager.getInstance().getVideoPlaylist().Length > 0; });
+			waitFor(delegate { return Evvaro.PlaylistManager.getInstance().getAudioPlaylist().Length > 0 && Evvaro.PlaylistManager.getInstance().getVideoPlaylist().Length > 0; });
 			TestSupport.fakeOpener();
 			MainWindow.click("Menu", "Playlist", "Latest Audio");
 			Assert.Contains(song, File.ReadAllText(Path.Combine(server.ProgramFolder, "stream.asx")));
