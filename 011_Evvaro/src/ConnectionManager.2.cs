@@ -185,6 +185,17 @@ namespace Evvaro
 		public static Label invokeCtrl = new Label();
 
 		/// <summary>
+		/// Takes this manager's lock. The UI thread answers while it waits: the thread holding the
+		/// lock may be showing the prompt through it.
+		/// </summary>
+		private void enterLock()
+		{
+			while(!Monitor.TryEnter(this, 100))
+				if(!invokeCtrl.InvokeRequired)
+					Application.DoEvents();
+		}
+
+		/// <summary>
 		/// Check if there's an allowed interner connection to use.
 		/// If there is some it return true, otherwise it return false.
 		/// </summary>
@@ -203,11 +214,7 @@ namespace Evvaro
 				// it cannot wake a connection the user has blocked.
 				if(blockedConnection.Count == 0 && activeConnections.Count == 0)
 				{
-					// The UI thread answers while it waits: the thread holding the lock may be
-					// showing the prompt through it.
-					while(!Monitor.TryEnter(this, 100))
-						if(!invokeCtrl.InvokeRequired)
-							Application.DoEvents();
+					enterLock();
 					// Probing is throttled to once every 10 seconds, so callers arriving together
 					// share one request instead of each opening a connection.
 					if(LastWebRequestDate < DateTime.Now.Subtract(new TimeSpan(0, 0, 10)))
@@ -255,9 +262,7 @@ namespace Evvaro
 						}
 
 						// Get a lock before between seing the connection list and accepting the internet connection.
-						while(!Monitor.TryEnter(this, 100))
-							if(!invokeCtrl.InvokeRequired)
-								Application.DoEvents();
+						enterLock();
 						
 
 						// An allowed entry wins over a blocked one when a name is in both lists.
