@@ -197,17 +197,6 @@ namespace EvvaroTests
 			return key;
 		}
 
-		/// <summary>
-		/// Holds the stylus on control for its context menu and chooses key.
-		/// </summary>
-		public static void pressContext(Control control, string key)
-		{
-			typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control.ContextMenu, new object[] { EventArgs.Empty });
-			MenuItem item = findItem(control.ContextMenu.MenuItems, key);
-			Assert.True(item != null, key + " is not among " + control.ContextMenu.MenuItems.Count + " entries");
-			item.PerformClick();
-		}
-
 		private static MenuItem findItem(Menu.MenuItemCollection items, string text)
 		{
 			foreach (MenuItem item in items)

@@ -373,7 +373,7 @@ namespace EvvaroTests
 				((OpenNETCF.Windows.Forms.ListBoxEx)queue).SelectedIndex = 1;
 				MainWindow.press(dialog, "Download Now");
 				((OpenNETCF.Windows.Forms.ListBoxEx)queue).SelectedIndex = 0;
-				MainWindow.pressContext(queue, "Stop");
+				MainWindow.press(dialog, "Stop");
 				return "Done";
 			};
 			MainWindow.click("Menu", "Management", "Queues", "Podcast Queue");

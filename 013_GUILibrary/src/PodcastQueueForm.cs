@@ -181,6 +181,14 @@ namespace GUILibrary
 			this.refreshListNow();
 		}
 
+		private void menuItem3_Click(object sender, EventArgs e)
+		{
+			// The entry reads Stop for an item that is downloading or stopping, as the context menu.
+			DownloadableItem item = this.view[listQueue.SelectedIndex];
+			if (item.isCurrentlyDownloading || item.IsStopping) mnuStop_Click(sender, e);
+			else mnuStart_Click(sender, e);
+		}
+
 		private void RefreshInvoked(object sender, EventArgs e)
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GUILibrary.PodcastQueueForm));
@@ -246,7 +254,7 @@ namespace GUILibrary
             // 
             this.menuItem3.Enabled = ((bool)(resources.GetObject("menuItem3.Enabled")));
             this.menuItem3.Text = resources.GetString("menuItem3.Text");
-            this.menuItem3.Click += new System.EventHandler(this.mnuStart_Click);
+            this.menuItem3.Click += new System.EventHandler(this.menuItem3_Click);
             // 
             // listQueue
             // 
