@@ -183,7 +183,7 @@ namespace GUILibrary
 
 		private void menuItem3_Click(object sender, EventArgs e)
 		{
-			// The entry reads Stop for an item that is downloading or stopping, as the context menu.
+			// The entry reads Stop for an item that is downloading or stopping, as in the context menu.
 			DownloadableItem item = this.view[listQueue.SelectedIndex];
 			if (item.isCurrentlyDownloading || item.IsStopping) mnuStop_Click(sender, e);
 			else mnuStart_Click(sender, e);
