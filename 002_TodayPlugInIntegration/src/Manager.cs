@@ -27,9 +27,10 @@ namespace TodayPlugInIntegration
 		{
 			m_ChannelController = channelController;
 			refreshTmrCallBack = new TimerCallback(Update);
-			// Due time 0 runs Update at once, and period -1 makes it one-shot; Update re-arms it
-			// after each run.
-			refreshTmr = new Timer(refreshTmrCallBack, null, 0, -1);
+			// The timer is created disarmed and then started with due time 0, which runs Update at once,
+			// and period -1 makes it one-shot; Update re-arms it after each run.
+			refreshTmr = new Timer(refreshTmrCallBack, null, -1, -1);
+			refreshTmr.Change(0, -1);
 		}
 
 		static Manager instance;
