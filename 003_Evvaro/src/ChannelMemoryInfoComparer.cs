@@ -16,7 +16,7 @@ namespace Evvaro
 
         public void SetOrder(bool descending)
         {
-            this.ascending = !descending;
+            this.ascending = descending;
         }
 
         public int Compare(Object x, Object y)
