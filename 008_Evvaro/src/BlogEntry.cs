@@ -57,7 +57,7 @@ namespace Evvaro
             {
                 if (this.properties["blogPassword"] == null)
                 {
-                    this.properties.Add("blogPassword", "");
+                    this.properties["blogPassword"] = "";
                 }
                 return (string) this.properties["blogPassword"];
             }
@@ -67,7 +67,7 @@ namespace Evvaro
             {
                 if (this.properties["blogPassword"] == null)
                 {
-                    this.properties.Add("blogPassword", "");
+                    this.properties["blogPassword"] = "";
                 }
                 this.properties["blogPassword"] = value;
             }
@@ -79,7 +79,7 @@ namespace Evvaro
             {
                 if (this.properties["blogTitle"] == null)
                 {
-                    this.properties.Add("blogTitle", "");
+                    this.properties["blogTitle"] = "";
                 }
                 return (string) this.properties["blogTitle"];
             }
@@ -87,7 +87,7 @@ namespace Evvaro
             {
                 if (this.properties["blogTitle"] == null)
                 {
-                    this.properties.Add("blogTitle", "");
+                    this.properties["blogTitle"] = "";
                 }
                 this.properties["blogTitle"] = value;
             }
@@ -99,7 +99,7 @@ namespace Evvaro
             {
                 if (this.properties["blogUsername"] == null)
                 {
-                    this.properties.Add("blogUsername", "");
+                    this.properties["blogUsername"] = "";
                 }
                 return (string) this.properties["blogUsername"];
             }
@@ -107,7 +107,7 @@ namespace Evvaro
             {
                 if (this.properties["blogUsername"] == null)
                 {
-                    this.properties.Add("blogUsername", "");
+                    this.properties["blogUsername"] = "";
                 }
                 this.properties["blogUsername"] = value;
             }
@@ -119,7 +119,7 @@ namespace Evvaro
             {
                 if (this.properties["postContent"] == null)
                 {
-                    this.properties.Add("postContent", "");
+                    this.properties["postContent"] = "";
                 }
                 return (string) this.properties["postContent"];
             }
@@ -127,7 +127,7 @@ namespace Evvaro
             {
                 if (this.properties["postContent"] == null)
                 {
-                    this.properties.Add("postContent", "");
+                    this.properties["postContent"] = "";
                 }
                 this.properties["postContent"] = value;
             }
@@ -139,7 +139,7 @@ namespace Evvaro
             {
                 if (this.properties["postTitle"] == null)
                 {
-                    this.properties.Add("postTitle", "");
+                    this.properties["postTitle"] = "";
                 }
                 return (string) this.properties["postTitle"];
             }
@@ -147,7 +147,7 @@ namespace Evvaro
             {
                 if (this.properties["postTitle"] == null)
                 {
-                    this.properties.Add("postTitle", "");
+                    this.properties["postTitle"] = "";
                 }
                 this.properties["postTitle"] = value;
             }
