@@ -92,7 +92,7 @@ namespace Evvaro
             {
                 if (this.properties["comments"] == null)
                 {
-                    this.properties.Add("comments", "");
+                    this.properties["comments"] = "";
                 }
                 return (string) this.properties["comments"];
             }
@@ -100,7 +100,7 @@ namespace Evvaro
             {
                 if (this.properties["comments"] == null)
                 {
-                    this.properties.Add("comments", "");
+                    this.properties["comments"] = "";
                 }
                 this.properties["comments"] = value;
             }
@@ -112,7 +112,7 @@ namespace Evvaro
             {
                 if (this.properties["fromEmail"] == null)
                 {
-                    this.properties.Add("fromEmail", "");
+                    this.properties["fromEmail"] = "";
                 }
                 return (string) this.properties["fromEmail"];
             }
@@ -120,7 +120,7 @@ namespace Evvaro
             {
                 if (this.properties["fromEmail"] == null)
                 {
-                    this.properties.Add("fromEmail", "");
+                    this.properties["fromEmail"] = "";
                 }
                 this.properties["fromEmail"] = value;
             }
@@ -132,7 +132,7 @@ namespace Evvaro
             {
                 if (this.properties["htmlCode"] == null)
                 {
-                    this.properties.Add("htmlCode", "");
+                    this.properties["htmlCode"] = "";
                 }
                 return (string) this.properties["htmlCode"];
             }
@@ -140,7 +140,7 @@ namespace Evvaro
             {
                 if (this.properties["htmlCode"] == null)
                 {
-                    this.properties.Add("htmlCode", "");
+                    this.properties["htmlCode"] = "";
                 }
                 this.properties["htmlCode"] = value;
             }
@@ -152,7 +152,7 @@ namespace Evvaro
             {
                 if (this.properties["itemTitle"] == null)
                 {
-                    this.properties.Add("itemTitle", "");
+                    this.properties["itemTitle"] = "";
                 }
                 return (string) this.properties["itemTitle"];
             }
@@ -160,7 +160,7 @@ namespace Evvaro
             {
                 if (this.properties["itemTitle"] == null)
                 {
-                    this.properties.Add("itemTitle", "");
+                    this.properties["itemTitle"] = "";
                 }
                 this.properties["itemTitle"] = value;
             }
@@ -172,7 +172,7 @@ namespace Evvaro
             {
                 if (this.properties["link"] == null)
                 {
-                    this.properties.Add("link", "");
+                    this.properties["link"] = "";
                 }
                 return (string) this.properties["link"];
             }
@@ -180,7 +180,7 @@ namespace Evvaro
             {
                 if (this.properties["link"] == null)
                 {
-                    this.properties.Add("link", "");
+                    this.properties["link"] = "";
                 }
                 this.properties["link"] = value;
             }
@@ -192,7 +192,7 @@ namespace Evvaro
             {
                 if (this.properties["stream"] == null)
                 {
-                    this.properties.Add("stream", "");
+                    this.properties["stream"] = "";
                 }
                 return (string) this.properties["stream"];
             }
@@ -200,7 +200,7 @@ namespace Evvaro
             {
                 if (this.properties["stream"] == null)
                 {
-                    this.properties.Add("stream", "");
+                    this.properties["stream"] = "";
                 }
                 this.properties["stream"] = value;
             }
@@ -215,7 +215,7 @@ namespace Evvaro
             {
                 if (this.properties["toEmail"] == null)
                 {
-                    this.properties.Add("toEmail", "");
+                    this.properties["toEmail"] = "";
                 }
                 return (string) this.properties["toEmail"];
             }
@@ -223,7 +223,7 @@ namespace Evvaro
             {
                 if (this.properties["toEmail"] == null)
                 {
-                    this.properties.Add("toEmail", "");
+                    this.properties["toEmail"] = "";
                 }
                 this.properties["toEmail"] = value;
             }
@@ -235,7 +235,7 @@ namespace Evvaro
             {
                 if (this.properties["userName"] == null)
                 {
-                    this.properties.Add("userName", "");
+                    this.properties["userName"] = "";
                 }
                 return (string) this.properties["userName"];
             }
@@ -243,7 +243,7 @@ namespace Evvaro
             {
                 if (this.properties["userName"] == null)
                 {
-                    this.properties.Add("userName", "");
+                    this.properties["userName"] = "";
                 }
                 this.properties["userName"] = value;
             }
