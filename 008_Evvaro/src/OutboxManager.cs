@@ -40,8 +40,11 @@ namespace Evvaro
             item.username = username;
             item.password = password;
             item.blogName = blogTitle;
-            this.UserBlogList.Add(item);
-            this.save();
+            lock (this)
+            {
+                this.UserBlogList.Add(item);
+                this.save();
+            }
         }
 
         /// <summary>
@@ -62,8 +65,11 @@ namespace Evvaro
             }
             if (!flag)
             {
-                this.BlogList.Add(item);
-                this.save();
+                lock (this)
+                {
+                    this.BlogList.Add(item);
+                    this.save();
+                }
             }
         }
 
@@ -73,8 +79,11 @@ namespace Evvaro
             // fails.
             if (!this.EmailAdressList.Contains(emailText))
             {
-                this.EmailAdressList.Add(emailText);
-                this.save();
+                lock (this)
+                {
+                    this.EmailAdressList.Add(emailText);
+                    this.save();
+                }
             }
             Email item = new Email(itemTitle, userName, userID, fromEmail, channelID, link, stream, comments, emailText, htmlCode);
             bool flag = false;
@@ -92,8 +101,11 @@ namespace Evvaro
             }
             if (!flag)
             {
-                this.EmailList.Add(item);
-                this.save();
+                lock (this)
+                {
+                    this.EmailList.Add(item);
+                    this.save();
+                }
             }
         }
 
@@ -118,8 +130,11 @@ namespace Evvaro
             }
             if (!flag)
             {
-                this.EmailList.Add(item);
-                this.save();
+                lock (this)
+                {
+                    this.EmailList.Add(item);
+                    this.save();
+                }
             }
         }
 
@@ -134,8 +149,11 @@ namespace Evvaro
             }
             if (!flag)
             {
-                this.HotList.Add(itm);
-                this.save();
+                lock (this)
+                {
+                    this.HotList.Add(itm);
+                    this.save();
+                }
             }
             return flag;
         }
@@ -272,20 +290,26 @@ namespace Evvaro
                 if ((this.EmailList.Count > 0) && ConnectionManager.getInstance().isConnectionAvailable("SendEmail"))
                 {
                     // The head is read here and removed below; the list is also changed by callers
-                    // on other threads with no lock.
+                    // on other threads, under the same lock.
                     Email item = (Email) this.EmailList[0];
                     try
                     {
                         WebServiceManager.getInstance().sendEmail(item.itemTitle, item.userName, item.userID, item.fromEmail, item.channelID, item.link, item.stream, item.comments, item.toEmail, item.htmlCode);
-                        this.EmailList.RemoveAt(0);
-                        this.save();
+                        lock (this)
+                        {
+                            this.EmailList.RemoveAt(0);
+                            this.save();
+                        }
                     }
                     catch
                     {
                         // A failed item moves to the back so one bad item cannot block the rest;
                         // this reorder is not saved until the next save.
-                        this.EmailList.RemoveAt(0);
-                        this.EmailList.Add(item);
+                        lock (this)
+                        {
+                            this.EmailList.RemoveAt(0);
+                            this.EmailList.Add(item);
+                        }
                     }
                 }
                 Thread.Sleep(0x3e8);
@@ -297,13 +321,19 @@ namespace Evvaro
                     try
                     {
                         WebServiceManager.getInstance().blog(entry2.blogTitle, entry2.blogUsername, entry2.blogPassword, entry2.postContent, entry2.postTitle, UserManager.getInstance().Email);
-                        this.BlogList.RemoveAt(0);
-                        this.save();
+                        lock (this)
+                        {
+                            this.BlogList.RemoveAt(0);
+                            this.save();
+                        }
                     }
                     catch
                     {
-                        this.BlogList.RemoveAt(0);
-                        this.BlogList.Add(entry2);
+                        lock (this)
+                        {
+                            this.BlogList.RemoveAt(0);
+                            this.BlogList.Add(entry2);
+                        }
                     }
                 }
                 Thread.Sleep(0x3e8);
@@ -319,19 +349,28 @@ namespace Evvaro
                         // paths rotate the item.
                         if (item2.Send())
                         {
-                            this.HotList.RemoveAt(0);
-                            this.save();
+                            lock (this)
+                            {
+                                this.HotList.RemoveAt(0);
+                                this.save();
+                            }
                         }
                         else
                         {
-                            this.HotList.RemoveAt(0);
-                            this.HotList.Add(item2);
+                            lock (this)
+                            {
+                                this.HotList.RemoveAt(0);
+                                this.HotList.Add(item2);
+                            }
                         }
                     }
                     catch
                     {
-                        this.HotList.RemoveAt(0);
-                        this.HotList.Add(item2);
+                        lock (this)
+                        {
+                            this.HotList.RemoveAt(0);
+                            this.HotList.Add(item2);
+                        }
                     }
                 }
                 Thread.Sleep(0x3e8);
@@ -372,9 +411,12 @@ namespace Evvaro
         {
             get
             {
-                if (this.properties["BlogList"] == null)
+                lock (this)
                 {
-                    this.properties.Add("BlogList", new ArrayList());
+                    if (this.properties["BlogList"] == null)
+                    {
+                        this.properties.Add("BlogList", new ArrayList());
+                    }
                 }
                 return (ArrayList) this.properties["BlogList"];
             }
@@ -384,9 +426,12 @@ namespace Evvaro
         {
             get
             {
-                if (this.properties["EmailAdressList"] == null)
+                lock (this)
                 {
-                    this.properties.Add("EmailAdressList", new ArrayList());
+                    if (this.properties["EmailAdressList"] == null)
+                    {
+                        this.properties.Add("EmailAdressList", new ArrayList());
+                    }
                 }
                 return (ArrayList) this.properties["EmailAdressList"];
             }
@@ -396,9 +441,12 @@ namespace Evvaro
         {
             get
             {
-                if (this.properties["EmailList"] == null)
+                lock (this)
                 {
-                    this.properties.Add("EmailList", new ArrayList());
+                    if (this.properties["EmailList"] == null)
+                    {
+                        this.properties.Add("EmailList", new ArrayList());
+                    }
                 }
                 return (ArrayList) this.properties["EmailList"];
             }
@@ -408,9 +456,12 @@ namespace Evvaro
         {
             get
             {
-                if (this.properties["HotList"] == null)
+                lock (this)
                 {
-                    this.properties.Add("HotList", new ArrayList());
+                    if (this.properties["HotList"] == null)
+                    {
+                        this.properties.Add("HotList", new ArrayList());
+                    }
                 }
                 return (ArrayList) this.properties["HotList"];
             }
@@ -420,9 +471,12 @@ namespace Evvaro
         {
             get
             {
-                if (this.properties["UserBlogList"] == null)
+                lock (this)
                 {
-                    this.properties.Add("UserBlogList", new ArrayList());
+                    if (this.properties["UserBlogList"] == null)
+                    {
+                        this.properties.Add("UserBlogList", new ArrayList());
+                    }
                 }
                 return (ArrayList) this.properties["UserBlogList"];
             }
