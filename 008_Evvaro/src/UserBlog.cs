@@ -47,7 +47,7 @@ namespace Evvaro
             {
                 if (this.properties["blogName"] == null)
                 {
-                    this.properties.Add("blogName", "");
+                    this.properties["blogName"] = "";
                 }
                 return (string) this.properties["blogName"];
             }
@@ -55,7 +55,7 @@ namespace Evvaro
             {
                 if (this.properties["blogName"] == null)
                 {
-                    this.properties.Add("blogName", "");
+                    this.properties["blogName"] = "";
                 }
                 this.properties["blogName"] = value;
             }
@@ -70,7 +70,7 @@ namespace Evvaro
             {
                 if (this.properties["password"] == null)
                 {
-                    this.properties.Add("password", "");
+                    this.properties["password"] = "";
                 }
                 return (string) this.properties["password"];
             }
@@ -78,7 +78,7 @@ namespace Evvaro
             {
                 if (this.properties["password"] == null)
                 {
-                    this.properties.Add("password", "");
+                    this.properties["password"] = "";
                 }
                 this.properties["password"] = value;
             }
@@ -90,7 +90,7 @@ namespace Evvaro
             {
                 if (this.properties["username"] == null)
                 {
-                    this.properties.Add("username", "");
+                    this.properties["username"] = "";
                 }
                 return (string) this.properties["username"];
             }
@@ -98,7 +98,7 @@ namespace Evvaro
             {
                 if (this.properties["username"] == null)
                 {
-                    this.properties.Add("username", "");
+                    this.properties["username"] = "";
                 }
                 this.properties["username"] = value;
             }
