@@ -210,13 +210,13 @@ namespace DownloadManager
  
 
 								string currentlyDownloading=getCurrentlyDownloadingPath(iid);
-								string newtext=text.Replace(imgList[i],currentlyDownloading);
+								string newtext=text.Replace(url,currentlyDownloading);
 								text=newtext;
 
 								newone.addImage(im);
 							}
 							else
-								text=text.Replace(imgList[i],"\"\"");
+								text=text.Replace(url,"\"\"");
 						}
 						catch(Exception)
 						{
