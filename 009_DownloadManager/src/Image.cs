@@ -216,10 +216,11 @@ namespace DownloadManager
 			if(!result)
 			{
 			
+				System.Net.HttpWebResponse res=null;
 				try
 				{
 					// Web response
-					System.Net.HttpWebResponse res=downloader.getResponseStream(m_url);
+					res=downloader.getResponseStream(m_url);
 					msg.Append("2 - "+Environment.TickCount+"\r\n");
 					fileSize=(int)res.ContentLength;
 
@@ -242,7 +243,7 @@ namespace DownloadManager
 
 					// Add an extension to images with no extensions.
 					if(System.IO.Path.GetExtension(m_filePath).Length==0)
-						m_filePath=m_filePath+new Uri(this.m_url).Query+".bin"; // Note that this doesn't guarantee a unique filename.
+						m_filePath=m_filePath+safeQuery(new Uri(this.m_url).Query)+".bin"; // Note that this doesn't guarantee a unique filename.
 
 					
 					// URL of this image potentially contains escape characters.
@@ -303,16 +304,25 @@ namespace DownloadManager
 						Stream fileStream=getFileStream();
 						msg.Append("7 - "+Environment.TickCount+"\r\n");
 						
-						Stream  responseStream = res.GetResponseStream();
-						msg.Append("8 - "+Environment.TickCount+"\r\n");
+						Stream  responseStream = null;
+						int realSize;
+						try
+						{
+							responseStream = res.GetResponseStream();
+							msg.Append("8 - "+Environment.TickCount+"\r\n");
 						
-						writeToFile(fileStream,responseStream);
-						msg.Append("9 - "+Environment.TickCount+"\r\n");
-						int realSize=(int)fileStream.Length;
-						msg.Append("10 - "+Environment.TickCount+"\r\n");
-						fileStream.Close();
-						msg.Append("11 - "+Environment.TickCount+"\r\n");
-						responseStream.Close();
+							writeToFile(fileStream,responseStream);
+							msg.Append("9 - "+Environment.TickCount+"\r\n");
+							realSize=(int)fileStream.Length;
+							msg.Append("10 - "+Environment.TickCount+"\r\n");
+						}
+						finally
+						{
+							fileStream.Close();
+							msg.Append("11 - "+Environment.TickCount+"\r\n");
+							if(responseStream!=null)
+								responseStream.Close();
+						}
 						msg.Append("12 - "+Environment.TickCount+"\r\n");
 						if(realSize==fileSize || fileSize==-1)
 							result=true;
@@ -327,6 +337,11 @@ namespace DownloadManager
 				catch (Exception)
 				{
 					result=false;
+				}
+				finally
+				{
+					if(res!=null)
+						res.Close();
 				}
 			}
 
@@ -346,6 +361,14 @@ namespace DownloadManager
 			msg.Append("15 - "+Environment.TickCount+"\r\n");
 
 			return result;
+		}
+
+		private static string safeQuery(string query)
+		{
+			StringBuilder sb=new StringBuilder();
+			foreach(char c in query)
+				sb.Append(char.IsLetterOrDigit(c)?c:'_');
+			return sb.ToString();
 		}
 
 		private static bool hasParentSegment(string path)
