@@ -200,16 +200,17 @@ namespace DownloadManager
 
 			disableHibernation();
 
+			Stream fileStream=null;
+			System.Net.HttpWebResponse res=null;
 			try
 			{
-				Stream fileStream=getFileStream();
-
-				System.Net.HttpWebResponse res=downloader.getResponseStream(m_url);
+				res=downloader.getResponseStream(m_url);
 				fileSize=(int)res.ContentLength;
 
 				// Make sure enought space is available on the storage
 				if (Evvaro.DiskSpaceManager.getInstance().isEnoughtSpaceAvailable(fileSize))
 				{
+					fileStream=getFileStream();
 					Stream responseStream=res.GetResponseStream();
 					writeToFile(fileStream,responseStream);
 					fileStream.Close();
@@ -220,11 +221,16 @@ namespace DownloadManager
 				{
 					res.Close();
 				}
-
-				fileStream.Close();
 			}
 			catch(Exception)
 			{
+			}
+			finally
+			{
+				if(fileStream!=null)
+					fileStream.Close();
+				if(res!=null)
+					res.Close();
 			}
 
 			reEnableHibernation();
