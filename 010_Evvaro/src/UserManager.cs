@@ -88,12 +88,15 @@ namespace Evvaro
 
     public bool isAdultAllowed()
     {
-      return getProfile(m_Username).AllowAdult;
+      Users u = getProfile(m_Username);
+      return u != null && u.AllowAdult;
 
     }
     public void setAdultAllowed(bool val)
     {
-      getProfile(m_Username).AllowAdult = val;
+      Users u = getProfile(m_Username);
+      if (u != null)
+        u.AllowAdult = val;
       save();
     }
     public bool isUserTemporary()
