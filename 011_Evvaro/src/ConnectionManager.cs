@@ -153,13 +153,14 @@ namespace Evvaro
         }
         /// <summary>
         /// Moves the name from the blocked to the allowed list. Add does not check for duplicates.
-        /// Only the list changes here; the file is written on the next save().
+        /// The lists are written to the file at once by save().
         /// </summary>
         public void allow(string name)
         {
             allowedConnection.Add(name);
             if (blockedConnection.Contains(name))
                 blockedConnection.Remove(name);
+            save();
         }
         /// <summary>
         /// Mirror of allow: moves the name to the blocked list.
@@ -169,6 +170,7 @@ namespace Evvaro
             blockedConnection.Add(name);
             if (allowedConnection.Contains(name))
                 allowedConnection.Remove(name);
+            save();
         }
 
         public string[] getAllowedConnection()
@@ -192,7 +194,7 @@ namespace Evvaro
                     returnValue = false;
                 else
                 {
-                    for (int i = 0; i < adapters.Count; i++)
+                    for (int i = 0; i < adapters.Count && !returnValue; i++)
                     {
                         //we got a valid connection here!
                         if (adapters[i].CurrentIpAddress != "0.0.0.0")
@@ -268,24 +270,30 @@ namespace Evvaro
                                         break;
                                     case connectionManagerSetting.Prompt:
                                         currentlyAsking = name;
-                                        // Invoke runs prompt on the thread that created invokeCtrl
-                                        // and blocks until the dialog closes, so temporaryReturn
-                                        // holds the user's answer on the next line.
-                                        invokeCtrl.Invoke(new EventHandler(this.prompt));
-                                        returnValue = temporaryReturn;
-                                        if (returnValue)
+                                        try
                                         {
-                                            allowedConnection.Add(currentlyAsking);
-                                            save();
+                                            // Invoke runs prompt on the thread that created invokeCtrl
+                                            // and blocks until the dialog closes, so temporaryReturn
+                                            // holds the user's answer on the next line.
+                                            invokeCtrl.Invoke(new EventHandler(this.prompt));
+                                            returnValue = temporaryReturn;
+                                            if (returnValue)
+                                            {
+                                                allowedConnection.Add(currentlyAsking);
+                                                save();
+                                            }
+                                            else
+                                            {
+                                                blockedConnection.Add(currentlyAsking);
+                                                save();
+                                            }
                                         }
-                                        else
+                                        finally
                                         {
-                                            blockedConnection.Add(currentlyAsking);
-                                            save();
+                                            // Clearing this releases any thread waiting in the loop
+                                            // above.
+                                            currentlyAsking = "";
                                         }
-                                        // Clearing this releases any thread waiting in the loop
-                                        // above.
-                                        currentlyAsking = "";
                                         break;
                                 }
                             }
