@@ -206,7 +206,8 @@ namespace GUILibrary
 			else
 			{
 				CurrentItemID = itemID;
-				setItem(CurrentItemID);
+				if(CurrentChannel != null)
+					setItem(CurrentItemID);
 			}
 			Cursor.Current = Cursors.Default;
 		}
