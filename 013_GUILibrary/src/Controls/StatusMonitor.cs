@@ -69,7 +69,9 @@ namespace GUILibrary.Controls
 		/// Holds pending refresh kinds. Duplicates are allowed, since each pop just re-reads the
 		/// current value.
 		/// </summary>
-		private Stack stuffToUpdate = new Stack();
+		private Stack stuffToUpdate = Stack.Synchronized(new Stack());
+		private object refreshLock = new object();
+		private bool timerDisposed = false;
 
 		private string enclosureMonitor = "";
 		private string imageMonitor = "";
@@ -135,7 +137,7 @@ namespace GUILibrary.Controls
 		{
 			// Stops the timer while this tick runs. It is re-armed for one second after the
 			// refresh ends.
-			tmrStatusRefresh.Change(Timeout.Infinite, Timeout.Infinite);
+			armTimer(Timeout.Infinite);
 
 			// Re-registers if ChannelManager no longer lists this control as an observer, so
 			// change notices resume.
@@ -151,7 +153,27 @@ namespace GUILibrary.Controls
 			stuffToUpdate.Push((object)StatusMonitorObservedData.DeviceStatus);
 			refreshDataFromStack();
 
-			tmrStatusRefresh.Change(1000, Timeout.Infinite);
+			armTimer(1000);
+		}
+
+		private void armTimer(int dueTime)
+		{
+			lock (refreshLock)
+			{
+				if (!timerDisposed)
+					tmrStatusRefresh.Change(dueTime, Timeout.Infinite);
+			}
+		}
+
+		private bool claimRefresh()
+		{
+			lock (refreshLock)
+			{
+				if (dataRefreshing)
+					return false;
+				dataRefreshing = true;
+				return true;
+			}
 		}
 		#endregion
 
@@ -169,9 +191,8 @@ namespace GUILibrary.Controls
 		/// </summary>
 		private void refreshDataFromStack()
 		{
-			if (dataRefreshing == false)
+			if (claimRefresh())
 			{
-				dataRefreshing = true;
 				try
 				{
 					bool refreshMain = false;
@@ -295,7 +316,10 @@ namespace GUILibrary.Controls
 
 				}
 				catch {}
-				dataRefreshing = false;
+				lock (refreshLock)
+				{
+					dataRefreshing = false;
+				}
 			}
 		}
 
@@ -310,6 +334,15 @@ namespace GUILibrary.Controls
 				{
 					components.Dispose();
 				}
+				lock (refreshLock)
+				{
+					timerDisposed = true;
+					tmrStatusRefresh.Dispose();
+				}
+				ChannelManager.getInstance().removeObservator((Observator) this);
+				DownloadManager.DownloadManager.getInstance().removeObservator((Observator) this);
+				baseFont.Dispose();
+				baseBrush.Dispose();
 			}
 			base.Dispose( disposing );
 		}
