@@ -254,7 +254,8 @@ namespace GUILibrary
             downloadConfig.blockHibernation = chkHibernate.Checked;
             // Strips the " %" suffix added in the constructor, so "15 %" parses to 15; the item
             // formats must stay in step.
-            DiskSpaceManager.getInstance().PercentToKeepFree = int.Parse(cmbEmtpy.SelectedItem.ToString().Replace(" %", ""));
+            if (cmbEmtpy.SelectedItem != null)
+                DiskSpaceManager.getInstance().PercentToKeepFree = int.Parse(cmbEmtpy.SelectedItem.ToString().Replace(" %", ""));
             // Text is used, so any folder shown in the box is stored.
             downloadConfig.workingFolder = cmbFolder.Text;
             downloadConfig.automaticallyDownloadPodcast = chkDownloadPodcast.Checked;
