@@ -86,7 +86,8 @@ namespace Evvaro
 		private void ctxMnu_Popup(object sender, EventArgs e)
 		{
 			//We want to consider the click on the contextMenu as a clic for the rest...
-			this.TileView_MouseDown(null, new MouseEventArgs(MouseButtons.None, 0, Control.MousePosition.X, Control.MousePosition.Y, 0));
+			Point clientPos = this.PointToClient(Control.MousePosition);
+			this.TileView_MouseDown(null, new MouseEventArgs(MouseButtons.None, 0, clientPos.X, clientPos.Y, 0));
 
 			cancelNextClick = true;
 
@@ -167,9 +168,9 @@ namespace Evvaro
 					
 					Rectangle destinationRectangle = new Rectangle(5 + (col * (cellWidth + 5)), (row * (cellHeight + 5)) + 8, cellWidth, cellHeight);
             
-					// The tap Y is shifted by the height outside the working area before the test.
+					// The tap position is tested as given, in client coordinates.
 					// This layout math must match TileView_Paint.
-					if (destinationRectangle.Contains(x,y-(Screen.PrimaryScreen.Bounds.Height - Screen.PrimaryScreen.WorkingArea.Height)))
+					if (destinationRectangle.Contains(x,y))
 					{
 						tmpIndex = index;
 						break;
@@ -239,6 +240,8 @@ namespace Evvaro
 							{
 								this.currentStartIndex += colCount;
 								this.currentSelected += colCount;
+								if (this.currentSelected >= this.itemArray.Count)
+									this.currentSelected = this.itemArray.Count - 1;
 								this.Invalidate();
 							}
 						}
@@ -264,6 +267,8 @@ namespace Evvaro
 							{
 								this.currentStartIndex += colCount;
 								this.currentSelected += colCount;
+								if (this.currentSelected >= this.itemArray.Count)
+									this.currentSelected = this.itemArray.Count - 1;
 								this.Invalidate();
 							}
 						}
