@@ -194,11 +194,13 @@ namespace GUILibrary
 
             this.menuItem2.Text = resources.GetString("menuItem2.Text", Evvaro.LanguageManager.getInstance().GetLanguageMui());
             this.menuItem3.Text = resources.GetString("menuItem3.Text", Evvaro.LanguageManager.getInstance().GetLanguageMui());
+            this.menuItem6.Text = resources.GetString("menuItem6.Text", Evvaro.LanguageManager.getInstance().GetLanguageMui());
             this.menuItem7.Text = resources.GetString("menuItem7.Text", Evvaro.LanguageManager.getInstance().GetLanguageMui());
             this.menuItem4.Text = resources.GetString("menuItem4.Text", Evvaro.LanguageManager.getInstance().GetLanguageMui());
+            this.menuItem8.Text = resources.GetString("menuItem8.Text", Evvaro.LanguageManager.getInstance().GetLanguageMui());
             this.menuItem1.Text = resources.GetString("menuItem1.Text", Evvaro.LanguageManager.getInstance().GetLanguageMui());
 
-            this.Text = resources.GetString("$this.Text");
+            this.Text = resources.GetString("$this.Text", Evvaro.LanguageManager.getInstance().GetLanguageMui());
         }
 
         private void FolderManager_KeyDown(object sender, KeyEventArgs e)
