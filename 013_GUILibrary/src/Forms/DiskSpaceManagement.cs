@@ -26,6 +26,11 @@ namespace GUILibrary.Forms
 
 		private bool bCancelFlag;
 
+		// Bumped when the list is rebuilt, so an older scan thread stops adding rows.
+		private volatile int scanGeneration;
+		private int BufferedGeneration;
+		private readonly object scanLock = new object();
+
 		private string BufferedChannelName;
 		private int BufferedChannelSize;
 		private int BufferedChannelId;
@@ -128,6 +133,7 @@ namespace GUILibrary.Forms
 			try
 			{
 				// at startup: print the whole list of channels
+				int gen = scanGeneration;
 				int [] IDList;
 				IDList=ChannelManager.getInstance().getChannelIDList();
 				int i;
@@ -142,22 +148,28 @@ namespace GUILibrary.Forms
 					// get channel info:
 					ChannelMemoryInfo c=ChannelManager.getInstance().get1ChannelMemoryInfos(IDList[i]);
 				
-					// Add these to the default buffer
-					BufferedChannelName=c.name;
-					// The Buffered* fields are the only channel from this thread to addItem.
-					// Invoke blocks until addItem has run, so the next loop pass cannot overwrite
-					// a row before it has been added.
-					BufferedChannelSize=c.sizeInKB;
-					BufferedChannelPodcastCount=c.nbPodcasts;
-					BufferedChannelId=IDList[i];
-	                // call the AddItem. 
-					if (!bCancelFlag)
-						this.Invoke(new System.EventHandler( this.addItem));
+					lock (scanLock)
+					{
+						if (gen != scanGeneration)
+							break;
+						// Add these to the default buffer
+						BufferedChannelName=c.name;
+						// The Buffered* fields are the only channel from this thread to addItem.
+						// Invoke blocks until addItem has run, so the next loop pass cannot overwrite
+						// a row before it has been added.
+						BufferedChannelSize=c.sizeInKB;
+						BufferedChannelPodcastCount=c.nbPodcasts;
+						BufferedChannelId=IDList[i];
+						BufferedGeneration=gen;
+		                // call the AddItem. 
+						if (!bCancelFlag)
+							this.Invoke(new System.EventHandler( this.addItem));
+					}
 				}
 
 	            try
 	            {
-	                if (!bCancelFlag)
+	                if (!bCancelFlag && gen == scanGeneration)
 	                    this.Invoke(new System.EventHandler(this.DoneLoading));
 	            }
 	            catch { }
@@ -184,6 +196,8 @@ namespace GUILibrary.Forms
 		/// </summary>
 		private void addItem(Object sender, EventArgs e)
 		{
+			if (BufferedGeneration != scanGeneration)
+				return;
 			// we should lock the listview here
 			System.Threading.Monitor.Enter(lstChannelsList);
             ListView.ListViewItemCollection coll = lstChannelsList.Items;
@@ -513,6 +527,7 @@ namespace GUILibrary.Forms
 						ChannelManager.getInstance().getChannel(ids[i]).getItem(_id).deletePodcast();
 				}
 				
+				scanGeneration++;
 				lstChannelsList.Items.Clear();
                 // The title returns to the scanning text until DoneLoading runs again.
                 lblTitle.Text = resources.GetString("YourChannelsScan", LanguageManager.getInstance().GetLanguageMui());
