@@ -85,6 +85,7 @@ namespace GUILibrary.Forms
                 case Keys.Left:
                     if(!isAnimated)
                     {
+                        isAnimated = true;
                         Thread r = new Thread(new ThreadStart(goRight));
                         r.Start();
                     }
@@ -92,6 +93,7 @@ namespace GUILibrary.Forms
                 case Keys.Right:
                     if (!isAnimated)
                     {
+                        isAnimated = true;
                         Thread r = new Thread(new ThreadStart(goLeft));
                         r.Start();
                     }
@@ -208,6 +210,7 @@ namespace GUILibrary.Forms
         }
 
         Bitmap bitBg;
+        private readonly object bitBgLock = new object();
         ImageAttributes attr;
         Rectangle imageRectangle;
         Image currentImage;
@@ -226,19 +229,22 @@ namespace GUILibrary.Forms
                 if (ScreenWidth != Screen.PrimaryScreen.Bounds.Width ||
                     ScreenHeight != Screen.PrimaryScreen.Bounds.Height)
                     initData();
-                Graphics g = Graphics.FromImage(bitBg);
-                g.Clear(Color.Black);
+                lock (bitBgLock)
+                {
+                    Graphics g = Graphics.FromImage(bitBg);
+                    g.Clear(Color.Black);
 
 
-                g.FillRectangle(background, 0, 0, this.Width, titleBarHeight);
-                if (titleBarHeight != 0)
-                    g.DrawString(itemTitle, fnt, textBrush, titleXStart, 2);
+                    g.FillRectangle(background, 0, 0, this.Width, titleBarHeight);
+                    if (titleBarHeight != 0)
+                        g.DrawString(itemTitle, fnt, textBrush, titleXStart, 2);
 
 
-                // Scales the entire source picture into imageRectangle using attr.
-                g.DrawImage(currentImage, imageRectangle,
-                   0, 0, currentImage.Width, currentImage.Height,
-                   GraphicsUnit.Pixel, attr);
+                    // Scales the entire source picture into imageRectangle using attr.
+                    g.DrawImage(currentImage, imageRectangle,
+                       0, 0, currentImage.Width, currentImage.Height,
+                       GraphicsUnit.Pixel, attr);
+                }
             }
             catch (Exception)
             {
@@ -246,7 +252,10 @@ namespace GUILibrary.Forms
         }
         protected override void OnPaint(PaintEventArgs e)
         {
-            e.Graphics.DrawImage(bitBg, 0, 0);
+            lock (bitBgLock)
+            {
+                e.Graphics.DrawImage(bitBg, 0, 0);
+            }
 
         }
 
