@@ -339,13 +339,19 @@ namespace EvvaroTests
 			Assert.Contains(blocked[0], ConnectionManager.getInstance().getAllowedConnection());
 
 			string city = ServerJobs.newName("City");
+			string password = ServerJobs.newName("pw");
 			MainWindow.answer = delegate(Form dialog)
 			{
 				((Control)MainWindow.field(dialog, "txtCity")).Text = city;
+				((Control)MainWindow.field(dialog, "txtNewPassword")).Text = password;
+				((Control)MainWindow.field(dialog, "txtPasswordRepeat")).Text = password;
 				return "Apply";
 			};
 			MainWindow.click("Menu", "Management", "User Profile");
 			Assert.Contains(city, File.ReadAllText(Path.Combine(server.DataFolder, "state.xml")));
+			// The new password is the account's, on the server and for the next login here.
+			Assert.Contains("password=\"" + password + "\"", File.ReadAllText(Path.Combine(server.DataFolder, "state.xml")));
+			Assert.Equal(password, UserManager.getInstance().Password);
 
 			// Two endless talks join the feed; the channels' queue refreshes it. With one thread the
 			// first downloads and the second waits: the second is started, the first stopped.

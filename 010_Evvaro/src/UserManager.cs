@@ -496,6 +496,12 @@ namespace Evvaro
       userWS.PersonalInfos.BirthDate = u.PersonalInfos.BirthDate;
 
       WebServiceManager.getInstance().setUser(userWS);
+      // The device keeps a changed password too, so the next login takes it.
+      m_Password = u.PersonalInfos.Password;
+      Users profile = getProfile(m_Username);
+      if (profile != null)
+        profile.Password = m_Password;
+      save();
     }
     #endregion
     #region "get userfrom service"

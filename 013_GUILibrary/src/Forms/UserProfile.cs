@@ -420,7 +420,9 @@ namespace GUILibrary.Forms
             u.PersonalInfos.LastName = this.txtLastName.Text.ToString();
 			u.PersonalInfos.City = this.txtCity.Text.ToString();
 			u.PersonalInfos.Country = this.txtCountry.Text.ToString();
-			u.PersonalInfos.Password = this.txtOldPassword.Text.ToString();
+			if (this.txtNewPassword.Text != this.txtPasswordRepeat.Text)
+				throw new Exception("The new password and its repetition do not match.");
+			u.PersonalInfos.Password = this.txtNewPassword.Text.Length > 0 ? this.txtNewPassword.Text : this.txtOldPassword.Text.ToString();
             // Index 0 maps to Male. Any other index, including -1 when nothing is selected, maps
             // to Female.
             if (this.comboSex.SelectedIndex == 0)
@@ -455,7 +457,7 @@ namespace GUILibrary.Forms
 			txtCity.Text = u.PersonalInfos.City;
 			txtCountry.Text = u.PersonalInfos.Country;
             
-			comboSex.Text = u.PersonalInfos.Sex.ToString();
+			comboSex.SelectedIndex = (u.PersonalInfos.Sex == UserPersonalInfos.UserSex.Male) ? 0 : 1;
 			txtOldPassword.Text = u.PersonalInfos.Password;
             
             DateTime tm = u.PersonalInfos.BirthDate;
