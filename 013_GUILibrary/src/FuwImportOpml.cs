@@ -178,16 +178,16 @@ namespace GUILibrary
 		{
 			ResourceManager resources =
 				new ResourceManager(typeof(FuwImportOpml));
-			OpenNETCF.Windows.Forms.FolderBrowserDialog folderBrowserDialog=new OpenNETCF.Windows.Forms.FolderBrowserDialog();
+			System.Windows.Forms.OpenFileDialog openFileDialog=new System.Windows.Forms.OpenFileDialog();
 			bool sucessfullyImported=false;
 
-			if(folderBrowserDialog.ShowDialog() == DialogResult.OK)
+			if(openFileDialog.ShowDialog() == DialogResult.OK)
 			{
 				int channel_count=0;
 				Cursor.Current = Cursors.WaitCursor;
 				try
 				{
-					TextReader tr = File.OpenText(folderBrowserDialog.SelectedPath);
+					TextReader tr = File.OpenText(openFileDialog.FileName);
 					string opmlFile = tr.ReadToEnd();
 					tr.Close();
 					try{
