@@ -107,8 +107,11 @@ namespace GUILibrary
             {
                 parent.Controls.Add(cmbLanguage);
                 // This assumes getAvailableLanguage returned at least one entry. Otherwise index 0
-                // is out of range.
+                // is out of range. The current language is selected when it is listed.
                 cmbLanguage.SelectedIndex = 0;
+                for (int i = 0; i < storageLanguages.Length; i ++)
+                    if (LanguageManager.getInstance().isCurrentLanguage(storageLanguages[i]))
+                        cmbLanguage.SelectedIndex = i;
             }
 
 		}
