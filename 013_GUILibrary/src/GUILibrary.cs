@@ -507,7 +507,7 @@ namespace GUILibrary
                         {
                             if (SelectedActionItemIndex == -1)
                             {
-                                SelectedActionItemIndex = 1;
+                                SelectedActionItemIndex = 0;
                                 sent = true;
                             }
                         }
