@@ -39,6 +39,7 @@ namespace GUILibrary
 
 			Utils.DpiHelper.AdjustAllControls(this);
 			Paint += new PaintEventHandler(ImageQueueForm_Paint);
+			Closed += delegate { refreshing = false; };
 		}
 
 		void ImageQueueForm_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
@@ -69,13 +70,14 @@ namespace GUILibrary
 		{
 			refreshing = true;
 			refreshThread = new Thread(new ThreadStart(refresh));
+			refreshThread.IsBackground = true;
 			refreshThread.Start();
 		}
 
 		void refresh()
 		{
-			// The loop ends only after menuItem1_Click clears the flag. The flag is checked once
-			// per 4-second pass.
+			// The loop ends after the flag is cleared on close, or when the form can no longer be
+			// invoked. The flag is checked once per 4-second pass.
 			while (refreshing)
 			{
 				try
@@ -95,7 +97,14 @@ namespace GUILibrary
 				
 				// Runs RefreshInvoked on the UI thread, since controls must not be touched from
 				// this thread.
-				this.Invoke(new EventHandler(RefreshInvoked));
+				try
+				{
+					this.Invoke(new EventHandler(RefreshInvoked));
+				}
+				catch
+				{
+					break;
+				}
 
 				// refresh every 4 seconds
 				Thread.Sleep(4000);
