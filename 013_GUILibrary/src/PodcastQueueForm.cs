@@ -39,6 +39,7 @@ namespace GUILibrary
 		/// </summary>
 		private DownloadableItem[] view = new DownloadableItem[0];
 		private System.Windows.Forms.MenuItem menuItem3;
+		private DownloadableItem[] pendingView = new DownloadableItem[0];
 		private System.Threading.TimerCallback tmrCallBack;
 
 		public PodcastQueueForm()
@@ -193,6 +194,7 @@ namespace GUILibrary
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GUILibrary.PodcastQueueForm));
 			this.listQueue.BeginUpdate();
+			this.view = this.pendingView;
 			this.listQueue.DataSource = this.view;
 			this.listQueue.Invalidate();
 			this.lblSpeed.Text = string.Format("{0} kBps",kbps);
@@ -387,7 +389,7 @@ namespace GUILibrary
 				kbps = (long)((currTotal - lastTotal)/1024 / time);
 				oldTick = newTick;
 				lastTotal = currTotal;
-				this.view = dlm.getDownloadView();
+				this.pendingView = dlm.getDownloadView();
 				this.diskSpaceUsedPCT = 100-DiskSpaceManager.getInstance().getPercentSpaceLeft();
 				this.diskSpaceTotal = (long)DiskSpaceManager.GetTotalSpaceInBytes();
 				this.diskSpaceUsed = diskSpaceTotal - (long)DiskSpaceManager.GetFreeSpaceInBytes();
