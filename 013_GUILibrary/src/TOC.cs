@@ -1167,15 +1167,15 @@ namespace GUILibrary
 			{
 				System.Resources.ResourceManager resourceManager = new System.Resources.ResourceManager("GUILibrary.StringsRessource", typeof(TOC).Assembly);
 
-				OpenNETCF.Windows.Forms.FolderBrowserDialog select= new OpenNETCF.Windows.Forms.FolderBrowserDialog();
+				System.Windows.Forms.OpenFileDialog select= new System.Windows.Forms.OpenFileDialog();
 
 				if (select.ShowDialog()==DialogResult.OK)
 				{
 					int numberChannels=0;
 					Cursor.Current=Cursors.WaitCursor;
-					// FolderBrowserDialog's SelectedPath is read as a file, so the dialog must
-					// return a file path here.
-					TextReader tr=File.OpenText(select.SelectedPath);
+					// The file chosen in the OpenFileDialog is read whole as the OPML
+					// content.
+					TextReader tr=File.OpenText(select.FileName);
 					string opmlContent=tr.ReadToEnd();
 					tr.Close();
 
