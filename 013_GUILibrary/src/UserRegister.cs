@@ -22,11 +22,11 @@ namespace GUILibrary
             string fName = "";
             string lName = "";
             string email = "";
-            // The default birth date is today's month and day, thirty years back, so in year Y the
-            // dialog opens on Y-30.
+            // The default birth date is today's month and day (kept within that month's length),
+            // thirty years back, so in year Y the dialog opens on Y-30.
             int year = DateTime.Now.Year-30;
             int month = DateTime.Now.Month;
-            int day = DateTime.Now.Day;
+            int day = Math.Min(DateTime.Now.Day, DateTime.DaysInMonth(year, month));
             string city = "";
             string country = "Canada";
             string gender = "Male";
