@@ -27,7 +27,7 @@ namespace Evvaro
 	{
 		public void SetOrder(bool descending)
 		{
-			ascending = !descending;
+			ascending = descending;
 		}
 
 		private bool ascending = false;
