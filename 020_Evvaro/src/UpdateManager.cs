@@ -202,6 +202,8 @@ namespace Evvaro
             while ((inputLine = sr.ReadLine()) != null)
                 files.Add(inputLine);
             sr.Close();
+            foreach (string listedFile in files)
+                if (!File.Exists(applicationPath + @"update/" + listedFile)) return false;
             return true;
         }
 
