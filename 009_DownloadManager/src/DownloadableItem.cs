@@ -84,11 +84,11 @@ namespace DownloadManager
 			get{
 				// Missing keys are added lazily with a default so a table read from an older save
 				// still answers every property.
-				if (properties["Name"] == null) properties.Add("Name","");
+				if (properties["Name"] == null) properties["Name"]="";
 				return (string)properties["Name"];
 			}
 			set{
-				if (properties["Name"] == null) properties.Add("Name","");
+				if (properties["Name"] == null) properties["Name"]="";
 				properties["Name"] = value;
 			}
 		} 
@@ -96,11 +96,11 @@ namespace DownloadManager
 		protected string m_url
 		{
 			get{
-				if (properties["m_url"] == null) properties.Add("m_url","");
+				if (properties["m_url"] == null) properties["m_url"]="";
 				return (string)properties["m_url"];
 			}
 			set{
-				if (properties["m_url"] == null) properties.Add("m_url","");
+				if (properties["m_url"] == null) properties["m_url"]="";
 				properties["m_url"] = value;
 			}
 		} 

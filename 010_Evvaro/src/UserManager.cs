@@ -231,13 +231,13 @@ namespace Evvaro
       get
       {
         if (properties["m_Email"] == null)
-          properties.Add("m_Email", "");
+          properties["m_Email"] = "";
         return ((string)properties["m_Email"]);
       }
       set
       {
         if (properties["m_Email"] == null)
-          properties.Add("m_Email", "");
+          properties["m_Email"] = "";
         properties["m_Email"] = value;
         save();
       }
@@ -247,13 +247,13 @@ namespace Evvaro
       get
       {
         if (properties["m_Password"] == null)
-          properties.Add("m_Password", "");
+          properties["m_Password"] = "";
         return ((string)properties["m_Password"]);
       }
       set
       {
         if (properties["m_Password"] == null)
-          properties.Add("m_Password", "");
+          properties["m_Password"] = "";
         properties["m_Password"] = value;
         save();
       }
@@ -263,13 +263,13 @@ namespace Evvaro
       get
       {
         if (properties["m_Username"] == null)
-          properties.Add("m_Username", "");
+          properties["m_Username"] = "";
         return ((string)properties["m_Username"]);
       }
       set
       {
         if (properties["m_Username"] == null)
-          properties.Add("m_Username", "");
+          properties["m_Username"] = "";
         properties["m_Username"] = value;
         save();
       }

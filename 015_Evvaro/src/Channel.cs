@@ -107,13 +107,13 @@ namespace Evvaro
 			get
 			{
 				if(properties["m_ImageURL"]==null)
-					properties.Add("m_ImageURL","");
+					properties["m_ImageURL"]="";
 				return (string) properties["m_ImageURL"];
 			}
 			set
 			{
 				if(properties["m_ImageURL"]==null)
-					properties.Add("m_ImageURL","");
+					properties["m_ImageURL"]="";
 				properties["m_ImageURL"]=value;
 				save();
 			}
@@ -124,13 +124,13 @@ namespace Evvaro
 			get
 			{
 				if(properties["m_Descrition"]==null)
-					properties.Add("m_Descrition","");
+					properties["m_Descrition"]="";
 				return (string) properties["m_Descrition"];
 			}
 			set
 			{
 				if(properties["m_Descrition"]==null)
-					properties.Add("m_Descrition","");
+					properties["m_Descrition"]="";
 				properties["m_Descrition"]=value;
 				save();
 			}
@@ -192,13 +192,13 @@ namespace Evvaro
 			get
 			{
 				if(properties["m_LocalImagePath"]==null)
-					properties.Add("m_LocalImagePath","");
+					properties["m_LocalImagePath"]="";
 				return (string) properties["m_LocalImagePath"];
 			}
 			set
 			{
 				if(properties["m_LocalImagePath"]==null)
-					properties.Add("m_LocalImagePath","");
+					properties["m_LocalImagePath"]="";
 				properties["m_LocalImagePath"]=value;
 				save();
 			}
@@ -348,13 +348,13 @@ namespace Evvaro
 			get
 			{
 				if(properties["m_ImagePath"]==null)
-					properties.Add("m_ImagePath","");
+					properties["m_ImagePath"]="";
 				return (string) properties["m_ImagePath"];
 			}
 			set
 			{
 				if(properties["m_ImagePath"]==null)
-					properties.Add("m_ImagePath","");
+					properties["m_ImagePath"]="";
 				properties["m_ImagePath"]=value;
 				save();
 			}
@@ -384,13 +384,13 @@ namespace Evvaro
 			get
 			{
 				if(properties["m_Name"]==null)
-					properties.Add("m_Name","");
+					properties["m_Name"]="";
 				return (string) properties["m_Name"];
 			}
 			set
 			{
 				if(properties["m_Name"]==null)
-					properties.Add("m_Name","");
+					properties["m_Name"]="";
 				properties["m_Name"]=value;
 				save();
 			}

@@ -76,14 +76,14 @@ namespace Evvaro
 			get
 			{
 				if(properties["name"]==null)
-					properties.Add("name", "");
+					properties["name"] = "";
 				return (string)properties["name"];
 
 			}
 			set
 			{
 				if(properties["name"]==null)
-					properties.Add("name", "");
+					properties["name"] = "";
 				properties["name"] = value;
 			}
 		}

@@ -331,14 +331,14 @@ namespace Evvaro
 			get
 			{
 				if(properties["name"]==null)
-					properties.Add("name", "");
+					properties["name"] = "";
 				return (string)properties["name"];
 
 			}
 			set
 			{
 				if(properties["name"]==null)
-					properties.Add("name", "");
+					properties["name"] = "";
 				properties["name"] = value;
 			}
 		}
@@ -347,14 +347,14 @@ namespace Evvaro
 			get
 			{
 				if(properties["fullLink"]==null)
-					properties.Add("fullLink", "");
+					properties["fullLink"] = "";
 				return (string)properties["fullLink"];
 
 			}
 			set
 			{
 				if(properties["fullLink"]==null)
-					properties.Add("fullLink", "");
+					properties["fullLink"] = "";
 				properties["fullLink"] = value;
 			}
 		}
@@ -363,14 +363,14 @@ namespace Evvaro
 			get
 			{
 				if(properties["itemPath"]==null)
-					properties.Add("itemPath", "");
+					properties["itemPath"] = "";
 				return (string)properties["itemPath"];
 
 			}
 			set
 			{
 				if(properties["itemPath"]==null)
-					properties.Add("itemPath", "");
+					properties["itemPath"] = "";
 				properties["itemPath"] = value;
 			}
 		}
@@ -379,14 +379,14 @@ namespace Evvaro
 			get
 			{
 				if(properties["podcastOnline"]==null)
-					properties.Add("podcastOnline", "");
+					properties["podcastOnline"] = "";
 				return (string)properties["podcastOnline"];
 
 			}
 			set
 			{
 				if(properties["podcastOnline"]==null)
-					properties.Add("podcastOnline", "");
+					properties["podcastOnline"] = "";
 				properties["podcastOnline"] = value;
 			}
 		}
@@ -395,14 +395,14 @@ namespace Evvaro
 			get
 			{
 				if(properties["podcastLocal"]==null)
-					properties.Add("podcastLocal", "");
+					properties["podcastLocal"] = "";
 				return (string)properties["podcastLocal"];
 
 			}
 			set
 			{
 				if(properties["podcastLocal"]==null)
-					properties.Add("podcastLocal", "");
+					properties["podcastLocal"] = "";
 				properties["podcastLocal"] = value;
 			}
 		}
@@ -411,14 +411,14 @@ namespace Evvaro
 			get
 			{
 				if(properties["MD5"]==null)
-					properties.Add("MD5", "");
+					properties["MD5"] = "";
 				return (string)properties["MD5"];
 
 			}
 			set
 			{
 				if(properties["MD5"]==null)
-					properties.Add("MD5", "");
+					properties["MD5"] = "";
 				properties["MD5"] = value;
 			}
 		}

@@ -31,7 +31,7 @@ namespace Evvaro
         /// <summary>
         /// The name of this playlist
         /// </summary>
-        private string m_Name { get { if(properties["m_Name"]==null) properties.Add("m_Name",""); return (string)properties["m_Name"]; } set { if(properties["m_Name"]==null) properties.Add("m_Name",""); properties["m_Name"]=value; } }
+        private string m_Name { get { if(properties["m_Name"]==null) properties["m_Name"]=""; return (string)properties["m_Name"]; } set { if(properties["m_Name"]==null) properties["m_Name"]=""; properties["m_Name"]=value; } }
         /// <summary>
         /// Every persisted field lives in this table under its own key, so pickling writes and
         /// restores the whole object in one step; the lazy getters add missing keys on first

@@ -24,7 +24,7 @@ namespace PlaylistManager
 		/// Each property stores its value in the hashtable so that pickling the table keeps the
 		/// item.
 		/// </summary>
-		private string filePath { get { if(properties["filePath"]==null) properties.Add("filePath",""); return (string)properties["filePath"]; } set { if(properties["filePath"]==null) properties.Add("filePath",""); properties["filePath"]=value; } }
+		private string filePath { get { if(properties["filePath"]==null) properties["filePath"]=""; return (string)properties["filePath"]; } set { if(properties["filePath"]==null) properties["filePath"]=""; properties["filePath"]=value; } }
 		/// <summary>
 		/// The type is stored as an int so the pickled table holds a plain number, and it is cast
 		/// back to the enum on read.
