@@ -242,12 +242,12 @@ namespace Evvaro
 				}
 
 
-				// When several connections are active, each is checked in turn and b ends up
-				// holding the answer for the last one in the list.
+				// When several connections are active, each is checked in turn until one is
+				// allowed.
 				if(activeConnections.Count == 0) // if no connection available.
 					b = false;
 				else
-					for(int i=0;i<activeConnections.Count;i++)
+					for(int i=0;i<activeConnections.Count && !b;i++)
 					{
 						string cName = activeConnections[i].ToString();
 
@@ -263,56 +263,61 @@ namespace Evvaro
 
 						// Get a lock before between seing the connection list and accepting the internet connection.
 						enterLock();
+						try{
 						
 
-						// An allowed entry wins over a blocked one when a name is in both lists.
-						if(allowedConnection.Contains(cName))
-							b = true;
-						else if(blockedConnection.Contains(cName))
-							b = false;
-						else{
-							switch(actionMode)
-							{
-								case connectionManagerSetting.AllowAll:
-									allowedConnection.Add(cName);
-									save();
-									b = true;
-									break;
-								case connectionManagerSetting.Block:
-									blockedConnection.Add(cName);
-									save();
-									b = false;
-									break;
-								case connectionManagerSetting.Prompt:
-									currentlyAsking = cName;
-									// A blank connection name is never shown to the user and is
-									// treated as blocked for this call only, without being stored.
-									if(cName.Trim() != "")
-									{
-										// The message box must run on the thread that owns
-										// invokeCtrl; Invoke blocks until the user answers, and
-										// prompt stores the answer in temporaryReturn.
-										invokeCtrl.Invoke(new System.EventHandler(prompt));
-										b = temporaryReturn;
-										if(b)
-										{
-											allowedConnection.Add(currentlyAsking);
-											save();
-										}
-										else
-										{
-											blockedConnection.Add(currentlyAsking);
-											save();
-										}
-									}else
+							// An allowed entry wins over a blocked one when a name is in both lists.
+							if(allowedConnection.Contains(cName))
+								b = true;
+							else if(blockedConnection.Contains(cName))
+								b = false;
+							else{
+								switch(actionMode)
+								{
+									case connectionManagerSetting.AllowAll:
+										allowedConnection.Add(cName);
+										save();
+										b = true;
+										break;
+									case connectionManagerSetting.Block:
+										blockedConnection.Add(cName);
+										save();
 										b = false;
-									// Cleared before the lock is released so the callers waiting
-									// in the loop above can go on.
-									currentlyAsking = "";
-									break;
+										break;
+									case connectionManagerSetting.Prompt:
+										currentlyAsking = cName;
+										// A blank connection name is never shown to the user and is
+										// treated as blocked for this call only, without being stored.
+										if(cName.Trim() != "")
+										{
+											// The message box must run on the thread that owns
+											// invokeCtrl; Invoke blocks until the user answers, and
+											// prompt stores the answer in temporaryReturn.
+											invokeCtrl.Invoke(new System.EventHandler(prompt));
+											b = temporaryReturn;
+											if(b)
+											{
+												allowedConnection.Add(currentlyAsking);
+												save();
+											}
+											else
+											{
+												blockedConnection.Add(currentlyAsking);
+												save();
+											}
+										}else
+											b = false;
+										// Cleared before the lock is released so the callers waiting
+										// in the loop above can go on.
+										currentlyAsking = "";
+										break;
+								}
 							}
+						}finally{
+							// Also after an exception in the prompt or in save, so no later caller waits for ever.
+							currentlyAsking = "";
+							Monitor.Exit(this);
 						}
-						Monitor.Exit(this);
 					}
 			}
 			catch{ b = false;}
