@@ -8,7 +8,7 @@ namespace Evvaro
         /// <summary>
         /// Defaults to false, so a new comparer compares x against y.
         /// </summary>
-        private bool ascending = false;
+        private bool descending = false;
 
         public ChannelMemoryInfoComparer()
         {
@@ -16,7 +16,7 @@ namespace Evvaro
 
         public void SetOrder(bool descending)
         {
-            this.ascending = descending;
+            this.descending = descending;
         }
 
         public int Compare(Object x, Object y)
@@ -27,7 +27,7 @@ namespace Evvaro
             // compares as equal.
             try
             {
-                if (!ascending)
+                if (!descending)
                     retVal = ((ChannelMemoryInfo)x).sizeInKB.CompareTo(((ChannelMemoryInfo)y).sizeInKB);
                 else
                     retVal = ((ChannelMemoryInfo)y).sizeInKB.CompareTo(((ChannelMemoryInfo)x).sizeInKB);

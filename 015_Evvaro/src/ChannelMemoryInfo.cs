@@ -20,17 +20,16 @@ namespace Evvaro
 	}
 
 	/// <summary>
-	/// Orders ChannelMemoryInfo by sizeInKB. The default is ascending order, despite the ascending
-	/// field starting false.
+	/// Orders ChannelMemoryInfo by sizeInKB. The default is ascending order.
 	/// </summary>
 	public class ChannelMemoryInfoComparer : IComparer
 	{
 		public void SetOrder(bool descending)
 		{
-			ascending = descending;
+			this.descending = descending;
 		}
 
-		private bool ascending = false;
+		private bool descending = false;
 
 		#region IComparer Members
 
@@ -43,7 +42,7 @@ namespace Evvaro
 			try
 			{
 
-				if (ascending == false)
+				if (descending == false)
 					result = ( ( ChannelMemoryInfo )x ).sizeInKB.CompareTo( ( ( ChannelMemoryInfo )y ).sizeInKB );
 				else
 					result = ( ( ChannelMemoryInfo )y ).sizeInKB.CompareTo( ( ( ChannelMemoryInfo )x ).sizeInKB );
