@@ -74,7 +74,7 @@ namespace Evvaro
 		private Point startMousePosition;
 
 		#region Event Handler
-		private void EventHandler(object sender, KeyEventArgs e)
+		private void Form1_keyPressed(object sender, KeyEventArgs e)
 		{
 			// Keys and synthesized gestures both come through here. The lock on mainView keeps two
 			// navigation requests from interleaving on the view. Because mainView is the lock
@@ -264,23 +264,23 @@ namespace Evvaro
 					if (dx2 > dy2)
 					{
 						if (dx > 0)
-							EventHandler(null,new KeyEventArgs(Keys.Right));
+							Form1_keyPressed(null,new KeyEventArgs(Keys.Right));
 						else
-							EventHandler(null,new KeyEventArgs(Keys.Left));
+							Form1_keyPressed(null,new KeyEventArgs(Keys.Left));
 					}
 					// This test is separate from the horizontal one, but the two cannot both pass
 					// because each needs a strict inequality in the opposite direction.
 					if (dy2 > dx2)
 					{
 						if (dy > 0)
-							EventHandler(null,new KeyEventArgs(Keys.Down));
+							Form1_keyPressed(null,new KeyEventArgs(Keys.Down));
 						else
-							EventHandler(null,new KeyEventArgs(Keys.Up));
+							Form1_keyPressed(null,new KeyEventArgs(Keys.Up));
 					}
 				}
 				else
 				if (dx2 < 6 || dy2 < 6)
-					EventHandler(null, new KeyEventArgs(Keys.Select));
+					Form1_keyPressed(null, new KeyEventArgs(Keys.Select));
 			}
 			return ret;
 		}
@@ -561,22 +561,22 @@ namespace Evvaro
 			{
 				case 0:
 				{
-					EventHandler(null,new KeyEventArgs(Keys.Up));
+					Form1_keyPressed(null,new KeyEventArgs(Keys.Up));
 					break;
 				}
 				case 1:
 				{
-					EventHandler(null,new KeyEventArgs(Keys.Down));
+					Form1_keyPressed(null,new KeyEventArgs(Keys.Down));
 					break;
 				}
 				case 2:
 				{
-					EventHandler(null,new KeyEventArgs(Keys.Left));
+					Form1_keyPressed(null,new KeyEventArgs(Keys.Left));
 					break;
 				}
 				case 3:
 				{
-					EventHandler(null,new KeyEventArgs(Keys.Right));
+					Form1_keyPressed(null,new KeyEventArgs(Keys.Right));
 					break;
 				}
 				default:

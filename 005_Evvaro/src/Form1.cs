@@ -130,7 +130,7 @@ namespace Evvaro
 
             HardWareKeyHandler.HardWareKeyHandler.getInstance().setControl(mainView);
             HardWareKeyHandler.HardWareKeyHandler.getInstance().openTodayScreen +=new System.EventHandler(Form1_openTodayScreen);
-            HardWareKeyHandler.HardWareKeyHandler.getInstance().RegisterEvent(new KeyEventHandler(this.EventHandler));
+            HardWareKeyHandler.HardWareKeyHandler.getInstance().RegisterEvent(new KeyEventHandler(this.Form1_keyPressed));
             HardWareKeyHandler.HardWareKeyHandler.getInstance().refreshGUI += new System.EventHandler(Form1_refreshGUI);
             HardWareKeyHandler.HardWareKeyHandler.getInstance().setFullScreenKey(ConfigManager.getInstance().getApplicationConfig().FullScreenKey);
 
