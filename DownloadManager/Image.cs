@@ -329,8 +329,6 @@ namespace DownloadManager
 						else
 							result=false;
 					}
-					else
-						res.Close(); // Close the WebResponse
 					
 					msg.Append("13 - "+Environment.TickCount+"\r\n");
 				}

@@ -213,13 +213,8 @@ namespace DownloadManager
 					fileStream=getFileStream();
 					Stream responseStream=res.GetResponseStream();
 					writeToFile(fileStream,responseStream);
-					fileStream.Close();
 					responseStream.Close();
 					result=true;
-				}
-				else
-				{
-					res.Close();
 				}
 			}
 			catch(Exception)

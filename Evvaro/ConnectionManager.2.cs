@@ -307,14 +307,12 @@ namespace Evvaro
 											}
 										}else
 											b = false;
-										// Cleared before the lock is released so the callers waiting
-										// in the loop above can go on.
-										currentlyAsking = "";
 										break;
 								}
 							}
 						}finally{
-							// Also after an exception in the prompt or in save, so no later caller waits for ever.
+							// Cleared before the lock is released, also after an exception in the prompt or
+							// in save, so the callers waiting in the loop above can go on.
 							currentlyAsking = "";
 							Monitor.Exit(this);
 						}
