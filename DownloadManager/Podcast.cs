@@ -84,9 +84,11 @@ namespace DownloadManager
 			isCurrentlyDownloading=true;
 			bool result=false;
 
+			Stream fileStream=null;
+			System.Net.HttpWebResponse res=null;
 			try
 			{
-				System.Net.HttpWebResponse res= (System.Net.HttpWebResponse)downloader.getResponseStream(m_url);
+				res= (System.Net.HttpWebResponse)downloader.getResponseStream(m_url);
 
 				fileSize=(int)res.ContentLength;
 
@@ -108,7 +110,7 @@ namespace DownloadManager
 
 				if (Evvaro.DiskSpaceManager.getInstance().isEnoughtSpaceAvailable(fileSize))
 				{
-					Stream fileStream=getFileStream();
+					fileStream=getFileStream();
 					Stream responseStream=res.GetResponseStream();
 
 					try
@@ -120,9 +122,8 @@ namespace DownloadManager
 					}
 					fileStream.Flush();
 					int realSize=(int)fileStream.Length;
-					fileStream.Close();
-					responseStream.Close();
-					if(realSize==fileSize)
+					// With no content length the size is -1, and any written size is taken.
+					if(realSize==fileSize || fileSize==-1)
 						result=true;
 					else
 						result=false;
@@ -131,6 +132,13 @@ namespace DownloadManager
 			catch(Exception e)
 			{
 				Utils2003.DebugLogger.getInstance().writeLine("Podcast download from "+m_url +" error : "+e.ToString());
+			}
+			finally
+			{
+				if(fileStream!=null)
+					fileStream.Close();
+				if(res!=null)
+					res.Close();
 			}
 
 			bool stopped=mustStopFlag;

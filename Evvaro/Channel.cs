@@ -1265,8 +1265,8 @@ namespace Evvaro
 			else
 			{
 				// The lower bound is lastID-ItemToKeep, the oldest id addItem keeps. Going past it
-				// parks the cursor just below it and returns -1.
-				if(position!=lastID-m_ItemToKeep && position!=-1)
+				// parks the cursor just below it and returns -1, as does each press after that.
+				if(position>lastID-m_ItemToKeep && position!=-1)
 				{
 					position--;
 				}
@@ -1290,7 +1290,8 @@ namespace Evvaro
 		{
 			if(this.isRefreshing)
 				return -1;
-			if(itemHash.Count==0)
+			// The cursor starts at 0 and parks off the ends, where there is no item.
+			if(itemHash.Count==0 || !itemHash.Contains(position))
 			{
 				return -1;
 			}

@@ -10,12 +10,13 @@ namespace Evvaro
 	{
 		/// <summary>
 		/// Set only by the int constructor; an item restored from the data file keeps 0 here, since
-		/// the pickle constructor leaves it unset.
+		/// the pickle constructor leaves it unset, and getChannelId reads the stored id instead.
 		/// </summary>
 		public int channelId;
 		public ChannelConfigItem(int cId)
 		{
 			channelId = cId;
+			setChannelId(cId);
 		}
 
 		
@@ -25,14 +26,14 @@ namespace Evvaro
 		///this function returns the channelId
 		public int getChannelId()
 		{
-			return channelId;
+			return (int) getValue("channelID",channelId);
 		}
 
 		///this function set the channelId
 		public void setChannelId(int cId)
 		{
-			// Stores the id in the settings table under "channelID" and leaves the channelId field
-			// unchanged, so getChannelId does not see this value.
+			// Stores the id in the settings table under "channelID", which is written to the data
+			// file; getChannelId reads it from there.
 			setValue("channelID",cId);
 		}
 

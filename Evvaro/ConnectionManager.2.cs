@@ -141,10 +141,10 @@ namespace Evvaro
 		/// <param name="name">The Name of the internet connection</param>
 		public void allow(string name)
 		{
-			// The name is added even if already present, so the list can hold duplicates; Remove
-			// only takes out the first match in the other list.
+			// The name is added even if already present, so the list can hold duplicates; the
+			// other list is emptied of every match.
 			allowedConnection.Add(name);
-			if(blockedConnection.Contains(name))
+			while(blockedConnection.Contains(name))
 				blockedConnection.Remove(name);
 			save();
 		}
@@ -156,7 +156,7 @@ namespace Evvaro
 		public void block(string name)
 		{
 			blockedConnection.Add(name);
-			if(allowedConnection.Contains(name))
+			while(allowedConnection.Contains(name))
 				allowedConnection.Remove(name);
 			save();
 		}

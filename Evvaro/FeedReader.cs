@@ -18,8 +18,8 @@ namespace Evvaro{
 		/// </summary>
 		public static string getFullString(string url){
 			string result = "";
-			HttpWebRequest objRequest = (HttpWebRequest)WebRequest.Create(url);
 			try{
+				HttpWebRequest objRequest = (HttpWebRequest)WebRequest.Create(url);
 				objRequest.KeepAlive=false;
 				objRequest.Method = "GET";
 				objRequest.UserAgent = "evvaro";

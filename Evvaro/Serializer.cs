@@ -21,7 +21,7 @@ namespace Evvaro
         private static IPickleSurrogate stackSurrogate = new StackSurrogate();
         private static IPickleSurrogate hashSurrogate = new HashSurrogate();
         private static IPickleSurrogate queueSurrogate = new QueueSurrogate();
-        private ArrayList toSave = new ArrayList();
+        private ArrayList toSave = ArrayList.Synchronized(new ArrayList());
         private bool running = true;       
        
         /// <summary>
@@ -79,8 +79,8 @@ namespace Evvaro
                 {
                     try
                     {
-                        // The entry stays at index 0 while it is written, so isObjectInQueue still
-                        // sees it and waitUntilEmpty does not return early.
+                        // The entry stays at index 0 while it is written, so waitUntilEmpty does
+                        // not return early.
                         serialize(((serializeEntry)toSave[0]).path, ((serializeEntry)toSave[0]).toSerialize);
 
                     }
@@ -120,19 +120,23 @@ namespace Evvaro
         }
         /// <summary>
         /// Compares with Equals, so an object equal to one already waiting is treated as already
-        /// queued whatever its path.
+        /// queued whatever its path. The first entry may be being written already, so it does not
+        /// count.
         /// </summary>
         private Boolean isObjectInQueue(object objToSave)
         {
             Boolean isIn = false;
 
-            for (int i = 0; i < toSave.Count; i++)
+            lock (toSave.SyncRoot)
             {
-                if (((serializeEntry)toSave[i]).toSerialize.Equals(objToSave))
+                for (int i = 1; i < toSave.Count; i++)
                 {
-                    isIn = true;
+                    if (((serializeEntry)toSave[i]).toSerialize.Equals(objToSave))
+                    {
+                        isIn = true;
 
-                    break;
+                        break;
+                    }
                 }
             }
 
@@ -269,19 +273,18 @@ namespace Evvaro
         }
 
         /// <summary>
-        /// Writes from the top down, and each item is pushed back after it is written, so the stack
-        /// is unchanged when this returns.
+        /// Writes from the top down without taking items off, so the stack is unchanged when this
+        /// returns.
         /// </summary>
         public void GetObjectData(PickleWriter p, object o)
         {
             Stack stack = (Stack)o;
             int count = stack.Count;
             p.Write(stack.Count);
+            object[] items = stack.ToArray();
             for (int i = 0; i < count; i++)
             {
-                object x = stack.Pop();
-                p.Write(x);
-                stack.Push(x);
+                p.Write(items[i]);
             }
         }
 
@@ -411,14 +414,17 @@ namespace Evvaro
 
         }
 
+        /// <summary>
+        /// A DateTime cannot be filled in after it is made, so the stored value is read here and
+        /// SetObjectData has nothing left to read.
+        /// </summary>
         public object CreateObject(PickleReader p, Type t)
         {
-            return DateTime.Now;
+            return DateTime.ParseExact((string)p.Read(), "ddd, dd MMM yyyy HH:mm:ss", CultureInfo.CurrentCulture);
         }
 
         public void SetObjectData(PickleReader p, object o)
         {
-            o = DateTime.ParseExact((string)p.Read(), "ddd, dd MMM yyyy HH:mm:ss", CultureInfo.CurrentCulture);
         }
         #endregion
     }

@@ -182,8 +182,8 @@ namespace Evvaro
 				{
 					// Tapping the already selected tile activates it: the back entry raises
 					// backSelected, and any other entry raises itemSelected with the entry as
-					// sender.
-					if (tmpIndex == currentSelected)
+					// sender. The tap that the popup replays, with no sender, only selects.
+					if (tmpIndex == currentSelected && sender != null)
 					{
 						if (((TileViewEntry) this.itemArray[currentSelected]).Image != previousFolderImage)
 						{

@@ -16,7 +16,7 @@ namespace EvvaroTests
 			using (LocalSite site = new LocalSite())
 			{
 				Channel channel = TestSupport.subscribedChannel();
-				int older = TestSupport.addItem(channel, "Older", site.add("/older.mp3", 100, 0));
+				int older = TestSupport.addItem(channel, "Older", site.add("/unsized/older.mp3", 100, 0));
 				string episode = site.add("/episode.mp3", 70000, 1);
 				int newer = TestSupport.addItem(channel, "Newer", episode);
 				// "Download one": the channel keeps one podcast.
@@ -30,11 +30,11 @@ namespace EvvaroTests
 				Assert.Equal(LocalSite.content(70000), File.ReadAllBytes(expected));
 				Assert.Equal(70000, channel.getPodcastSize(newer));
 				Assert.Equal(2, site.count("/episode.mp3"));
-				Assert.Equal(0, site.count("/older.mp3"));
+				Assert.Equal(0, site.count("/unsized/older.mp3"));
 				Assert.False(channel.getItem(older).gotLocalPodcast());
 				Assert.False(DownloadManager.DownloadManager.getInstance().isItemInQueue(episode));
 
-				// The user asks for the older one too.
+				// The user asks for the older one too, which its server sends with no length.
 				channel.ForceDownload(older);
 				TestSupport.waitUntil(delegate { return channel.getItem(older).gotLocalPodcast(); }, 30);
 				Assert.Equal(Path.Combine(Path.Combine(channel.getItemPathTemporary(older), "Podcast"), "older.mp3"), channel.getPodcastUrl(older));

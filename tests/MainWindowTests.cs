@@ -58,6 +58,8 @@ namespace EvvaroTests
 				connections.allow(name);
 				Assert.True(connections.isConnectionAvailable("StartDownloads"));
 				Assert.Empty(connections.getBlockedConnection());
+				// Allowed twice, it is still blocked by one block.
+				connections.allow(name);
 				connections.block(name);
 				Assert.False(connections.isConnectionAvailable("StartDownloads"));
 				Assert.Empty(connections.getAllowedConnection());

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Threading;
 using Evvaro;
 using Pickle;
 using Xunit;
@@ -30,6 +31,37 @@ namespace EvvaroTests
 		public void SetObjectData(PickleReader p)
 		{
 			properties = (Hashtable)p.Read();
+		}
+	}
+
+	/// <summary>
+	/// An object whose writing waits, once it has taken its value, until the test lets it go on.
+	/// </summary>
+	public class HeldNode : IPickleable
+	{
+		public int value;
+		public AutoResetEvent writing = new AutoResetEvent(false);
+		public ManualResetEvent proceed = new ManualResetEvent(false);
+
+		public HeldNode()
+		{
+		}
+
+		public HeldNode(PickleToken token)
+		{
+		}
+
+		public void GetObjectData(PickleWriter p)
+		{
+			int written = value;
+			writing.Set();
+			proceed.WaitOne();
+			p.Write(written);
+		}
+
+		public void SetObjectData(PickleReader p)
+		{
+			value = (int)p.Read();
 		}
 	}
 
@@ -68,6 +100,25 @@ namespace EvvaroTests
 		}
 
 		[Fact]
+		public void AChangeQueuedWhileItsObjectIsBeingWrittenIsSavedToo()
+		{
+			HeldNode node = new HeldNode();
+			node.value = 1;
+			string path = Path.Combine(Path.GetTempPath(), "evvaro-queue-" + Guid.NewGuid().ToString("N") + ".bin");
+
+			Serializer.getInstance().faster();
+			Serializer.serializeObject(path, node);
+			bool written = node.writing.WaitOne(60000);
+			node.value = 2;
+			Serializer.serializeObject(path, node);
+			node.proceed.Set();
+			Serializer.getInstance().waitUntilEmpty();
+
+			Assert.True(written);
+			Assert.Equal(2, ((HeldNode)Serializer.deserializeObject(path)).value);
+		}
+
+		[Fact]
 		public void SerializerAnswersNullForAMissingOrBrokenFile()
 		{
 			string path = Path.Combine(Path.GetTempPath(), "evvaro-broken-" + Guid.NewGuid().ToString("N") + ".bin");
@@ -81,12 +132,14 @@ namespace EvvaroTests
 		{
 			ConfigManager config = ConfigManager.getInstance();
 			config.getApplicationConfig().FullScreenKey = 193;
+			config.getChannelsConfig().addChannel(new ChannelConfigItem(42));
 			config.saveConfig();
 			config.getApplicationConfig().FullScreenKey = 7;
 
 			config.Reload();
 
 			Assert.Equal(193, ConfigManager.getInstance().getApplicationConfig().FullScreenKey);
+			Assert.Equal(42, ConfigManager.getInstance().getChannelsConfig().getChannel(42, null).getChannelId());
 			Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(typeof(ConfigManager).Assembly.Location), Path.Combine("DataFiles", "EvvaroConfig.bin"))));
 		}
 

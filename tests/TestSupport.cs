@@ -47,7 +47,8 @@ namespace EvvaroTests
 		}
 
 		/// <summary>
-		/// Serves size bytes at path after failing times requests; returns its address.
+		/// Serves size bytes at path after failing times requests; returns its address. A path
+		/// under /unsized/ is sent with no length.
 		/// </summary>
 		public string add(string path, int size, int failing)
 		{
@@ -117,7 +118,8 @@ namespace EvvaroTests
 				context.Response.Close();
 				return;
 			}
-			context.Response.ContentLength64 = body.Length;
+			if (!path.StartsWith("/unsized/"))
+				context.Response.ContentLength64 = body.Length;
 			context.Response.OutputStream.Write(body, 0, body.Length);
 			context.Response.Close();
 		}

@@ -109,14 +109,17 @@ namespace EvvaroTests
 
 			// The settings show the channel's own values and keep them.
 			string[] shown = new string[3];
+			char masked = '\0';
 			host.expect("ChannelSettings", delegate(Form dialog)
 			{
 				for (int i = 0; i < 3; i++)
 					shown[i] = ViewHost.boxes(dialog)[i].Text;
+				masked = ViewHost.boxes(dialog)[4].PasswordChar;
 				ViewHost.press(dialog, "Done");
 			});
 			host.run("Edit Channel");
 			Assert.Equal(new string[] { "5", "0", refresh.ToString() }, shown);
+			Assert.Equal('*', masked);
 			Assert.Equal(5, channel.ItemToKeep);
 			Assert.Equal(refresh, channel.RefreshInterval);
 			// The item count is changed there, the enclosures to download from Advanced.
@@ -125,6 +128,17 @@ namespace EvvaroTests
 			Assert.Equal(3, channel.ItemToKeep);
 			channels.forceSyncMyHub(false);
 			Assert.Equal(3, channel.ItemToKeep);
+			// Letters in a number box are shown as an error, and nothing of that form is kept.
+			host.expect("ChannelSettings", delegate(Form dialog)
+			{
+				ViewHost.boxes(dialog)[0].Text = "4";
+				ViewHost.boxes(dialog)[1].Text = "abc";
+				ViewHost.press(dialog, "Done");
+				ViewHost.press(dialog, "Cancel");
+			});
+			host.expectBox("OK");
+			host.run("Edit Channel");
+			Assert.Equal(3, ConfigManager.getInstance().getChannelsConfig().getChannel(id, null).getItemCount());
 			host.expect("ChannelSettings", delegate(Form dialog) { ViewHost.boxes(dialog)[1].Text = "1"; ViewHost.press(dialog, "Done"); });
 			host.run("Advanced...");
 			Assert.True(host.isChecked("One"));

@@ -106,6 +106,7 @@ namespace GUILibrary.Forms
             // their results.
             this.txtLogin.Text = this.channelConfigItem.getLogin().ToString();
             this.txtPassword.Text = this.channelConfigItem.getPassword().ToString();
+            this.txtPassword.PasswordChar = '*';
 
             this.chkTodayScreen.Checked = this.channelConfigItem.getTodayScreenStatus();
             this.chkPublic.Checked = this.channelConfigItem.getPublicStatus();
@@ -209,11 +210,16 @@ namespace GUILibrary.Forms
         }
 
         /// <summary>
-        /// If saveSettings throws, for example on non-numeric text, Close is not reached and the
+        /// If saveSettings throws, for example on non-numeric text, the error is shown and the
         /// form stays open with the user's input.
         /// </summary>
         private void menuDone_Click(object sender, System.EventArgs e) {
-            this.saveSettings();
+            try {
+                this.saveSettings();
+            } catch (Exception exc) {
+                MessageBox.Show("Error : \r\n" + exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+                return;
+            }
             this.affectChannel(this.channel.ID);
             this.Close();
         }
@@ -233,16 +239,18 @@ namespace GUILibrary.Forms
         }
 
         /// <summary>
-        /// Setters run in order before anything is persisted. If the enclosure box holds "abc",
-        /// setItemCount has already changed the in-memory item, but addChannel and saveConfig are
-        /// never reached.
+        /// The numbers are parsed before any setter runs, so if the enclosure box holds "abc" the
+        /// in-memory item is left as it was and nothing is persisted.
         /// </summary>
         private void saveSettings() {
             // Numbers are parsed as 16-bit even though the setters take int. Text outside
             // -32768..32767 throws OverflowException: "40000" fails, "120" gives 120.
-            this.channelConfigItem.setItemCount((int) Convert.ToInt16(this.txtItemCount.Text.ToString()));
-            this.channelConfigItem.setEnclosureCount((int) Convert.ToInt16(this.txtEnclosureCount.Text.ToString()));
-            this.channelConfigItem.setRefreshRate((int) Convert.ToInt16(this.txtRefreshRate.Text.ToString()));
+            int itemCount = (int) Convert.ToInt16(this.txtItemCount.Text.ToString());
+            int enclosureCount = (int) Convert.ToInt16(this.txtEnclosureCount.Text.ToString());
+            int refreshRate = (int) Convert.ToInt16(this.txtRefreshRate.Text.ToString());
+            this.channelConfigItem.setItemCount(itemCount);
+            this.channelConfigItem.setEnclosureCount(enclosureCount);
+            this.channelConfigItem.setRefreshRate(refreshRate);
             this.channelConfigItem.setTodayScreenStatus(this.chkTodayScreen.Checked);
             this.channelConfigItem.setPublicStatus(this.chkPublic.Checked);
             this.channelConfigItem.setAdultContentStatus(this.chkAdult.Checked);
